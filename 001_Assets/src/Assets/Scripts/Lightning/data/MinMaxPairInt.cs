@@ -1,0 +1,11 @@
+using System;
+
+namespace Assets.Scripts.Lightning.data
+{
+    [Serializable]
+    public class MinMaxPairInt
+    {
+        public int Min;
+        public int Max;
+    }
+}

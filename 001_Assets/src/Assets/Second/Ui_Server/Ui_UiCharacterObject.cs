@@ -1,0 +1,6 @@
+using UnityEngine;
+using AdvancedInspector;
+
+[AdvancedInspector]
+public class UiCharacterObject : MonoSingletone<UiCharacterObject> {
+}

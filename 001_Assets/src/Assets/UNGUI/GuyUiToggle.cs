@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class GuyUiToggle : MonoBehaviour {
+	
+    public UILabel labelCounter;
+	public UILabel labelName;
+	public UIToggle toggle;
+}

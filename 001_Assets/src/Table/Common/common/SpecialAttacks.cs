@@ -1,0 +1,23 @@
+public enum SpecialAttack
+{
+    ActiveSkill,
+    CriticalStrike,
+    DownStrike,
+    AroundStrike,
+    Stune,
+    AroundStune,
+    Bleeding,
+    Heal,
+    ForwardStrike,
+    ForwardStune,
+    Active00,
+    Active01,
+    Active02,
+    Active03,
+    Active04,
+    PassiveSkill,
+    Berserker,
+    InvBerserker,
+    Alarm,
+    FirstAssassin,
+}

@@ -1,0 +1,9 @@
+namespace AnimationOrTween
+{
+    public enum Direction
+    {
+        Reverse = -1,
+        Toggle = 0,
+        Forward = 1,
+    }
+}

@@ -1,0 +1,5 @@
+public interface ILoadXml
+{
+    void LoadXml(string pathXml);
+    void ToDictionary();
+}
