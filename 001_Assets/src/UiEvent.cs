@@ -109,7 +109,7 @@ public class UiEvent : MonoBehaviour
     }
 
 
-    public static UiEvent Attach<T>(T mono, System.Action<UiEvent> method, eEventType filter) where T : MonoBehaviour
+    public static UiEvent Attach<T>(T mono, System.Action<UiEvent> method, eEventType filter = eEventType.PressUp) where T : MonoBehaviour
     {
         UiEvent eventComponet = mono.gameObject.GetComponent<UiEvent>();
         if (eventComponet == null)

@@ -342,7 +342,7 @@ public class ANetwork : MonoBehaviour
 						case MedalRequestType.WeaponUpgrade:
 							{
 							int nGunId = UISingletone<PageGun>.Instance.currentGunInfo.indexId;
-                            for (int i = (int)GunAbilityKind.DAMAGE; i < (int)GunAbilityKind.END; ++i)
+                            for (int i = (int)GunAbilityKind.Damage; i < (int)GunAbilityKind.MAX; ++i)
                             {
                                 MonoSingletone<PlayInformation>.Instance.GunAbilityInc(nGunId, (GunAbilityKind)i);
                             }

@@ -1,4 +1,3 @@
-using Table;
 using System.Collections.Generic;
 using System;
 using System.Linq;

@@ -1,5 +1,4 @@
 // 일시정지 화면에서 보여지는 보상 정보
-using Table;
 using UnityEngine;
 
 public class PauseRewardInfo : MonoBehaviour

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using AdvancedInspector;
 using LitJson;
-using UI.Endless;
 using UnityEngine;
 
 /// <summary>

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using AdvancedInspector;
-using MonsterTable;
+using static MonsterTable;
 
 [AdvancedInspector]
 public class ZombieBase : MonoBehaviour

@@ -241,5 +241,6 @@ public class AchievementsTable : ScriptableObject, ILoadXml
         Stage = 0,
         Day = 1,
         Global = 2,
+        None = -1,
     }
 }

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using LitJson;
-using CommonClass;
-using PlayerPacket;
 
 public class MapMenu : UISingletone<MapMenu>
 {

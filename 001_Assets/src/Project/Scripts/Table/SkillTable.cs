@@ -5,6 +5,7 @@ using System.Xml;
 using System.Xml.Serialization;
 using UnityEngine;
 
+#if SKILLKIND_TABLE_COPY // stays out: Table/Common/common/SkillKind.cs is the SkillKind every caller uses
 public enum SkillKind
 {
     None = 0x0,
@@ -36,6 +37,7 @@ public enum SkillKind
     SkillActiveShocker,
     SkillActiveTurbo,
 }
+#endif
 
 [AdvancedInspector]
 public class SkillTable : ScriptableObject, ILoadXml

@@ -20,4 +20,5 @@ public enum SpecialAttack
     InvBerserker,
     Alarm,
     FirstAssassin,
+    None = -1,
 }

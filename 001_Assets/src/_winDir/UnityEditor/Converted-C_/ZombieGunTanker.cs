@@ -3,11 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using AdvancedInspector;
-using CodeStage.AntiCheat.ObscuredTypes;
-using Extension;
-using SimpleInputGesture;
-using SpriteExtensions;
-using TouchScript;
 using System.Runtime.CompilerServices;
 [AdvancedInspector]
 public class ZombieGunTanker : ZombieBase

@@ -68,7 +68,7 @@ public class DamageShow : UISingletone<DamageShow>
 
 		element.resourceObject.isEnableNumber = (MonoSingletone<PlayInformation>.GInstance.IsShowDamage == 1);
 
-		if (hitPoint == HitPoint.eHitPoint.HEAD)
+		if (hitPoint == HitPoint.eHitPoint.Head)
 		{
 			element.resourceObject.HeadDamage = damage;
 		}

@@ -3,7 +3,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using AdvancedInspector;
-using Master;
 
 [AdvancedInspector(true)]
 public class ZombieAracrotos : ZombieBase 

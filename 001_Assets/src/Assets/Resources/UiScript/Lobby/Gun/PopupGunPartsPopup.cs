@@ -198,7 +198,7 @@ public class GunPartsPopup : UISingletone<GunPartsPopup>
     {
         icon.gameObject.SetActive(true);
         SetDefaultDesc();
-        if (m_Info.abilityKind == Ability.Kind.NONE)
+        if (m_Info.abilityKind == Ability.Kind.None)
         {
             icon.spriteName = MonoSingletone<TableIndex>.Instance.tableRandomAbility.GetIconAbility(Ability.Kind.RandomSlot);
             objEquipEffect.SetActive(true);

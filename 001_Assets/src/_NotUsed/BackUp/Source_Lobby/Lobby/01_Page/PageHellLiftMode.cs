@@ -1,4 +1,3 @@
-using Mod;
 using UnityEngine;
 
 public class PageHellLiftMode : UISingletone<PageHellLiftMode>

@@ -5,7 +5,7 @@ using System.Xml.Serialization;
 using Assets.Scripts;
 using UnityEngine;
 using AdvancedInspector;
-using ZombieScript;
+using static ZombieScript;
 
 [AdvancedInspector]
 public class MonsterTable : ScriptableObject, ILoadXml
