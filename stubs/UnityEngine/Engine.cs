@@ -32,8 +32,13 @@ namespace UnityEngine
         public static void Frames(int count) { for (int i = 0; i < count; ++i) Engine.Step(); }
         public static void Seconds(float seconds) { Frames(Mathf.CeilToInt(seconds / FrameTime)); }
 
-        // A player's tap on a widget: NGUI's camera sends it OnClick.
-        public static void Tap(GameObject go) { go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver); }
+        // A player's tap on a widget: NGUI's camera sends it OnPress(true), OnPress(false), then OnClick.
+        public static void Tap(GameObject go)
+        {
+            go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+            go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+            go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
+        }
         public static void PressKey(KeyCode key) { Input.Press(key); }
 
         // Destroys every object, forgets the scenes, prefabs and time: a new start of the engine.
@@ -461,7 +466,7 @@ namespace UnityEngine
             Tick(true);
             foreach (var d in ms_listDestroy.ToArray())
                 if (d.Item2 <= Time.time) { ms_listDestroy.Remove(d); DestroyNow(d.Item1); }
-            if (ms_iPendingLoad >= 0)
+            if (ms_iPendingLoad >= 0 && ms_kLoadOperation.allowSceneActivation)
             {
                 int index = ms_iPendingLoad;
                 AsyncOperation op = ms_kLoadOperation;

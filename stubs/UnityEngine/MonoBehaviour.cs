@@ -24,7 +24,7 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress { get { return isDone ? 1f : 0f; } }
+        public float progress { get { return isDone ? 1f : 0.9f; } }
         public bool allowSceneActivation { get; set; } = true;
     }
 
