@@ -65,6 +65,9 @@ public class ZombieBase : MonoBehaviour
     public NavMeshAgent navi {
         get; set;
     }
+    public NavMeshAgent NaviInfo { get { return navi; } }
+    public bool IsMove { get { return navi != null; } }
+    public AnimationCurve CurveControl { get; set; }
 
     public HpProcess LinkHpProcess
     {

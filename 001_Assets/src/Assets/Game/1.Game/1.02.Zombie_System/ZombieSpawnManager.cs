@@ -19,6 +19,7 @@ public class ZombieSpawnManager : MonoSingletone<ZombieSpawnManager>
     public UnitZombieGenerate UtilZombie = new UnitZombieGenerate();
 
     private List<ZombieBase> listZombies = new List<ZombieBase>();
+    public List<ZombieBase> clonedObjects { get { return listZombies; } }
     private List<GameObject> listObjects = new List<GameObject>();
     private List<DropItem> listDrops = new List<DropItem>();
 

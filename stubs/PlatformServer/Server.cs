@@ -1,0 +1,319 @@
+// Stand-in of the GardeVio platform's web API (the api/testapi and app/testapp/appapi hosts), written from the calls of the
+// SDK's Client (002_Assets/src/GardeVio_BG1/Client.cs) and BillingClient (002_Assets/src/__external__/some/file.cs).
+// It keeps members, their tokens, game registrations, push set-ups, cash and purchases in memory. Replies are plain text
+// "code|..." padded to six fields (Client reads field 4 before it looks at the code), except the JSON of /Billing/Goods.
+// ClientAppEncData is JSON encrypted with the app secret: AES-CBC for Client, AES-ECB for BillingClient, PKCS7, Base64.
+// The key is the secret's UTF-8 bytes zero-padded (or cut) to 16 bytes and the CBC IV is that same key; other common
+// derivations (32/24-byte padded key, SHA-256 or MD5 of the secret; IV = key or zeros) are accepted too.
+// There is no store here: a receipt never verifies, so purchases stay unpaid.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Security.Cryptography;
+using System.Text;
+using System.Text.Json;
+using System.Threading.Tasks;
+
+namespace PlatformServer
+{
+    public static class Server
+    {
+        public const string DefaultSecret = "GardeVioStandInAppSecret";
+        public static readonly string[] Goods = { "10000", "10001", "10002", "10003", "40000", "40001", "50000", "50001", "50002", "50003", "50004", "50005", "50006", "70001" };
+
+        class Member
+        {
+            public string m_stUserID, m_stUserKey, m_stAuthToken, m_stUserType, m_stSnsType, m_stSnsKey, m_stPushToken;
+            public int m_iCash;
+            public Dictionary<string, string> m_dicCharacter = new Dictionary<string, string>();
+        }
+
+        class Order
+        {
+            public string m_stUserID, m_stItemNo, m_stAmount;
+            public bool m_bPaid;
+        }
+
+        static readonly object ms_kLock = new object();
+        static HttpListener ms_kListener;
+        static readonly Dictionary<string, string> ms_dicSecret = new Dictionary<string, string>();
+        static readonly Dictionary<string, string> ms_dicReply = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+        static readonly Dictionary<string, Member> ms_dicMember = new Dictionary<string, Member>();
+        static readonly Dictionary<string, Order> ms_dicOrder = new Dictionary<string, Order>();
+        static int ms_iSeq;
+
+        public static int Port { get; private set; }
+        public static TextWriter Log { get; set; }
+
+        // port 0 takes a free port; the port in use is returned (and kept in Port).
+        public static int Start(int port)
+        {
+            lock (ms_kLock)
+            {
+                if (ms_kListener != null) throw new InvalidOperationException("platform server already started on port " + Port);
+                if (port == 0)
+                {
+                    TcpListener kProbe = new TcpListener(IPAddress.Loopback, 0);
+                    kProbe.Start();
+                    port = ((IPEndPoint)kProbe.LocalEndpoint).Port;
+                    kProbe.Stop();
+                }
+                ms_dicMember.Clear(); ms_dicOrder.Clear(); ms_dicReply.Clear();
+                ms_iSeq = 0;
+                HttpListener kListener = new HttpListener();
+                kListener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+                kListener.Start();
+                ms_kListener = kListener;
+                Port = port;
+                Task.Run(() => Serve(kListener));
+                return port;
+            }
+        }
+
+        public static void Stop()
+        {
+            lock (ms_kLock)
+            {
+                if (ms_kListener == null) return;
+                ms_kListener.Close();
+                ms_kListener = null;
+            }
+        }
+
+        // The secret of one ClientAppID (null: the one used for any other ID).
+        public static void SetSecret(string clientAppID, string secret)
+        {
+            lock (ms_kLock) ms_dicSecret[clientAppID ?? ""] = secret;
+        }
+
+        // A fixed reply for a path (a test's error code or maintenance, e.g. "/Game/Check" -> "1|20991231235959"); null clears it.
+        public static void SetReply(string path, string reply)
+        {
+            lock (ms_kLock) { if (reply == null) ms_dicReply.Remove(path); else ms_dicReply[path] = reply; }
+        }
+
+        static async Task Serve(HttpListener kListener)
+        {
+            while (kListener.IsListening)
+            {
+                HttpListenerContext kContext;
+                try { kContext = await kListener.GetContextAsync().ConfigureAwait(false); }
+                catch (Exception) { break; }
+                _ = Task.Run(() => Handle(kContext));
+            }
+        }
+
+        static void Handle(HttpListenerContext kContext)
+        {
+            string stPath = kContext.Request.Url.AbsolutePath, stReply, stType = "text/plain; charset=utf-8";
+            try
+            {
+                Dictionary<string, string> dicForm = ParseForm(kContext.Request.Url.Query.TrimStart('?'));
+                string stBody;
+                using (StreamReader kReader = new StreamReader(kContext.Request.InputStream, Encoding.UTF8)) stBody = kReader.ReadToEnd();
+                if (!(kContext.Request.ContentType ?? "").StartsWith("multipart/", StringComparison.OrdinalIgnoreCase))
+                    foreach (KeyValuePair<string, string> kv in ParseForm(stBody)) dicForm[kv.Key] = kv.Value;
+                lock (ms_kLock) stReply = Answer(stPath, dicForm);
+                if (stReply.StartsWith("<")) stType = "text/html; charset=utf-8";
+            }
+            catch (Exception e)
+            {
+                stReply = Pipe("-1", "Server error: " + e.Message.Replace('|', ' '));
+            }
+            if (Log != null) lock (Log) Log.WriteLine(kContext.Request.HttpMethod + " " + stPath + " -> " + stReply);
+            try
+            {
+                byte[] arrBody = Encoding.UTF8.GetBytes(stReply);
+                kContext.Response.ContentType = stType;
+                kContext.Response.ContentLength64 = arrBody.Length;
+                kContext.Response.OutputStream.Write(arrBody, 0, arrBody.Length);
+                kContext.Response.Close();
+            }
+            catch (Exception) { }
+        }
+
+        static Dictionary<string, string> ParseForm(string stText)
+        {
+            Dictionary<string, string> dic = new Dictionary<string, string>();
+            foreach (string stPair in stText.Split('&'))
+            {
+                if (stPair.Length == 0) continue;
+                int i = stPair.IndexOf('=');
+                string stKey = i < 0 ? stPair : stPair.Substring(0, i), stValue = i < 0 ? "" : stPair.Substring(i + 1);
+                dic[Uri.UnescapeDataString(stKey.Replace('+', ' '))] = Uri.UnescapeDataString(stValue.Replace('+', ' '));
+            }
+            return dic;
+        }
+
+        static string Pipe(params string[] arr)
+        {
+            List<string> list = new List<string>(arr);
+            while (list.Count < 6) list.Add("");
+            return string.Join("|", list);
+        }
+
+        static string Now() { return DateTime.UtcNow.ToString("yyyyMMddHHmmss"); }
+
+        static string Answer(string stPath, Dictionary<string, string> dicForm)
+        {
+            string stFixed;
+            if (ms_dicReply.TryGetValue(stPath, out stFixed)) return stFixed;
+
+            switch (stPath.ToLowerInvariant())
+            {
+                case "/default.aspx":
+                    string stPage;
+                    if (!dicForm.TryGetValue("pageName", out stPage))
+                    {
+                        Member kNew = NewMember("5", "", "");
+                        return Page("Login", "uniwebview://register?registerInfo=" + Uri.EscapeDataString(MemberReply(kNew)));
+                    }
+                    return Page(stPage, "uniwebview://close");
+                case "/app/appmaineventgetpar.aspx": return "";
+                case "/app/uploadimgfiles": return Pipe("0", "OK");
+            }
+            if (stPath.EndsWith(".aspx", StringComparison.OrdinalIgnoreCase) || stPath.EndsWith(".html", StringComparison.OrdinalIgnoreCase))
+                return Page(stPath, "uniwebview://close");
+
+            if (!Apis.Contains(stPath)) return Pipe("-1", "Unknown API " + stPath);
+            bool bBilling = stPath.StartsWith("/Billing/", StringComparison.OrdinalIgnoreCase);
+            string stAppID, stEnc;
+            if (!dicForm.TryGetValue("ClientAppID", out stAppID) || !dicForm.TryGetValue("ClientAppEncData", out stEnc))
+                return Pipe("-1", "Missing ClientAppID or ClientAppEncData");
+            Dictionary<string, string> d = Decrypt(stEnc, stAppID, bBilling ? CipherMode.ECB : CipherMode.CBC);
+            if (d == null) return Pipe("-1", "ClientAppEncData does not decrypt with the app secret");
+            Func<string, string> f = k => { string v; return d.TryGetValue(k, out v) ? v : ""; };
+
+            Member kMember;
+            ms_dicMember.TryGetValue(f("UserID"), out kMember);
+            switch (stPath.ToLowerInvariant())
+            {
+                case "/game/check": return Pipe("0", "");
+                case "/game/currentutctime": return Pipe("0", Now());
+                case "/member/register":
+                    string stUserType = f("UserType");
+                    if (stUserType != "4" && stUserType != "5") return Pipe("-1", "Bad UserType");
+                    string stSnsKey = f("SnsID").Length > 0 ? f("SnsID") : f("SnsEmail");
+                    Member kFound = stUserType == "5" && stSnsKey.Length > 0
+                        ? ms_dicMember.Values.FirstOrDefault(m => m.m_stSnsType == f("SnsType") && m.m_stSnsKey == stSnsKey) : null;
+                    return MemberReply(kFound ?? NewMember(stUserType, f("SnsType"), stSnsKey));
+                case "/member/check":
+                    if (kMember == null || kMember.m_stAuthToken != f("AuthToken")) return Pipe("11", "Invalid user or auth token");
+                    return MemberReply(kMember);
+                case "/game/register":
+                    if (kMember == null) return Pipe("11", "Unknown user");
+                    kMember.m_dicCharacter[f("ZoneID")] = f("CharacterName");
+                    return Pipe("0", "OK");
+                case "/push/setup":
+                case "/push/cancel":
+                    Member kPush = ms_dicMember.Values.FirstOrDefault(m => m.m_stUserKey == f("UserID"));
+                    if (kPush == null) return Pipe("11", "Unknown user");
+                    kPush.m_stPushToken = stPath.EndsWith("SetUp", StringComparison.OrdinalIgnoreCase) ? f("PushToken") : null;
+                    return Pipe("0", "OK");
+            }
+            if (stPath.Equals("/Billing/Goods", StringComparison.OrdinalIgnoreCase))
+                return "{\"status\":\"0\",\"product\":[" + string.Join(",", Goods.Select(g => "{\"GOOD_NO\":\"" + g + "\"}")) + "]}";
+            if (kMember == null) return Pipe("11", "Unknown user");
+            int iAmount;
+            switch (stPath.ToLowerInvariant())
+            {
+                case "/billing/check":
+                    if (!Goods.Contains(f("ItemNo"))) return Pipe("5", "Unknown item");
+                    string stOrderNo = "GV" + Now() + (++ms_iSeq).ToString("D6");
+                    ms_dicOrder[stOrderNo] = new Order { m_stUserID = kMember.m_stUserID, m_stItemNo = f("ItemNo"), m_stAmount = f("Amount") };
+                    return Pipe("0", stOrderNo);
+                case "/billing/charge":
+                    Order kOrder;
+                    if (!ms_dicOrder.TryGetValue(f("OrderNum"), out kOrder) || kOrder.m_stUserID != kMember.m_stUserID || kOrder.m_stItemNo != f("ItemNo"))
+                        return Pipe("5", "Unknown order");
+                    if (kOrder.m_bPaid) return Pipe("3", "Already paid");
+                    kOrder.m_bPaid = VerifyReceipt(f("AcptNo"), f("ActEncryt"));
+                    return kOrder.m_bPaid ? Pipe("0", "OK") : Pipe("2", "Receipt not verified by the store");
+                case "/billing/balance":
+                    return Pipe("0", kMember.m_iCash.ToString());
+                case "/billing/apply":
+                case "/billing/bonus":
+                    if (!int.TryParse(f("Amount"), out iAmount)) return Pipe("-1", "Bad Amount");
+                    if (kMember.m_iCash + iAmount < 0) return Pipe("4", "Not enough cash");
+                    kMember.m_iCash += iAmount;
+                    return Pipe("0", kMember.m_iCash.ToString());
+                case "/billing/coupon":
+                    return Pipe("6", "Invalid coupon");
+            }
+            return Pipe("-1", "Unknown API " + stPath);
+        }
+
+        static readonly HashSet<string> Apis = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
+        {
+            "/Game/Check", "/Game/CurrentUTCTime", "/Game/Register", "/Member/Register", "/Member/Check", "/Push/SetUp", "/Push/Cancel",
+            "/Billing/Goods", "/Billing/Check", "/Billing/Charge", "/Billing/Balance", "/Billing/Apply", "/Billing/Bonus", "/Billing/Coupon"
+        };
+
+        // No store answers here, so no receipt verifies.
+        static bool VerifyReceipt(string stOrderID, string stPurchaseToken) { return false; }
+
+        static Member NewMember(string stUserType, string stSnsType, string stSnsKey)
+        {
+            int iKey = 100000 + ms_dicMember.Count + 1;
+            Member k = new Member
+            {
+                m_stUserID = (stUserType == "4" ? "guest" : "member") + iKey, m_stUserKey = iKey.ToString(),
+                m_stAuthToken = Guid.NewGuid().ToString("N"), m_stUserType = stUserType, m_stSnsType = stSnsType, m_stSnsKey = stSnsKey
+            };
+            ms_dicMember[k.m_stUserID] = k;
+            return k;
+        }
+
+        static string MemberReply(Member k) { return Pipe("0", "OK", k.m_stUserID, k.m_stAuthToken, k.m_stUserType, k.m_stUserKey); }
+
+        static string Page(string stTitle, string stLink)
+        {
+            return "<html><head><title>GardeVio " + WebUtility.HtmlEncode(stTitle) + "</title></head><body><a href=\"" + WebUtility.HtmlEncode(stLink) + "\">OK</a></body></html>";
+        }
+
+        static byte[] Fit(byte[] arr, int iLength)
+        {
+            byte[] arrOut = new byte[iLength];
+            Array.Copy(arr, arrOut, Math.Min(arr.Length, iLength));
+            return arrOut;
+        }
+
+        static Dictionary<string, string> Decrypt(string stData, string stAppID, CipherMode eMode)
+        {
+            byte[] arrCipher;
+            try { arrCipher = Convert.FromBase64String(stData.Replace(' ', '+')); }
+            catch (FormatException) { return null; }
+            if (arrCipher.Length == 0 || arrCipher.Length % 16 != 0) return null;
+            string stSecret;
+            if (!ms_dicSecret.TryGetValue(stAppID, out stSecret) && !ms_dicSecret.TryGetValue("", out stSecret)) stSecret = DefaultSecret;
+            byte[] arrSecret = Encoding.UTF8.GetBytes(stSecret);
+            foreach (byte[] arrKey in new[] { Fit(arrSecret, 16), Fit(arrSecret, 32), Fit(arrSecret, 24), SHA256.HashData(arrSecret), MD5.HashData(arrSecret) })
+                foreach (byte[] arrIV in new[] { Fit(arrKey, 16), new byte[16] })
+                {
+                    try
+                    {
+                        using (Aes kAes = Aes.Create())
+                        {
+                            kAes.Key = arrKey;
+                            byte[] arrPlain = eMode == CipherMode.ECB ? kAes.DecryptEcb(arrCipher, PaddingMode.PKCS7) : kAes.DecryptCbc(arrCipher, arrIV, PaddingMode.PKCS7);
+                            using (JsonDocument kDoc = JsonDocument.Parse(arrPlain))
+                            {
+                                if (kDoc.RootElement.ValueKind != JsonValueKind.Object) continue;
+                                Dictionary<string, string> dic = new Dictionary<string, string>();
+                                foreach (JsonProperty p in kDoc.RootElement.EnumerateObject())
+                                    dic[p.Name] = p.Value.ValueKind == JsonValueKind.String ? p.Value.GetString() : p.Value.ValueKind == JsonValueKind.Null ? "" : p.Value.GetRawText();
+                                return dic;
+                            }
+                        }
+                    }
+                    catch (CryptographicException) { }
+                    catch (JsonException) { }
+                    if (eMode == CipherMode.ECB) break;
+                }
+            return null;
+        }
+    }
+}

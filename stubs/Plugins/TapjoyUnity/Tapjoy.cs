@@ -1,0 +1,35 @@
+// Stand-in of the Tapjoy plug-in (the offerwall), written from ATapjoy's calls. There is no offerwall here: a shown
+// offerwall closes at once, nothing is earned and the balance is 0.
+using System;
+
+namespace TapjoyUnity
+{
+	public static class Tapjoy
+	{
+		public static event Action OnConnectSuccess;
+		public static event Action OnConnectFailure;
+		public static event Action<int> OnViewWillOpen;
+		public static event Action<int> OnViewDidClose;
+		public static event Action<string, int> OnSpendCurrencyResponse;
+		public static event Action<string> OnSpendCurrencyResponseFailure;
+		public static event Action<string, int> OnGetCurrencyBalanceResponse;
+		public static event Action<string> OnGetCurrencyBalanceResponseFailure;
+		public static event Action<string, int> OnEarnedCurrency;
+
+		public static void ShowOffers()
+		{
+			if (OnViewWillOpen != null) OnViewWillOpen(0);
+			if (OnViewDidClose != null) OnViewDidClose(0);
+		}
+
+		public static void GetCurrencyBalance()
+		{
+			if (OnGetCurrencyBalanceResponse != null) OnGetCurrencyBalanceResponse("Points", 0);
+		}
+
+		public static void SpendCurrency(int amount)
+		{
+			if (OnSpendCurrencyResponseFailure != null) OnSpendCurrencyResponseFailure("Balance too low");
+		}
+	}
+}
