@@ -568,7 +568,8 @@ namespace UnityEngine
         public AndroidJavaObject(string className, params object[] args) { }
         static T Answer<T>() { return typeof(AndroidJavaObject).IsAssignableFrom(typeof(T)) ? (T)(object)new AndroidJavaObject("java.lang.Object") : default(T); }
         public void Call(string methodName, params object[] args) { }
-        public T Call<T>(string methodName, params object[] args) { return Answer<T>(); }
+        // The device's activity is online (the game's servers are stand-ins on this machine).
+        public T Call<T>(string methodName, params object[] args) { return methodName == "isOnline" ? (T)(object)true : Answer<T>(); }
         public void CallStatic(string methodName, params object[] args) { }
         public T CallStatic<T>(string methodName, params object[] args) { return Answer<T>(); }
         public T Get<T>(string fieldName) { return Answer<T>(); }

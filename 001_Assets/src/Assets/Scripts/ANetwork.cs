@@ -350,7 +350,7 @@ public class ANetwork : MonoBehaviour
                             MonoSingletone<PlayInformation>.Instance.Save();
 
                             UISingletone<PageGun>.Instance.SelectGunRefresh();
-                            UISingletone<PageGun>.Instance.SelectSure();
+                            UISingletone<PageGun>.Instance.SelectSure(false);
 
                             UISingletone<PageEffect>.Instance.WeaponUpgradeEffect(UISingletone<PageEffect>.Instance.WeaponUpgradePoint);
                             UISingletone<PageGun>.Instance.UpgradeLoading.SetActive(false);

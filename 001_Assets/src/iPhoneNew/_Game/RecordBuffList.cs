@@ -87,7 +87,7 @@ public class RecordBuffList : RecordBase
 			}
 			else
 			{
-				GunAbilityElement.GunAbilitySkill tempdata = new GunAbilityElement.GunAbilitySkill();
+				GunAbilityElement.GunAbilitySkill tempdata = child.LocalName.StartsWith(PrefixName_SaveData) ? new GunAbilityElement.GunAbilitySkill() : dataList[dataList.Count - 1];
 				if ("kind" == child.LocalName)
 				{
 					int iTemp = Convert.ToInt32(child.InnerText);
@@ -99,7 +99,7 @@ public class RecordBuffList : RecordBase
 					tempdata.abilityValue = value;
 				}
 
-				dataList.Add(tempdata);
+				if (child.LocalName.StartsWith(PrefixName_SaveData)) dataList.Add(tempdata);
 			}
 		}
 	}

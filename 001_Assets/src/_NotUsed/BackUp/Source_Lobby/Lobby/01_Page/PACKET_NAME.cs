@@ -1,0 +1,6 @@
+// 무한 모드 랭킹 요청 (ANetwork.PACKET_SUB_RANKERS, PACKET_HONOR_RANKS)
+public enum PACKET_NAME
+{
+	GET_RK_KING = 22,
+	GET_RK_CONTI = 24,
+}
