@@ -39,7 +39,8 @@ namespace PlatformServer
 
         static readonly object ms_kLock = new object();
         static HttpListener ms_kListener;
-        static readonly Dictionary<string, string> ms_dicSecret = new Dictionary<string, string>();
+        // The apps registered on the platform: the game's ClientAppID and secret.
+        static readonly Dictionary<string, string> ms_dicSecret = new Dictionary<string, string> { { "10021", "ObsanorHellgateFps2015AppSecrete" } };
         static readonly Dictionary<string, string> ms_dicReply = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         static readonly Dictionary<string, Member> ms_dicMember = new Dictionary<string, Member>();
         static readonly Dictionary<string, Order> ms_dicOrder = new Dictionary<string, Order>();
@@ -174,6 +175,7 @@ namespace PlatformServer
                     return Page(stPage, "uniwebview://close");
                 case "/app/appmaineventgetpar.aspx": return "";
                 case "/app/uploadimgfiles": return Pipe("0", "OK");
+                case "/config/10021.json": return "{\"LastVersion\":\"1\",\"MinVersion\":\"1\",\"UnityAD\":\"0\",\"LunchingEvent\":\"0\"}";
             }
             if (stPath.EndsWith(".aspx", StringComparison.OrdinalIgnoreCase) || stPath.EndsWith(".html", StringComparison.OrdinalIgnoreCase))
                 return Page(stPath, "uniwebview://close");

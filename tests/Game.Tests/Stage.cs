@@ -5,15 +5,33 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Starts the engine stand-in anew for a test: an empty save folder and scene 0 built by the test.
+// Starts the engine stand-in anew for a test: an empty save folder (or the last one), and a scene built by the test
+// or one of the game's own scenes.
 static class Stage
 {
     public static void Load(Action build)
     {
-        EngineHost.Reset();
-        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        Reset();
         EngineHost.RegisterScene(0, "Test", build);
         EngineHost.LoadScene(0);
+    }
+
+    // A new start of the program: the engine, and the platform SDK's singletons, which live as long as the process.
+    static void Reset(bool bKeepSave = false)
+    {
+        EngineHost.Reset();
+        foreach (Type t in new[] { typeof(GardeVio.Client), typeof(GardeVio.BillingClient), typeof(GardeVio.Facebook) })
+            t.GetField("_instance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
+        if (!bKeepSave) Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+    }
+
+    // The game's own scenes and prefabs as the Player registers them, with the servers' stand-ins; loads one scene.
+    public static void Game(int scene, bool bKeepSave = false)
+    {
+        Program.StartServers();
+        Reset(bKeepSave);
+        Scenes.Register();
+        EngineHost.LoadScene(scene);
     }
 
     public static T Add<T>(string name) where T : Component

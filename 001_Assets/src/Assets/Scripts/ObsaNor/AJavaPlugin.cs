@@ -37,6 +37,7 @@ public class AJavaPlugin : MonoBehaviour
 	{
 		ms_kInstance = this;
 		DontDestroyOnLoad(gameObject);
+		ALanguage.Awake();
 
 		// PlayerAbility
 		if(null == MonoSingletone<PlayerAbility>.GInstance)

@@ -1,0 +1,85 @@
+// The start: does the engine's part for the game's scripts. It registers the scenes and prefabs, loads scene 0,
+// runs the frame loop, and takes a player's taps and keys as typed lines:
+//   tap <path>     tap the object at that path (as GameObject.Find takes it, e.g. IntroMain/BtnGuest)
+//   key <KeyCode>  press a key (e.g. key Escape)
+//   wait <seconds> let the game run
+//   show           print what the screen shows: the active labels' texts
+//   quit
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+
+public static class Program
+{
+    static int Main(string[] args)
+    {
+        Application.persistentDataPath = args.Length > 0 ? args[0] : System.IO.Path.Combine(Environment.CurrentDirectory, "save");
+        if (Environment.GetEnvironmentVariable("PLAYER_LOG") != null) EngineHost.Log = Console.Error;
+        StartServers();
+        Scenes.Register();
+        EngineHost.LoadScene(0);
+        EngineHost.Seconds(1f);
+        string line;
+        while (!EngineHost.QuitRequested && (line = Console.ReadLine()) != null)
+        {
+            string[] words = line.Trim().Split(new[] { ' ' }, 2);
+            string arg = words.Length > 1 ? words[1].Trim() : "";
+            switch (words[0])
+            {
+                case "tap":
+                    GameObject go = Find(arg);
+                    if (go == null) Console.WriteLine("no active object at " + arg);
+                    else EngineHost.Tap(go);
+                    EngineHost.Frames(2);
+                    break;
+                case "key":
+                    EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg));
+                    EngineHost.Frames(2);
+                    break;
+                case "wait":
+                    EngineHost.Seconds(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture));
+                    break;
+                case "show":
+                    Show();
+                    break;
+                case "quit":
+                    return 0;
+                case "":
+                    break;
+                default:
+                    Console.WriteLine("tap <path> | key <KeyCode> | wait <seconds> | show | quit");
+                    break;
+            }
+        }
+        return 0;
+    }
+
+    // The game's servers, stand-ins on this machine, unless GAME_SERVER_HOST already points at one.
+    public static void StartServers()
+    {
+        if (Environment.GetEnvironmentVariable("GAME_SERVER_HOST") != null) return;
+        Environment.SetEnvironmentVariable("GAME_SERVER_HOST", "127.0.0.1:" + PlatformServer.Server.Start(0));
+        Environment.SetEnvironmentVariable("RANKING_SERVER_HOST", "127.0.0.1");
+        RankingServer.Server.Start(12001);
+    }
+
+    static GameObject Find(string path)
+    {
+        GameObject go = GameObject.Find(path);
+        if (go != null) return go;
+        return UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).FirstOrDefault(g => PathOf(g.transform).EndsWith("/" + path) || g.name == path);
+    }
+
+    static string PathOf(Transform t)
+    {
+        return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+    }
+
+    static void Show()
+    {
+        Console.WriteLine("scene " + Application.loadedLevel + " (" + Application.loadedLevelName + ")");
+        foreach (UILabel label in UnityEngine.Object.FindObjectsOfType<UILabel>())
+            if (!string.IsNullOrEmpty(label.text)) Console.WriteLine("  " + PathOf(label.transform) + ": " + label.text.Replace("\n", " / "));
+    }
+}

@@ -1,0 +1,56 @@
+using UnityEngine;
+using Xunit;
+
+public class IntroTests
+{
+    static void Login()
+    {
+        EngineHost.Seconds(3f);
+        EngineHost.Tap(GameObject.Find("IntroMain/BtnGuest"));
+        EngineHost.Seconds(3f);
+    }
+
+    [Fact]
+    public void GuestLoginReachesTheLobbyAndASecondStartLogsInAgainFromTheSavedLogin()
+    {
+        Stage.Game(0);
+        Login();
+        Assert.Equal(1, Application.loadedLevel);
+        string stUser = AObsanorPlatform.R().GetUserID();
+        Assert.StartsWith("guest", stUser);
+        Assert.True(PlayInformation.Instance.bLogin);
+
+        Stage.Game(0, true);
+        EngineHost.Seconds(4f);
+        Assert.Equal(1, Application.loadedLevel);
+        Assert.Equal(stUser, AObsanorPlatform.R().GetUserID());
+    }
+
+    [Fact]
+    public void AServerErrorCodeLeavesTheIntroNoticeOnScreen()
+    {
+        PlatformServer.Server.SetReply("/Game/Check", "-99|Error||||");
+        try
+        {
+            Stage.Game(0);
+            EngineHost.Seconds(3f);
+        }
+        finally { PlatformServer.Server.SetReply("/Game/Check", null); }
+        Assert.Equal(0, Application.loadedLevel);
+        Assert.True(PagaIntroNotice.ms_kSelf.gameObject.activeSelf);
+        Assert.Contains("Server Error Code", GameObject.Find("Title").GetComponent<UILabel>().text);
+        Assert.Null(GameObject.Find("IntroMain/BtnGuest"));
+    }
+
+    [Fact]
+    public void APurchaseThroughBillingComesBackUnpaid()
+    {
+        Stage.Game(0);
+        Login();
+        int iCash = AObsanorPlatform.R().GetTotalCash();
+
+        AObsanorPlatform.R().Purchase("10000", "1");
+        EngineHost.Seconds(2f);
+        Assert.Equal(iCash, AObsanorPlatform.R().GetTotalCash());
+    }
+}
