@@ -9,9 +9,11 @@ using Xunit;
 // or one of the game's own scenes.
 static class Stage
 {
-    public static void Load(Action build)
+    // bPrefabs: the game's own prefabs (guns, platform) registered first, as the Player does; the test's scene is 0.
+    public static void Load(Action build, bool bPrefabs = false)
     {
         Reset();
+        if (bPrefabs) Scenes.Register();
         EngineHost.RegisterScene(0, "Test", build);
         EngineHost.LoadScene(0);
     }
@@ -22,6 +24,7 @@ static class Stage
         EngineHost.Reset();
         foreach (Type t in new[] { typeof(GardeVio.Client), typeof(GardeVio.BillingClient), typeof(GardeVio.Facebook) })
             t.GetField("_instance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
+        GardeVio.Client.loginUserInfo = new GardeVio.Entity.UserInfo();
         if (!bKeepSave) Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
     }
 

@@ -972,11 +972,11 @@ public class PlayInformation : MonoSingletone<PlayInformation>
 		m_kRewardAchievement.Remove(iIndex);
 	}
 
-	// bInGame : 결과창 미션 보상 (스테이지 기록에 더해 결과와 함께 지급)
+	// bInGame : 결과창 미션 보상 (스테이지 기록에 더해 결과와 함께 지급), 아니면 보상 대기 미션만 한 번
 	public void Reward(int iIndex, bool bInGame = false)
 	{
 		AchievementsTable.Achievements kData = Table.tableAchievements[iIndex];
-		if (null == kData)
+		if (null == kData || (!bInGame && !IsRewardActive(iIndex)))
 			return;
 
 		if (bInGame)
@@ -991,6 +991,8 @@ public class PlayInformation : MonoSingletone<PlayInformation>
 		}
 		else
 		{
+			RewardClear(iIndex);
+			ClearAchievement(iIndex);
 			m_kGameData.gold += kData.RewardGold;
 			m_kGameData.xp += kData.RewardExp;
 			UpdateLevel();
