@@ -39,7 +39,9 @@ namespace UnityEngine
 
     public static class Application
     {
-        public static string persistentDataPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "PersistentData");
+        // The device's data folder: it always exists, as the player's.
+        static string ms_stPersistent = Path.Combine(AppContext.BaseDirectory, "PersistentData");
+        public static string persistentDataPath { get { Directory.CreateDirectory(ms_stPersistent); return ms_stPersistent; } set { ms_stPersistent = value; } }
         public static string dataPath { get { return AppContext.BaseDirectory; } }
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;

@@ -18,6 +18,7 @@ namespace UnityEngine
     }
 
     // Hermite interpolation between keys, clamped outside the first and last key (Unity's default wrap).
+    [System.Serializable]
     public class AnimationCurve
     {
         List<Keyframe> m_listKeys = new List<Keyframe>();
