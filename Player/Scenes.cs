@@ -22,6 +22,7 @@ public static partial class Scenes
         Gun("RPG_RPG7", WeaponScript.WeaponType.RPG);
         Gun("Rifle_AK47Gold", WeaponScript.WeaponType.Rifle);
         Prefabs();
+        LobbyPrefabs();
     }
 
     // The objects every scene starts from: the tables, and the platform and device faces that stay across scenes.

@@ -1,15 +1,213 @@
-// Scenes 2 and 9, a stage.
+// Scenes 2 and 9, a stage: PlayMain with the HUD and popups under it (it wakes every UISingletone below it), the
+// player (FPScontroller, PlayerDamageSingle, the main camera, WeaponManager), the spawners of the first area's stages
+// (ZombieSpawnManager's gen data, by MapTable's StageIndex) and, in scene 9, AEndlessDungeon; and the prefabs the
+// stage loads: monsters of MonsterTable, drop items, skill effects.
+using System.Collections.Generic;
 using UnityEngine;
 
 public static partial class Scenes
 {
     static void Stage()
     {
-        Common();
-        Root<PlayMain>("PlayMain");
+        bool bInfinite = Application.loadedLevel == 9;
+        Root<TableIndex>("TableIndex");
+        if (AJavaPlugin.R() == null) Root<AJavaPlugin>("AJavaPlugin");
+        if (PlayInformation.Instance == null) Root<PlayInformation>("PlayInformation");
+        if (AMoviePlayer.R() == null) Root<AMoviePlayer>("AMoviePlayer");
+        Root<AudioPlayer>("AudioPlayer");
+        Root<GamePlay>("GamePlay");
+        Root<ZombieSpawnChapter>("ZombieSpawnChapter");
+        Root<FPSMouseInputValue>("FPSMouseInputValue");
+        if (bInfinite) Root<AEndlessDungeon>("AEndlessDungeon");
+
+        // The player: zombies aim at it and send it ApplyDamage; the camera is where the guns aim from.
+        FPScontroller kPlayer = Root<FPScontroller>("Player");
+        kPlayer.gameObject.AddComponent<PlayerDamageSingle>();
+        Camera kCamera = Child<Camera>(kPlayer, "Main Camera");
+        kCamera.tag = "MainCamera";
+        kCamera.transform.localPosition = new Vector3(0f, 1.6f, 0f);
+        Child<WeaponManager>(kCamera, "WeaponManager");
+
+        ZombieSpawnManager kSpawn = Root<ZombieSpawnManager>("ZombieSpawnManager");
+        List<Transform> listPoint = new List<Transform>();
+        for (int i = 0; i < 3; ++i)
+        {
+            Transform kPoint = Child<Transform>(kSpawn, "SpawnPoint" + i);
+            kPoint.position = new Vector3(-4f + 4f * i, 0f, 15f);
+            listPoint.Add(kPoint);
+        }
+        // Stages 100..104 (MapTable StageIndex): the table's monsters, then the result when they are all dead.
+        int[][] arMonsters = { new[] { 1, 1, 1 }, new[] { 1, 2, 1, 2 }, new[] { 2, 3, 1, 4 }, new[] { 3, 4, 5, 2 }, new[] { 1, 2, 10 } };
+        for (int i = 0; i < arMonsters.Length; ++i)
+        {
+            TimeZombieGenerate kTime = new TimeZombieGenerate();
+            for (int j = 0; j < arMonsters[i].Length; ++j)
+                kTime.spawnList.Add(new TimeZombieGenerate.SpawnData { zombieIndex = arMonsters[i][j], tiemDelay = j == 0 ? 0f : 1f, zombePosition = listPoint[j % 3] });
+            EventZombieGenerate kResult = new EventZombieGenerate();
+            kResult.eventList.Add(new EventZombieGenerate.EventData { eventKind = EventZombieGenerate.Event.ResultShow, isSuccess = true, delayStart = 1f });
+            kSpawn.listGenDatas.Add(new ZombieSpawnManager.ZombieGenData { index = 100 + i, listZombieGen = new List<BaseZombieGenerate> { kTime, kResult } });
+        }
+
+        PlayMain kMain = Root<PlayMain>("PlayMain");
+        Child<Camera>(kMain, "UiCamera").gameObject.AddComponent<UICamera>();
+        Child<InGameTouch>(kMain, "InGameTouch");
+
+        FpsUiProcess kUi = Child<FpsUiProcess>(kMain, "FpsUiProcess");
+        kUi.ZombieGenIndex = 100;
+        Child<UiCommission>(kUi, "LabelBulletCount").gameObject.AddComponent<UILabel>();
+        Child<UiCommission>(kUi, "LabelRemainCount").gameObject.AddComponent<UILabel>();
+        for (int i = 0; i < 6; ++i)
+        {
+            BtnSkill kSkill = Child<BtnSkill>(kUi, "BtnSkill" + (i + 1));
+            kSkill.gameObject.AddComponent<UIButton>();
+            kSkill.gameObject.AddComponent<BoxCollider>();
+            kUi.btnSkills.Add(kSkill);
+        }
+        Fill(kUi, "rewardList", 3);
+        kUi.m_objGunList = Child<Transform>(kUi, "GunList").gameObject;
+        kUi.m_objGunList.SetActive(false);
+
+        MapMenu kMenu = Child<MapMenu>(kMain, "MapMenu");
+        Fill(kMenu, "listSpriteHeadShot", 3);
+        List<UISprite> listBuff = new List<UISprite>();
+        for (int i = 0; i < 2; ++i) listBuff.Add(Child<UISprite>(Child<Transform>(kMenu, "Buff" + i), "Icon"));
+        Set(kMenu, "listSpriteBuffs", listBuff);
+
+        Child<GameTopTime>(kMain, "GameTopTime");
+        Child<GameHealth>(kMain, "GameHealth");
+        Child<GameMessage>(kMain, "GameMessage");
+        Child<FadeUi>(kMain, "FadeUi");
+        Child<SniperAimUi>(kMain, "SniperAimUi");
+        UiCrosshair kCross = Child<UiCrosshair>(kMain, "UiCrosshair");
+        kCross.m_kCrosshairAuto = Child<AUICrossHairAuto>(kCross, "CrosshairAuto");
+
+        DamageShow kShow = Child<DamageShow>(kMain, "DamageShow");
+        kShow.DamageObject = Child<DamageUi>(kMain, "DamageUi");
+        Fill(kShow.DamageObject, "spriteDamage", 4);
+        kShow.HpObject = Child<HpProcess>(kMain, "HpProcess");
+
+        Child<Dialog>(kMain, "Dialog").gameObject.SetActive(false);
+        Child<GameOption>(kMain, "GameOption").gameObject.SetActive(false);
+        Child<EventQuestPopup>(kMain, "EventQuestPopup").gameObject.SetActive(false);
+
+        GamePause kPause = Child<GamePause>(kMain, "GamePause");
+        Fill(kPause, "rewardList", 3);
+        Fill(kPause, "m_kLabel_Info", 2);
+        Fill(kPause, "m_kLabel_InfiniteInfo", 2);
+        kPause.gameObject.SetActive(false);
+
+        GameResult kResultUi = Child<GameResult>(kMain, "GameResult");
+        kResultUi.gameObject.AddComponent<UIPanel>();
+        Set(kResultUi, "btnOk", Child<UIButton>(kResultUi, "BtnOk"));
+        kResultUi.BtnOk.gameObject.SetActive(false);
+        Fill(kResultUi, "listRewards", 3);
+        Fill(kResultUi, "listItems", 3);
+        Fill(kResultUi, "listStars", 3);
+        Fill(kResultUi, "labelMissionReward", 2);
+        Fill(kResultUi, "objList", 4);
+        Fill(kResultUi, "m_kLabel_Infi_Info", 2);
+        Fill(kResultUi, "m_objReward", 5);
+        kResultUi.gameObject.SetActive(false);
     }
 
     static void Prefabs()
     {
+        // PlayerAbility's prefab holds one Ability of each kind (base 0), which its indexer and the damage rules read.
+        EngineHost.RegisterPrefab("SystemPrefab/PlayerAbility", () =>
+        {
+            PlayerAbility kAbility = Root<PlayerAbility>("PlayerAbility");
+            for (Ability.Kind e = Ability.Kind.HealthPoint; e < Ability.Kind.Max; ++e) kAbility.listAbility.Add(new Ability { kind = e });
+            return kAbility.gameObject;
+        });
+        // MonsterTable's prefabs, and the allies of the active skills A0 and A1.
+        Monster<ZombieScript>("Zombie");
+        Monster<ZombieScript>("Imp");
+        Monster<ZombieScript>("Savage");
+        Monster<ZombieScript>("Toad_bomb");
+        Monster<ZombieScript>("Skill_defense");
+        Monster<ZombieGunAttacker>("ZombieGunAttacker");
+        Monster<ZombieGunAttacker>("Playernpc_gunattck");
+        Monster<ZombieGunAttackerSentry>("ZombieGunAttackerSentry");
+        Monster<ZombieGunTanker>("ZombieGunTanker");
+        Monster<ZombieAracrotosBaby>("ZombieAracrotosBaby");
+        Monster<ZombieBelzebubCaster>("ZombieBelzebubCaster");
+        Monster<ZombieEaat>("ZombieEaat");
+        Monster<ZombieBelzebub>("ZombieBelzebub");
+        Monster<ZombieAracrotos>("ZombieAracrotos");
+        Monster<ZombieSydonai>("ZombieSydonai");
+
+        // A drop item is shot to be used: the collider is on the child that holds DropItem.
+        foreach (MapTable.DropItemType eType in System.Enum.GetValues(typeof(MapTable.DropItemType)))
+        {
+            MapTable.DropItemType eItem = eType;
+            EngineHost.RegisterPrefab("DropItem/" + eItem, () =>
+            {
+                DropItemBilboard kItem = Root<DropItemBilboard>(eItem.ToString());
+                Child<DropItem>(kItem, "Item").type = eItem;
+                kItem.GetComponentInChildren<DropItem>().gameObject.AddComponent<SphereCollider>();
+                return kItem.gameObject;
+            });
+        }
+        EngineHost.RegisterPrefab("Ui/Item/GunChange", () =>
+        {
+            UIButton kButton = Root<UIButton>("GunChange");
+            Child<UISprite>(kButton, "WeaponIcon");
+            Child<UILabel>(kButton, "Label_Name");
+            Child<UILabel>(kButton, "Label_Count");
+            return kButton.gameObject;
+        });
+        EngineHost.RegisterPrefab("SkillEffect/Spear", () =>
+        {
+            Projectile kSpear = Root<Projectile>("Spear");
+            kSpear.gameObject.AddComponent<Rigidbody>();
+            return kSpear.gameObject;
+        });
+        EngineHost.RegisterPrefab("SkillEffect/RingLight", () => Root<DamageAround>("RingLight").gameObject);
+        EngineHost.RegisterPrefab("SkillEffect/Skill6", () => Root<DamageAround>("Skill6").gameObject);
+    }
+
+    // A monster prefab: its class, an Animation holding a clip for each clip field (one second long), a NavMeshAgent,
+    // and HitPoint colliders on the head, the upper body and the legs with their damage ratios (set from the table).
+    static void Monster<T>(string stPrefab) where T : ZombieBase
+    {
+        EngineHost.RegisterPrefab("Monsters/Prefabs/" + stPrefab, () =>
+        {
+            T kZombie = Root<T>(stPrefab);
+            Animation kAnimation = kZombie.gameObject.AddComponent<Animation>();
+            kZombie.gameObject.AddComponent<NavMeshAgent>();
+            foreach (System.Reflection.FieldInfo f in typeof(T).GetFields())
+            {
+                if (f.FieldType != typeof(AnimationClip)) continue;
+                AnimationClip kClip = new AnimationClip { name = f.Name, length = 1f };
+                kAnimation.AddClip(kClip, f.Name);
+                f.SetValue(kZombie, kClip);
+            }
+            SetIf(kZombie, "MotionSpeed", 1f);
+            SetIf(kZombie, "TurnSpeed", 120f);
+            List<ZombieBase.eleHitRatio> listRatio = new List<ZombieBase.eleHitRatio>();
+            HitBone(kZombie, "Bip01 Head", HitPoint.eHitPoint.Head, new Vector3(0f, 1.65f, 0f), new Vector3(0.3f, 0.3f, 0.3f), listRatio);
+            HitBone(kZombie, "Bip01 Spine1", HitPoint.eHitPoint.UpperBody, new Vector3(0f, 1.2f, 0f), new Vector3(0.6f, 0.6f, 0.4f), listRatio);
+            HitBone(kZombie, "Bip01 L Calf", HitPoint.eHitPoint.LowerBody, new Vector3(-0.15f, 0.45f, 0f), new Vector3(0.25f, 0.9f, 0.25f), listRatio);
+            HitBone(kZombie, "Bip01 R Calf", HitPoint.eHitPoint.LowerBody, new Vector3(0.15f, 0.45f, 0f), new Vector3(0.25f, 0.9f, 0.25f), null);
+            SetIf(kZombie, "damageRatio", listRatio);
+            return kZombie.gameObject;
+        });
+    }
+
+    static void HitBone(ZombieBase kZombie, string stBone, HitPoint.eHitPoint eHit, Vector3 vtPos, Vector3 vtSize, List<ZombieBase.eleHitRatio> listRatio)
+    {
+        HitPoint kHit = Child<HitPoint>(kZombie, stBone);
+        kHit.transform.localPosition = vtPos;
+        kHit.objectZombie = kZombie;
+        kHit.typeHit = eHit;
+        kHit.gameObject.AddComponent<BoxCollider>().size = vtSize;
+        if (listRatio != null) listRatio.Add(new ZombieBase.eleHitRatio { positionHit = eHit, damageRatio = 1f });
+    }
+
+    // A value the prefab tunes, on the classes that have the field.
+    static void SetIf(object target, string field, object value)
+    {
+        System.Reflection.FieldInfo f = target.GetType().GetField(field);
+        if (f != null && f.FieldType == value.GetType()) f.SetValue(target, value);
     }
 }

@@ -120,9 +120,12 @@ public class WeaponScript : MonoBehaviour
         }
     }
 
+    // 누르는 순간 한 발, 누르고 있는 동안 연사
     public void Fire(bool bPress)
     {
         m_bFire = bPress;
+        if (bPress)
+            Shoot();
     }
 
     public void DoAim()
@@ -193,7 +196,13 @@ public class WeaponScript : MonoBehaviour
     {
         CrossHairAngle = Mathf.Max(0f, CrossHairAngle - Time.deltaTime);
 
-        if (!m_bFire || m_bReloading || Time.time < m_fNextFireTime)
+        if (m_bFire)
+            Shoot();
+    }
+
+    void Shoot()
+    {
+        if (m_bReloading || Time.time < m_fNextFireTime || !gameObject.activeInHierarchy)
             return;
 
         WeaponManager kManager = MonoSingletone<WeaponManager>.Instance;

@@ -175,10 +175,7 @@ public class BarTop : UISingletone<BarTop>
 			}
 			else
 			{
-				bf = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
-				bf.Binder = new SaveTimeBinder();
-				ms = new System.IO.MemoryStream(System.Convert.FromBase64String(strSerialEnd));
-				kSaveTime = (System.DateTime)bf.Deserialize(ms);
+				kSaveTime = System.DateTime.FromBinary(long.Parse(strSerialEnd, System.Globalization.CultureInfo.InvariantCulture));
 				dTotalSecond = (System.DateTime.Now - kSaveTime).TotalSeconds;
 				iDisplayTime = System.Convert.ToInt32(strSerialBegin);
 				if(iDisplayTime - dTotalSecond > 0)
@@ -208,10 +205,7 @@ public class BarTop : UISingletone<BarTop>
 			}
 			else
 			{
-				bf = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
-				bf.Binder = new SaveTimeBinder();
-				ms = new System.IO.MemoryStream(System.Convert.FromBase64String(strSerialEnd));
-				kSaveTime = (System.DateTime)bf.Deserialize(ms);
+				kSaveTime = System.DateTime.FromBinary(long.Parse(strSerialEnd, System.Globalization.CultureInfo.InvariantCulture));
 				dTotalSecond = (System.DateTime.Now - kSaveTime).TotalSeconds;
 				iDisplayTime = System.Convert.ToInt32(strSerialBegin);
 				if (iDisplayTime - dTotalSecond > 0)
@@ -242,10 +236,7 @@ public class BarTop : UISingletone<BarTop>
 			}
 			else
 			{
-				bf = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
-				bf.Binder = new SaveTimeBinder();
-				ms = new System.IO.MemoryStream(System.Convert.FromBase64String(strSerialEnd));
-				kSaveTime = (System.DateTime)bf.Deserialize(ms);
+				kSaveTime = System.DateTime.FromBinary(long.Parse(strSerialEnd, System.Globalization.CultureInfo.InvariantCulture));
 				dTotalSecond = (System.DateTime.Now - kSaveTime).TotalSeconds;
 				iDisplayTime = System.Convert.ToInt32(strSerialBegin);
 				if (iDisplayTime - dTotalSecond > 0)
@@ -276,10 +267,7 @@ public class BarTop : UISingletone<BarTop>
 			}
 			else
 			{
-				bf = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
-				bf.Binder = new SaveTimeBinder();
-				ms = new System.IO.MemoryStream(System.Convert.FromBase64String(strSerialEnd));
-				kSaveTime = (System.DateTime)bf.Deserialize(ms);
+				kSaveTime = System.DateTime.FromBinary(long.Parse(strSerialEnd, System.Globalization.CultureInfo.InvariantCulture));
 				dTotalSecond = (System.DateTime.Now - kSaveTime).TotalSeconds;
 				iDisplayTime = System.Convert.ToInt32(strSerialBegin);
 				if (iDisplayTime - dTotalSecond > 0)
@@ -310,10 +298,7 @@ public class BarTop : UISingletone<BarTop>
 			}
 			else
 			{
-				bf = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
-				bf.Binder = new SaveTimeBinder();
-				ms = new System.IO.MemoryStream(System.Convert.FromBase64String(strSerialEnd));
-				kSaveTime = (System.DateTime)bf.Deserialize(ms);
+				kSaveTime = System.DateTime.FromBinary(long.Parse(strSerialEnd, System.Globalization.CultureInfo.InvariantCulture));
 				dTotalSecond = (System.DateTime.Now - kSaveTime).TotalSeconds;
 				iDisplayTime = System.Convert.ToInt32(strSerialBegin);
 				if (iDisplayTime - dTotalSecond > 0)

@@ -1,0 +1,108 @@
+using UnityEngine;
+using Xunit;
+
+public class LobbyTests
+{
+    // A new player's guest login from the intro, to the lobby with the tutorial's first step on screen.
+    static void Lobby()
+    {
+        Stage.Game(0);
+        EngineHost.Seconds(3f);
+        Tap("IntroMain/BtnGuest");
+        EngineHost.Seconds(3f);
+    }
+
+    static void Tap(string path)
+    {
+        GameObject go = GameObject.Find(path);
+        Assert.True(go != null, path);
+        EngineHost.Tap(go);
+        EngineHost.Frames(2);
+    }
+
+    static void NoErrors()
+    {
+        Assert.True(EngineHost.Errors.Count == 0, string.Join("\n", EngineHost.Errors));
+    }
+
+    static void Back()
+    {
+        EngineHost.PressKey(KeyCode.Escape);
+        EngineHost.Frames(2);
+    }
+
+    static void SkipTutorial()
+    {
+        Tap("m_kBtn_Skip");
+        Tap("LobbyMain/PageEventNotice/btnOK");
+    }
+
+    [Fact]
+    public void ANewPlayerIsLedThroughTheTutorialAndTheSkipNoticeCancelsOrConfirms()
+    {
+        Lobby();
+        NoErrors();
+        Assert.Equal(101, TutorialManager.instance.m_iStep);
+        Assert.Equal(1, PlayInformation.Instance.TutorialStep);
+        Tap("m_kBtnNextStep");
+        Assert.Equal(102, TutorialManager.instance.m_iStep);
+        Tap("m_kBtnNextStep");
+        Assert.Equal(103, TutorialManager.instance.m_iStep);
+        Assert.False(BarBottom.Instance.btnPageGun.isEnabled);
+
+        Tap("m_kBtn_Skip");
+        Assert.Equal(StringTable.Instance["Tutorial_Skip"], GameObject.Find("LobbyMain/PageEventNotice/labelDesc").GetComponent<UILabel>().text);
+        Tap("LobbyMain/PageEventNotice/btnNO");
+        Assert.False(PageEventNotice.Instance.IsShow);
+        Assert.Null(LobbyMain.Instance.curPopup);
+        Assert.Equal(103, TutorialManager.instance.m_iStep);
+
+        SkipTutorial();
+        Assert.Null(TutorialManager.instance);
+        Assert.Equal(6, PlayInformation.Instance.TutorialStep);
+        Assert.Null(GameObject.Find("m_kBtnNextStep"));
+        Assert.Same(SaleEventPopup.Instance, LobbyMain.Instance.curPopup);
+        NoErrors();
+    }
+
+    [Fact]
+    public void TheBackKeyWalksBackThePagesAndOnTheMainPageOpensAndClosesTheQuitPopup()
+    {
+        Lobby();
+        SkipTutorial();
+        Back();
+        Assert.False(SaleEventPopup.Instance.IsShow);
+        Tap("LobbyMain/BarBottom/btnPageAreaSelect");
+        Assert.Same(PageModeSelect.Instance, LobbyMain.Instance.curPage);
+        Tap("LobbyMain/PageModeSelect/m_kBtn_HellliftMode");
+        Assert.Same(PageHellLiftMode.Instance, LobbyMain.Instance.curPage);
+
+        Back();
+        Assert.Same(PageModeSelect.Instance, LobbyMain.Instance.curPage);
+        Assert.False(PageHellLiftMode.Instance.IsShow);
+        Back();
+        Assert.Same(PageMain.Instance, LobbyMain.Instance.curPage);
+        Assert.True(PageMain.Instance.IsShow && BarBottom.Instance.IsShow);
+        Back();
+        Assert.True(CommonPopup.Instance.IsShow);
+        Back();
+        Assert.False(CommonPopup.Instance.IsShow);
+        Assert.True(PageMain.Instance.IsShow);
+        Assert.False(EngineHost.QuitRequested);
+        NoErrors();
+    }
+
+    [Fact]
+    public void ALanguagePickedInTheOptionsRelabelsTheLobby()
+    {
+        Lobby();
+        SkipTutorial();
+        Tap("LobbyMain/BarBottom/btnOption");
+        Assert.Same(GameOption.Instance, LobbyMain.Instance.curPopup);
+        Tap("LobbyMain/GameOption/btnLanguage");
+        Tap("LobbyMain/GameOption/LanguageSelect/listLanguage0/btnArea");
+        Assert.Equal(eLanguageType.Korea, PlayInformation.Instance.language);
+        Assert.Equal("로그아웃 하시겠습니까?", GameObject.Find("LobbyMain/GameOption/btnLogout/labelLogout").GetComponent<UILabel>().text);
+        NoErrors();
+    }
+}
