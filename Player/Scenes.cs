@@ -25,11 +25,12 @@ public static partial class Scenes
         LobbyPrefabs();
     }
 
-    // The objects every scene starts from: the tables, and the platform and device faces that stay across scenes.
+    // The objects every scene starts from: the platform face first (the SDK runs its requests on the first
+    // MonoBehaviour it finds, and this one stays across scenes), the tables, and the device face.
     static void Common()
     {
-        Root<TableIndex>("TableIndex");
         if (AObsanorPlatform.R() == null) Object.Instantiate(Resources.Load("SystemPrefab/@obsanor_platform"));
+        Root<TableIndex>("TableIndex");
         if (AJavaPlugin.R() == null) Root<AJavaPlugin>("AJavaPlugin");
     }
 

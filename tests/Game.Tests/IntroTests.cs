@@ -24,6 +24,7 @@ public class IntroTests
         EngineHost.Seconds(4f);
         Assert.Equal(1, Application.loadedLevel);
         Assert.Equal(stUser, AObsanorPlatform.R().GetUserID());
+        Assert.Empty(EngineHost.Errors);
     }
 
     [Fact]

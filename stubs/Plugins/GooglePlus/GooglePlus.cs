@@ -1,5 +1,6 @@
 // Stand-in of the GooglePlus (Google Play Games) plug-in, written from Client.cs's calls. No Google account is signed in
-// here: Init's silent sign-in and SignIn report a failed connection; the games-services screens show nothing.
+// here unless a test's own call signs one in (signInForTest): else Init's silent sign-in and SignIn report a failed
+// connection. The games-services screens show nothing; loading achievements or gift counts answers that none are known.
 using System;
 using UnityEngine;
 
@@ -14,26 +15,32 @@ public static class GooglePlus
 	public static event Action<string> onGetGiftCountsEvent;
 	public static event Action<string> onDeviceGoogleAccountsEvent;
 
-	static void ConnectionFailed()
+	static string ms_stAccount, ms_stToken;
+
+	// Only a test's own call signs a Google account in (null signs it out).
+	public static void signInForTest(string stAccount) { ms_stAccount = stAccount; ms_stToken = stAccount == null ? null : Guid.NewGuid().ToString("N"); }
+
+	static void Connect()
 	{
-		if (onConnectionFailedEvent != null) onConnectionFailedEvent();
+		if (ms_stAccount != null) { if (onConnectedEvent != null) onConnectedEvent(ms_stAccount, ms_stToken); }
+		else if (onConnectionFailedEvent != null) onConnectionFailedEvent();
 	}
 
 	public static void Init(string stObjectName)
 	{
 		UnityEngine.Object.DontDestroyOnLoad(new GameObject(stObjectName));
-		ConnectionFailed();
+		Connect();
 	}
 
 	public static bool IsConnected() { return false; }
-	public static void SignIn() { ConnectionFailed(); }
+	public static void SignIn() { Connect(); }
 	public static void SignOut() { }
 	public static void Disconnect() { }
-	public static string GetAccountName() { return string.Empty; }
-	public static string GetAccessToken() { return string.Empty; }
-	public static string GetDeviceGoogleAccounts() { return string.Empty; }
+	public static string GetAccountName() { return ms_stAccount ?? string.Empty; }
+	public static string GetAccessToken() { return ms_stToken ?? string.Empty; }
+	public static string GetDeviceGoogleAccounts() { return ms_stAccount ?? string.Empty; }
 
-	public static void LoadAchievements() { }
+	public static void LoadAchievements() { if (onLoadAchievementsEvent != null) onLoadAchievementsEvent(string.Empty); }
 	public static void ShowAchievements() { }
 	public static void UnlockAchievement(string achievementId) { }
 	public static void IncrementAchievement(string achievementId, int numSteps) { }
@@ -41,7 +48,7 @@ public static class GooglePlus
 	public static void ShowAllLeaderBoards() { }
 	public static void SubmitScoreLeaderBoard(string leaderboardId, long score) { }
 	public static void ShowGiftActivity(string type, string description, string payload, string iconResName, int lifeTime) { }
-	public static void GetGiftCounts() { }
+	public static void GetGiftCounts() { if (onGetGiftCountsEvent != null) onGetGiftCountsEvent(string.Empty); }
 	public static void ShowQuests() { }
 	public static void SubmitEvent(string eventId, int incrementAmount) { }
 }

@@ -1,7 +1,8 @@
 // Stand-in of Prime31's plug-ins (IAP combo over Google Play billing, Facebook combo), written from the calls of BillingClient
 // (002_Assets __external__/some/file.cs, which names IAP without a using: the SDK's copy of the IAP combo is global),
 // Client.cs and Facebook.cs. The store answers unpaid: a purchase comes back cancelled unless a test has called
-// IAP.payForTest(true). Facebook is never signed in: a login reports failure.
+// IAP.payForTest(true). Facebook is not signed in (a login reports failure) unless a test's own call signs a profile in
+// (FacebookCombo.signInForTest): then a login opens the session and the Graph "me" request answers that profile's JSON.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -39,11 +40,14 @@ public static class IAP
 		}
 		purchase.orderId = "GPA." + Guid.NewGuid().ToString("N").Substring(0, 20);
 		purchase.purchaseToken = Guid.NewGuid().ToString("N");
+		// The store keeps a paid purchase among the owned items until the game consumes it.
+		androidPurchasedItems.Add(new GooglePurchase { orderId = purchase.orderId, productId = productId, developerPayload = developerPayload, purchaseToken = purchase.purchaseToken });
 		completionHandler(true, purchase);
 	}
 
 	public static void consumePurchase(string productId)
 	{
+		androidPurchasedItems.RemoveAll(p => p.productId == productId);
 		if (_consumeCompletionAction != null) _consumeCompletionAction(true, productId);
 	}
 }
@@ -81,9 +85,15 @@ namespace Prime31
 	{
 		public static void init() { }
 
+		internal static string ms_stMe;
+
+		// Only a test's own call signs a Facebook profile in (its Graph "me" JSON; null signs it out).
+		public static void signInForTest(string stMeJson) { ms_stMe = stMeJson; }
+
 		public static void loginWithReadPermissions(string[] permissions)
 		{
-			if (FacebookManager.loginFailedEvent != null) FacebookManager.loginFailedEvent(new P31Error("Not signed in to Facebook"));
+			if (ms_stMe != null) { if (FacebookManager.sessionOpenedEvent != null) FacebookManager.sessionOpenedEvent(); }
+			else if (FacebookManager.loginFailedEvent != null) FacebookManager.loginFailedEvent(new P31Error("Not signed in to Facebook"));
 		}
 
 		public static void logout() { }
@@ -95,7 +105,8 @@ namespace Prime31
 
 		public void graphRequest(string graphPath, Action<string, object> completionHandler)
 		{
-			completionHandler("Not signed in to Facebook", null);
+			if (FacebookCombo.ms_stMe != null && graphPath == "me") completionHandler(null, FacebookCombo.ms_stMe);
+			else completionHandler("Not signed in to Facebook", null);
 		}
 	}
 }

@@ -1,5 +1,6 @@
-// Stand-in of the Tapjoy plug-in (the offerwall), written from ATapjoy's calls. There is no offerwall here: a shown
-// offerwall closes at once, nothing is earned and the balance is 0.
+// Stand-in of the Tapjoy plug-in (the offerwall), written from ATapjoy's calls. There is no offerwall here: Connect (the
+// plug-in's start-up) succeeds, a shown offerwall closes at once, nothing is earned unless a test's own call says so
+// (earnForTest: the next offerwall earns that much), and the balance is 0.
 using System;
 
 namespace TapjoyUnity
@@ -16,10 +17,23 @@ namespace TapjoyUnity
 		public static event Action<string> OnGetCurrencyBalanceResponseFailure;
 		public static event Action<string, int> OnEarnedCurrency;
 
+		static int ms_iEarn;
+
+		// Only a test's own call makes the next offerwall earn currency.
+		public static void earnForTest(int amount) { ms_iEarn = amount; }
+
+		public static void Connect()
+		{
+			if (OnConnectSuccess != null) OnConnectSuccess();
+		}
+
 		public static void ShowOffers()
 		{
 			if (OnViewWillOpen != null) OnViewWillOpen(0);
 			if (OnViewDidClose != null) OnViewDidClose(0);
+			int iEarn = ms_iEarn;
+			ms_iEarn = 0;
+			if (iEarn > 0 && OnEarnedCurrency != null) OnEarnedCurrency("Points", iEarn);
 		}
 
 		public static void GetCurrencyBalance()

@@ -220,6 +220,7 @@ public class AJavaPlugin : MonoBehaviour
 				}
 			}
 		}
+		m_stPushEventParam = string.Empty;
 	}
 
 	void Start()

@@ -307,6 +307,9 @@ public class AObsanorPlatform : MonoBehaviour
 	{
 		if(0 < m_listCashItem.Count)
 			return;
+		// 목록 요청은 스토어에 남은 (소비되지 않은) 결제를 다시 청구하므로 결제 결과를 받을 곳을 둔다.
+		BillingClient.instance.OnResponsePurchaseConsumableProductSuccess = OnPurchaseSuccess;
+		BillingClient.instance.OnResponsePurchaseConsumableProductFail = OnPurchaseFail;
 		BillingClient.instance.productList(BillingData(), OnProductList, OnResultMessage);
 	}
 

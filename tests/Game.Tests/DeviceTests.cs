@@ -1,0 +1,97 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+// Job 29: the device helpers: AJavaPlugin (locale, country table, online check, push rewards, start time), ATapjoy's
+// offerwall and AMoviePlayer.
+public class DeviceTests
+{
+    static void GuestLogin()
+    {
+        Stage.Game(0);
+        EngineHost.Seconds(3f);
+        EngineHost.Tap(GameObject.Find("IntroMain/BtnGuest"));
+        EngineHost.Seconds(3f);
+    }
+
+    static int Cash()
+    {
+        AObsanorPlatform.R().BillingBonus(0, "", "B1", true);
+        EngineHost.Seconds(1f);
+        return AObsanorPlatform.R().GetTotalCash();
+    }
+
+    [Fact]
+    public void TheIntroReadsTheDeviceLocaleTheCountryTableAndAStartTime()
+    {
+        Stage.Game(0);
+        EngineHost.Seconds(1f);
+        AJavaPlugin kJava = AJavaPlugin.R();
+        Assert.Equal("en", kJava.GetLanguage());
+        Assert.Equal(840, kJava.GetCountryCode());
+        Assert.Equal("KR", kJava.GetCountrycode(410));
+        Assert.Equal("Korea", kJava.GetCountryName(410));
+        Assert.Equal("un", kJava.GetCountrycode(1));
+        Assert.Equal("UN", kJava.GetCountryName("ZZ"));
+        Assert.Equal(0, kJava.GetCountryCode("Code"));
+        Assert.True(kJava.IsOnline());
+        Assert.InRange((DateTime.Now - kJava.GetStarTime()).TotalMinutes, 0, 1);
+    }
+
+    [Fact]
+    public void APushRewardPaysItsCashGoldAndEnergyOnce()
+    {
+        GuestLogin();
+        PlayInformation kInfo = PlayInformation.Instance;
+        int iGold = kInfo.gold, iAp = kInfo.ap;
+        AJavaPlugin.R().JavaCallBack("push_param|cash|5|gold|100|energy|2");
+        for (int i = 0; i < 2; ++i)
+        {
+            AJavaPlugin.R().RewardPushAlarm();
+            EngineHost.Seconds(1f);
+        }
+        Assert.Equal(iGold + 100, kInfo.gold);
+        Assert.Equal(iAp + 2, kInfo.ap);
+        Assert.Equal(5, Cash());
+    }
+
+    [Fact]
+    public void TheOfferwallOpensOnlyWhenConnectedAndItsEarningsBecomeCash()
+    {
+        GuestLogin();
+        ATapjoy kTapjoy = Stage.Add<ATapjoy>("ATapjoy");
+        try
+        {
+            TapjoyUnity.Tapjoy.earnForTest(7);
+            kTapjoy.ShowOffers();
+            Assert.Equal(0, Cash());
+
+            TapjoyUnity.Tapjoy.Connect();
+            kTapjoy.ShowOffers();
+            EngineHost.Seconds(1f);
+            Assert.Equal(7, Cash());
+            kTapjoy.ShowOffers();
+            Assert.Equal(7, Cash());
+            Assert.False(Stage.Field<bool>(kTapjoy, "m_bOfferTransition"));
+        }
+        finally { TapjoyUnity.Tapjoy.earnForTest(0); UnityEngine.Object.Destroy(kTapjoy.gameObject); EngineHost.Step(); }
+    }
+
+    [Fact]
+    public void AStageMoviePlaysThenLetsTheGamePauseAgain()
+    {
+        Stage.Load(() =>
+        {
+            Stage.Add<AMoviePlayer>("AMoviePlayer");
+            Stage.Add<FpsUiProcess>("FpsUiProcess");
+        });
+        FpsUiProcess kUi = MonoSingletone<FpsUiProcess>.Instance;
+        kUi.bAndroidPause = false;
+        AMoviePlayer.R().Play("https://movies.example/movie/Sidonai.mp4");
+        EngineHost.Step();
+        Assert.True(AMoviePlayer.R().IsPlaying());
+        EngineHost.Seconds(0.6f);
+        Assert.False(AMoviePlayer.R().IsPlaying());
+        Assert.True(kUi.bAndroidPause);
+    }
+}
