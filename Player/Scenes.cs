@@ -53,6 +53,6 @@ public static partial class Scenes
     {
         GameObject go = new GameObject(name);
         go.transform.parent = parent.transform;
-        return go.AddComponent<T>();
+        return typeof(T) == typeof(Transform) ? go.GetComponent<T>() : go.AddComponent<T>();
     }
 }

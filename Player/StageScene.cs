@@ -19,6 +19,8 @@ public static partial class Scenes
         Root<ZombieSpawnChapter>("ZombieSpawnChapter");
         Root<FPSMouseInputValue>("FPSMouseInputValue");
         if (bInfinite) Root<AEndlessDungeon>("AEndlessDungeon");
+        // The ranking client lives from the lobby on (DontDestroyOnLoad); GameResult sends to it unchecked.
+        if (ANetwork.R() == null) Root<ANetwork>("ANetwork");
 
         // The player: zombies aim at it and send it ApplyDamage; the camera is where the guns aim from.
         FPScontroller kPlayer = Root<FPScontroller>("Player");
@@ -36,16 +38,46 @@ public static partial class Scenes
             kPoint.position = new Vector3(-4f + 4f * i, 0f, 15f);
             listPoint.Add(kPoint);
         }
+        // The boss markers (the bosses' Positions: [0] where a boss starts) and the boss stage's projectile spawners.
+        List<Transform> listBoss = new List<Transform>();
+        listBoss.Add(Marker(kSpawn, "BossStart", DummyPosition.DmyTag.BossStart, new Vector3(0f, 0f, 20f)));
+        listBoss.Add(Marker(kSpawn, "BossSet", DummyPosition.DmyTag.BossSet, new Vector3(0f, 0f, 19.5f)));
+        for (int i = 0; i < 2; ++i)
+        {
+            listBoss.Add(Marker(kSpawn, "BossRange" + i, DummyPosition.DmyTag.BossRange, new Vector3(-6f + 12f * i, 0f, 18f)));
+            listBoss.Add(Marker(kSpawn, "BossMelee" + i, DummyPosition.DmyTag.BossMelee, new Vector3(-1f + 2f * i, 0f, 4f)));
+            listBoss.Add(Marker(kSpawn, "BabySpawn" + i, DummyPosition.DmyTag.BabySpawn, new Vector3(-4f + 8f * i, 0f, 14f)));
+        }
+        Transform kBarrel = Marker(kSpawn, "SpawnBarrel", DummyPosition.DmyTag.SpawnObject, new Vector3(0f, 4f, 20f));
+        Transform kMissile = Marker(kSpawn, "SpawnMissile", DummyPosition.DmyTag.SpawnObjectB, new Vector3(0f, 6f, 20f));
+        Transform kCenter = Child<Transform>(kSpawn, "BarrelCenter").gameObject.transform;     // the barrels land where the boss charges
+        kCenter.position = new Vector3(0f, 0f, 6f);
+        Spawner(kBarrel, SpawnTargetProjectile.TargetType.Object, "Barrel", 6f).center = kCenter;
+        Spawner(kMissile, SpawnTargetProjectile.TargetType.PlayerObject, "Missile", 1f);
+        listBoss.Add(kBarrel);
+        listBoss.Add(kMissile);
+        kSpawn.BossPositionList.AddRange(listBoss);
+
         // Stages 100..104 (MapTable StageIndex): the table's monsters, then the result when they are all dead.
         int[][] arMonsters = { new[] { 1, 1, 1 }, new[] { 1, 2, 1, 2 }, new[] { 2, 3, 1, 4 }, new[] { 3, 4, 5, 2 }, new[] { 1, 2, 10 } };
         for (int i = 0; i < arMonsters.Length; ++i)
         {
             TimeZombieGenerate kTime = new TimeZombieGenerate();
             for (int j = 0; j < arMonsters[i].Length; ++j)
-                kTime.spawnList.Add(new TimeZombieGenerate.SpawnData { zombieIndex = arMonsters[i][j], tiemDelay = j == 0 ? 0f : 1f, zombePosition = listPoint[j % 3] });
+            {
+                bool bBoss = arMonsters[i][j] >= 10;     // MonsterTable 10..13: the bosses
+                kTime.spawnList.Add(new TimeZombieGenerate.SpawnData { zombieIndex = arMonsters[i][j], tiemDelay = j == 0 ? 0f : 1f, zombePosition = bBoss ? listBoss[0] : listPoint[j % 3], isBoss = bBoss, bossPositions = bBoss ? listBoss : null });
+            }
             EventZombieGenerate kResult = new EventZombieGenerate();
             kResult.eventList.Add(new EventZombieGenerate.EventData { eventKind = EventZombieGenerate.Event.ResultShow, isSuccess = true, delayStart = 1f });
             kSpawn.listGenDatas.Add(new ZombieSpawnManager.ZombieGenData { index = 100 + i, listZombieGen = new List<BaseZombieGenerate> { kTime, kResult } });
+            // The boss stage opens with a line of the story.
+            if (i == arMonsters.Length - 1)
+            {
+                EventZombieGenerate kDialog = new EventZombieGenerate();
+                kDialog.eventList.Add(new EventZombieGenerate.EventData { eventKind = EventZombieGenerate.Event.Dialog, textName = "Eaat", textDialog = "You will not leave this place alive.", duration = 4f });
+                kSpawn.listGenDatas[kSpawn.listGenDatas.Count - 1].listZombieGen.Insert(0, kDialog);
+            }
         }
 
         PlayMain kMain = Root<PlayMain>("PlayMain");
@@ -77,7 +109,8 @@ public static partial class Scenes
         Child<GameHealth>(kMain, "GameHealth");
         Child<GameMessage>(kMain, "GameMessage");
         Child<FadeUi>(kMain, "FadeUi");
-        Child<SniperAimUi>(kMain, "SniperAimUi");
+        SniperAimUi kAim = Child<SniperAimUi>(kMain, "SniperAimUi");
+        kAim.AimSprites.Add(new SniperAimUi.AimSpritePair { name = "Sniper", sprite = Child<UITexture>(kAim, "Sniper") });
         UiCrosshair kCross = Child<UiCrosshair>(kMain, "UiCrosshair");
         kCross.m_kCrosshairAuto = Child<AUICrossHairAuto>(kCross, "CrosshairAuto");
 
@@ -86,7 +119,9 @@ public static partial class Scenes
         Fill(kShow.DamageObject, "spriteDamage", 4);
         kShow.HpObject = Child<HpProcess>(kMain, "HpProcess");
 
-        Child<Dialog>(kMain, "Dialog").gameObject.SetActive(false);
+        Dialog kDialogUi = Child<Dialog>(kMain, "Dialog");
+        kDialogUi.gameObject.AddComponent<UIPanel>();
+        kDialogUi.gameObject.SetActive(false);
         Child<GameOption>(kMain, "GameOption").gameObject.SetActive(false);
         Child<EventQuestPopup>(kMain, "EventQuestPopup").gameObject.SetActive(false);
 
@@ -118,6 +153,35 @@ public static partial class Scenes
             PlayerAbility kAbility = Root<PlayerAbility>("PlayerAbility");
             for (Ability.Kind e = Ability.Kind.HealthPoint; e < Ability.Kind.Max; ++e) kAbility.listAbility.Add(new Ability { kind = e });
             return kAbility.gameObject;
+        });
+        // The sniper looks through its scope when it aims.
+        EngineHost.RegisterPrefab("Guns/Sniper_M82", () =>
+        {
+            WeaponScript kGun = Root<WeaponScript>("Sniper_M82");
+            kGun.WeaponKind = WeaponScript.WeaponType.Sniper;
+            kGun.useAim = true;
+            kGun.gameObject.AddComponent<SniperScope>();
+            return kGun.gameObject;
+        });
+        // The monsters' projectiles: a shot that flies to its target and hurts it there, a missile that does the same
+        // on a curve, and a barrel that lands by the player and bursts when shot, hurting the monsters around it.
+        EngineHost.RegisterPrefab("Effect/Projectile", () =>
+        {
+            TargetProjectile kShot = Root<TargetProjectile>("Projectile");
+            kShot.gameObject.AddComponent<ASelfDestroyer>();
+            return kShot.gameObject;
+        });
+        EngineHost.RegisterPrefab("Effect/Missile", () => Curve("Missile", TargetProjectileCurve.TargetReachKind.ReachDamage).gameObject);
+        EngineHost.RegisterPrefab("Effect/Barrel", () =>
+        {
+            TargetProjectileCurve kBarrel = Curve("Barrel", TargetProjectileCurve.TargetReachKind.ReachHit);
+            CollProjectile kColl = Child<CollProjectile>(kBarrel, "Coll");
+            kColl.gameObject.AddComponent<SphereCollider>().radius = 0.5f;
+            kColl.health = 10;
+            kColl.radius = 5f;
+            kColl.damage = 200;
+            kColl.effectExplosion = Child<ASelfDestroyer>(kColl, "Explosion").gameObject;
+            return kBarrel.gameObject;
         });
         // MonsterTable's prefabs, and the allies of the active skills A0 and A1.
         Monster<ZombieScript>("Zombie");
@@ -190,8 +254,34 @@ public static partial class Scenes
             HitBone(kZombie, "Bip01 L Calf", HitPoint.eHitPoint.LowerBody, new Vector3(-0.15f, 0.45f, 0f), new Vector3(0.25f, 0.9f, 0.25f), listRatio);
             HitBone(kZombie, "Bip01 R Calf", HitPoint.eHitPoint.LowerBody, new Vector3(0.15f, 0.45f, 0f), new Vector3(0.25f, 0.9f, 0.25f), null);
             SetIf(kZombie, "damageRatio", listRatio);
+            GameObject goShot = (GameObject)Resources.Load("Effect/Projectile");
+            SetIf(kZombie, "RangeEffect", goShot);
+            SetIf(kZombie, "RangeEffect2", goShot);
+            if (kZombie is ZombieAracrotos) (kZombie as ZombieAracrotos).babyObject = ((GameObject)Resources.Load("Monsters/Prefabs/ZombieAracrotosBaby")).GetComponent<ZombieAracrotosBaby>();
+            // The sentry shoots what comes within its range (a squared length), a few shots at a time.
+            if (kZombie is ZombieGunAttackerSentry) { (kZombie as ZombieGunAttackerSentry).RangeAttackLength = 900f; (kZombie as ZombieGunAttackerSentry).AttackCount = 3; }
+            // Belzebub's caster heals the hurt around it (else it shoots) or calls two zombies.
+            if (kZombie is ZombieBelzebubCaster) (kZombie as ZombieBelzebubCaster).Skills = new List<ZombieBelzebubCaster.SkillData> {
+                new ZombieBelzebubCaster.SkillData { kind = ZombieBelzebubCaster.CastAttackKind.HealRange, damage = 50, speed = 20 },
+                new ZombieBelzebubCaster.SkillData { kind = ZombieBelzebubCaster.CastAttackKind.Summon, lists = new List<int> { 1, 2 } } };
+            if (kZombie is ZombieEaat)
+            {
+                // Eaat calls its babies in three groups.
+                ZombieBabySpawn kBaby = kZombie.gameObject.AddComponent<ZombieBabySpawn>();
+                for (int i = 0; i < 3; ++i) kBaby.genList.Add(new ZombieBabySpawn.ZombieGroup { index = i, zombieList = new List<int> { 1, 2 } });
+                (kZombie as ZombieEaat).babySpawn = kBaby;
+            }
             return kZombie.gameObject;
         });
+    }
+
+    static TargetProjectileCurve Curve(string stName, TargetProjectileCurve.TargetReachKind eKind)
+    {
+        TargetProjectileCurve kCurve = Root<TargetProjectileCurve>(stName);
+        kCurve.kind = eKind;
+        kCurve.curveTarget = new AnimationCurve(new Keyframe(0f, 0f, 1f, 1f), new Keyframe(1f, 1f, 1f, 1f));
+        kCurve.LimitTime = 30f;
+        return kCurve;
     }
 
     static void HitBone(ZombieBase kZombie, string stBone, HitPoint.eHitPoint eHit, Vector3 vtPos, Vector3 vtSize, List<ZombieBase.eleHitRatio> listRatio)
@@ -202,6 +292,26 @@ public static partial class Scenes
         kHit.typeHit = eHit;
         kHit.gameObject.AddComponent<BoxCollider>().size = vtSize;
         if (listRatio != null) listRatio.Add(new ZombieBase.eleHitRatio { positionHit = eHit, damageRatio = 1f });
+    }
+
+    static Transform Marker(Component parent, string name, DummyPosition.DmyTag eTag, Vector3 vtPos)
+    {
+        DummyPosition kMarker = Child<DummyPosition>(parent, name);
+        kMarker.Tag = eTag;
+        kMarker.transform.position = vtPos;
+        return kMarker.transform;
+    }
+
+    // A boss's projectile spawner: it throws its prefab (a curve toward the target) every few seconds while enabled.
+    static SpawnTargetProjectile Spawner(Transform kMarker, SpawnTargetProjectile.TargetType eType, string stPrefab, float fTime)
+    {
+        SpawnTargetProjectile kSpawner = kMarker.gameObject.AddComponent<SpawnTargetProjectile>();
+        kSpawner.type = eType;
+        kSpawner.spwanObject = ((GameObject)Resources.Load("Effect/" + stPrefab)).GetComponent<TargetProjectileCurve>();
+        kSpawner.timeMin = kSpawner.timeMax = fTime;
+        kSpawner.speedMin = kSpawner.speedMax = 2f;
+        kSpawner.Radius = 1f;
+        return kSpawner;
     }
 
     // A value the prefab tunes, on the classes that have the field.

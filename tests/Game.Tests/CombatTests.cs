@@ -1,0 +1,163 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Bosses, enemy gunners, their projectiles, the player's weapons and HUD, the story dialog and the infinite mode, from
+// the stage scene started as PlayMain's direct start does.
+public class CombatTests
+{
+    // Stage 104 (the boss stage) with its boss (MonsterTable 10, Eaat) or another monster in its place at the markers.
+    static ZombieBase Boss(int iMonster, bool bOurTeam = false)
+    {
+        Stage.Game(2);
+        ZombieSpawnManager kSpawn = ZombieSpawnManager.Instance;
+        kSpawn.StopAllCoroutines();
+        TimeZombieGenerate kTime = (TimeZombieGenerate)kSpawn.listGenDatas.Last().listZombieGen[1];
+        kTime.spawnList.RemoveRange(0, 2);
+        kTime.spawnList[0].zombieIndex = iMonster;
+        kTime.spawnList[0].isOurTeam = bOurTeam;
+        kSpawn.StartZombieGen(104);
+        while (kSpawn.ZombieCount == 0) EngineHost.Step();   // after the stage's dialog
+        EngineHost.Seconds(1f);
+        return kSpawn.GetZombieList().First();
+    }
+
+    static void Fire(Vector3 vtAt)
+    {
+        Camera.main.transform.LookAt(vtAt);
+        GameObject goFire = MonoSingletone<FpsUiProcess>.Instance.btnFire.gameObject;
+        goFire.SendMessage("OnPress", true);
+        goFire.SendMessage("OnPress", false);
+        EngineHost.Seconds(0.4f);
+    }
+
+    static Vector3 Part(ZombieBase kZombie, HitPoint.eHitPoint eHit)
+    {
+        return kZombie.GetComponentsInChildren<HitPoint>().First(h => h.typeHit == eHit).transform.position;
+    }
+
+    [Theory]
+    [InlineData(10)]    // Eaat: its markers, babies and projectile spawners
+    [InlineData(12)]    // Aracrotos: lays its babies (the baby's prefab)
+    [InlineData(13)]    // Sydonai: comes down to its set marker first
+    [InlineData(9)]     // Belzebub's caster: its spells
+    [InlineData(6)]     // the sentry gunner: shoots from where it stands
+    public void ABossSpawnsAtItsMarkersHurtsThePlayerAndDiesToItsShots(int iMonster)
+    {
+        ZombieBase kBoss = Boss(iMonster);
+        Assert.Equal(ZombieSpawnManager.Instance.BossPositionList[0], kBoss.Positions[0]);
+        for (int i = 0; i < 40 && PlayerDamageSingle.Instance.HealthRatio == 1f; ++i) EngineHost.Seconds(1f);
+        Assert.True(PlayerDamageSingle.Instance.HealthRatio < 1f);
+        Assert.Empty(EngineHost.Errors);
+
+        PlayerDamageSingle.Instance.ResetHp(1000);   // the player lives on to shoot
+        WeaponManager.Instance.IsFireEnable = true;
+        kBoss.Health = 1;
+        for (int i = 0; i < 20 && !kBoss.IsDieState; ++i) Fire(Part(kBoss, HitPoint.eHitPoint.UpperBody));
+        Assert.True(kBoss.IsDieState);
+        EngineHost.Seconds(6f);
+        Assert.DoesNotContain(kBoss, ZombieSpawnManager.Instance.GetZombieList());
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void ABossTakesShotsByBodyPartLessItsDefense()
+    {
+        ZombieBase kBoss = Boss(10);
+        kBoss.StopAllCoroutines();
+        kBoss.transform.position = new Vector3(0f, 0f, 5f);
+        int iHealth = kBoss.Health;
+        Fire(Part(kBoss, HitPoint.eHitPoint.Head));
+        Assert.Contains(iHealth - kBoss.Health, new[] { 18, 36 });    // the pistol's 20 less Eaat's defense 0.1 (critical x2)
+        Assert.Equal(1, PlayInformation.Instance.StageRecord[HitPoint.eHitPoint.Head]);
+    }
+
+    // The sentry's shot flies to the player and takes its damage there, once; then it is gone.
+    [Fact]
+    public void AGunnersShotHurtsThePlayerByItsDamageWhenItArrives()
+    {
+        ZombieBase kSentry = Boss(6);
+        TargetProjectile kShot = null;
+        for (int i = 0; i < 400 && kShot == null; ++i) { EngineHost.Step(); kShot = Object.FindObjectOfType<TargetProjectile>(); }
+        Assert.Same(PlayerDamageSingle.Instance.gameObject, kShot.Target);
+        float fHealth = PlayerDamageSingle.Instance.HealthRatio;
+        EngineHost.Seconds(kShot.Length * 0.5f);
+        Assert.Equal(fHealth, PlayerDamageSingle.Instance.HealthRatio);
+        while (kShot) EngineHost.Step();
+        Assert.True(PlayerDamageSingle.Instance.HealthRatio < fHealth);
+    }
+
+    // Eaat's barrels land by the player without hurting it; a shot bursts one, hurting the monsters around it.
+    [Fact]
+    public void ABarrelLandsHarmlesslyAndBurstsWhenShot()
+    {
+        ZombieBase kBoss = Boss(10);
+        kBoss.StopAllCoroutines();      // it stands: no babies, no blows, only its barrels come
+        EngineHost.Seconds(10f);
+        CollProjectile kBarrel = ZombieSpawnManager.Instance.GetProjectTileList().First();
+        Assert.Equal(1f, PlayerDamageSingle.Instance.HealthRatio);
+        kBoss.transform.position = kBarrel.transform.position + Vector3.forward * 2f;
+        int iHealth = kBoss.Health;
+        for (int i = 0; i < 20 && kBarrel; ++i) Fire(kBarrel.transform.position);
+        Assert.True(kBoss.Health < iHealth - 100);
+        Assert.False(kBarrel);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void TheGunButtonSwitchesToTheSniperWhoseAimShowsTheScope()
+    {
+        Stage.Game(2);
+        PlayInformation.Instance.BuyGun(5, false);  // WeaponTable 5: Sniper_M82
+        PlayInformation.Instance.SubWeapon(5);
+        PlayInformation.Instance.Save();
+        Stage.Game(2, true);
+        EngineHost.Seconds(1f);
+        FpsUiProcess kUi = MonoSingletone<FpsUiProcess>.Instance;
+        EngineHost.Tap(kUi.btnAim.gameObject);      // the pistol has no aim
+        Assert.False(WeaponManager.Instance.SelectedWeapon.aimed);
+        EngineHost.Tap(kUi.btnGunChange.gameObject);
+        EngineHost.Seconds(1f);
+        Assert.Equal(WeaponScript.WeaponType.Sniper, WeaponManager.Instance.SelectedWeapon.WeaponKind);
+
+        EngineHost.Tap(kUi.btnAim.gameObject);
+        EngineHost.Step();
+        Assert.True(UISingletone<SniperAimUi>.Instance.AimSprites[0].sprite.enabled);
+        Assert.Equal(15f, Camera.main.fieldOfView);
+        EngineHost.Tap(kUi.btnAim.gameObject);
+        EngineHost.Step();
+        Assert.False(UISingletone<SniperAimUi>.Instance.AimSprites[0].sprite.enabled);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void TheBossStagesDialogTypesItsLineAndHides()
+    {
+        Stage.Game(2);
+        ZombieSpawnManager.Instance.StopAllCoroutines();
+        ZombieSpawnManager.Instance.StartZombieGen(104);
+        EngineHost.Seconds(2f);
+        Dialog kDialog = UISingletone<Dialog>.Instance;
+        Assert.True(kDialog.gameObject.activeSelf);
+        EngineHost.Seconds(2f);
+        Assert.Equal("You will not leave this place alive.", Stage.Field<UILabel>(kDialog, "labelText").text);
+        EngineHost.Seconds(6f);
+        Assert.False(kDialog.IsShow);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void AnInfiniteRoundAdvancesWhenItsMonstersDie()
+    {
+        Stage.Game(9);
+        EngineHost.Seconds(1f);
+        Assert.Equal(1, AEndlessDungeon.R().Round);
+        for (int i = 0; i < 60 && AEndlessDungeon.R().Round == 1; ++i)
+        {
+            EngineHost.Seconds(1f);
+            ZombieSpawnManager.Instance.GetZombieList().FindAll(z => !z.IsDieState).ForEach(z => z.GetDamage(HitPoint.eHitPoint.Head, new DamageInfo { Damage = 10000, Team = -1 }));
+        }
+        Assert.Equal(2, AEndlessDungeon.R().Round);
+        Assert.Empty(EngineHost.Errors);
+    }
+}
