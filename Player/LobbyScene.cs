@@ -16,20 +16,29 @@ public static partial class Scenes
 
         Page<PageMain>(kLobby, "PageMain");
         Page<PageModeSelect>(kLobby, "PageModeSelect");
-        Page<PageAreaSelect>(kLobby, "PageAreaSelect");
+        AreaSelect(Page<PageAreaSelect>(kLobby, "PageAreaSelect"));
         PageGun kGun = Page<PageGun>(kLobby, "PageGun");
         Set(kGun, "WrapGrid", Child<WrapContentMax>(kGun, "WrapGrid"));
         Fill(Page<PageSkill>(kLobby, "PageSkill"), "m_kSprite_Check", 3);
         Page<PageShop>(kLobby, "PageShop");
         PageRanking kRanking = Page<PageRanking>(kLobby, "PageRanking");
         kRanking.m_kMyRanking = Child<RankingSlotUi>(kRanking, "m_kMyRanking");
+        foreach (string st in new[] { "m_kTogWouldRanking", "m_kTogAreaRanking", "m_kTogCountryRanking" })
+        {
+            UIToggle kTab = Child<UIToggle>(kRanking, st);
+            kTab.group = 1;
+            Set(kRanking, st, kTab);
+        }
+        kRanking.m_kTogWouldRanking.startsActive = true;
         PageMission kMission = Page<PageMission>(kLobby, "PageMission");
         UIPanel kMissionView = Child<UIPanel>(kMission, "scrollView");
         Set(kMission, "scrollView", kMissionView.gameObject.AddComponent<UIScrollView>());
         Set(kMission, "WrapGrid", Child<WrapContentMax>(kMissionView, "WrapGrid"));
-        Page<PageHellLiftMode>(kLobby, "PageHellLiftMode");
+        Fill(Page<PageHellLiftMode>(kLobby, "PageHellLiftMode"), "m_AreaSlot", 1);    // MapTable's one area
         PageInfiniteMode kInfinite = Page<PageInfiniteMode>(kLobby, "PageInfiniteMode");
         kInfinite.m_kMyRanking = Child<RankingSlotUi>(kInfinite, "m_kMyRanking");
+        kInfinite.m_kScroll_ActiveTrue = Child<UIPanel>(kInfinite, "m_kScroll_ActiveTrue").gameObject.AddComponent<UIScrollView>();
+        kInfinite.m_kScroll_KingActiveTrue = Child<UIPanel>(kInfinite, "m_kScroll_KingActiveTrue").gameObject.AddComponent<UIScrollView>();
 
         Popup<PageNotice>(kLobby, "PageNotice");
         Popup<PageEventNotice>(kLobby, "PageEventNotice");
@@ -53,7 +62,8 @@ public static partial class Scenes
         Popup<AddPlusCashPopup>(kLobby, "AddPlusCashPopup");
         Popup<EnergyChargePopup>(kLobby, "EnergyChargePopup");
         Popup<StartRankingPopup>(kLobby, "StartRankingPopup");
-        Popup<PopupHellLiftRanking>(kLobby, "PopupHellLiftRanking");
+        PopupHellLiftRanking kHellRanking = Popup<PopupHellLiftRanking>(kLobby, "PopupHellLiftRanking");
+        Set(kHellRanking, "m_kMyRanking", Child<RankingSlotUi>(kHellRanking, "m_kMyRanking"));
         Popup<EventQuestPopup>(kLobby, "EventQuestPopup");
         Popup<CommonPopup>(kLobby, "CommonPopup");
         GunEquipMenu kEquip = Popup<GunEquipMenu>(kLobby, "GunEquipMenu");
@@ -63,7 +73,9 @@ public static partial class Scenes
         Popup<GunUpgradeMenu>(kLobby, "GunUpgradeMenu");
         Popup<PopupBuyArmor>(kLobby, "PopupBuyArmor");
         Popup<PopupQuestion>(kLobby, "PopupQuestion");
-        Popup<LimitControl>(kLobby, "LimitControl");
+        LimitControl kLimit = Popup<LimitControl>(kLobby, "LimitControl");
+        Fill(kLimit, "labelLimits", 2);
+        Fill(kLimit, "toggleLimits", 2);
 
         Child<PageEffect>(kLobby, "PageEffect");
         BarTop kTop = Child<BarTop>(kLobby, "BarTop");
@@ -73,12 +85,16 @@ public static partial class Scenes
         kBottom.gameObject.AddComponent<UIPanel>();
         Set(kBottom, "labelMissionCount", Child<UILabel>(Child<UISprite>(kBottom, "MissionMark"), "labelMissionCount"));
         Child<StarRewardUi>(kLobby, "StarRewardUi").gameObject.SetActive(false);
-        Child<StageStart>(kLobby, "StageStart").gameObject.SetActive(false);
+        StageStart kStart = Child<StageStart>(kLobby, "StageStart");
+        for (int i = 0; i < 3; ++i) kStart.listMissoin.Add(Child<StageMissionUi>(kStart, "Mission" + (i + 1)));
+        kStart.gameObject.SetActive(false);
         Child<ProductCallBack>(kLobby, "ProductCallBack");
         Child<LoadingUi>(kLobby, "LoadingUi").gameObject.SetActive(false);
         MyWeaponInfo kWeapons = Child<MyWeaponInfo>(kLobby, "MyWeaponInfo");
         Set(kWeapons, "MainWeapon", Child<PlayerWeapon>(kWeapons, "MainWeapon"));
         Set(kWeapons, "SubWeapon", Child<PlayerWeapon>(kWeapons, "SubWeapon"));
+        LobbyPages(kLobby);
+        LobbyPopups(kLobby);
     }
 
     // A page or popup of the lobby: NGUI's panel, hidden until LobbyMain shows it, of the menu type LobbyMain checks.
@@ -95,10 +111,49 @@ public static partial class Scenes
         return Page<T>(parent, name, UISingletoneBase.eMenuType.Popup);
     }
 
+    // The story map: MapTable's area 1, its stages 100..104 from Config.OpenMap, each a button that selects it; the
+    // difficulty list (normal, hard, hell) and the stage box colour of each.
+    static void AreaSelect(PageAreaSelect kPage)
+    {
+        kPage.Stage_BoxColor = new[] { Color.white, Color.yellow, Color.red };
+        UIPopupList kMode = Child<UIPopupList>(kPage, "poplistGameMode");
+        kMode.items.AddRange(new[] { "Normal", "Hard", "Hell" });
+        Set(kPage, "poplistGameMode", kMode);
+        MapAreaUi kArea = Child<MapAreaUi>(kPage, "Area1");
+        kPage.listArea.Add(kArea);
+        for (int i = 0; i < 5; ++i)
+        {
+            MapStageUi kPoint = Child<MapStageUi>(kArea, "Stage" + (i + 1));
+            Set(kPoint, "btnSelect", Button(kPoint, "btnSelect", kPoint, "OnClickSelect"));
+            Fill(kPoint, "spriteClearModeOn", 2);
+            Fill(kPoint, "listlevel", 3);
+            kArea.listPoint.Add(kPoint);
+        }
+    }
+
     // The lobby's prefabs.
     public static void LobbyPrefabs()
     {
         EngineHost.RegisterPrefab("SystemPrefab/Prefab_Tutorial", () => Root<TutorialText>("Prefab_Tutorial").gameObject);
+        // A ranking row (PageRanking, PageInfiniteMode, PopupHellLiftRanking make 100 each), dragged in its list.
+        EngineHost.RegisterPrefab("Ui/Item/Item_Ranking", () =>
+        {
+            RankingSlotUi kSlot = Root<RankingSlotUi>("Item_Ranking");
+            kSlot.gameObject.AddComponent<UIDragScrollView>();
+            return kSlot.gameObject;
+        });
+        // The notice of a mode opened by an area's last stage (LobbyMain.CheckOpenMode).
+        foreach (string st in new[] { "Modeeffect_Hard", "Modeeffect_Hell" })
+        {
+            string stName = st;
+            EngineHost.RegisterPrefab("SystemPrefab/" + stName, () =>
+            {
+                GameObject go = new GameObject(stName);
+                Child<UILabel>(go.transform, "Label");
+                Child<UIButton>(go.transform, "BtnOk");
+                return go;
+            });
+        }
     }
 
     // A label that UiLabelLanguageOption relabels from the StringTable's key (its texts per language not yet loaded).
@@ -136,5 +191,93 @@ public static partial class Scenes
     static void Set(object target, string field, object value)
     {
         target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
+    }
+}
+
+// The lobby's gun, skill, shop, mission and star pages: the lists and items that their scripts fill.
+public static partial class Scenes
+{
+    static void LobbyPages(LobbyMain kLobby)
+    {
+        PageGun kGun = UISingleton<PageGun>(kLobby);
+        UIScrollView kView = Child<UIPanel>(kGun, "scrollView").gameObject.AddComponent<UIScrollView>();
+        Set(kGun, "scrollView", kView);
+        WrapContentMax kWrap = kGun.GetComponentInChildren<WrapContentMax>(true);
+        kWrap.transform.parent = kView.transform;
+        for (int i = 0; i < 6; ++i)
+        {
+            GunSlotUi kSlot = Child<GunSlotUi>(kWrap, "Slot" + i);
+            EventDelegate.Add(kSlot.gameObject.AddComponent<UIButton>().onClick, new EventDelegate(kSlot, "OnClickSelect"));
+            kGun.listObject.Add(kSlot);
+        }
+        string[] arName = { "UIL_WeaponSlot_Damage", "UIL_WeaponSlot_Critical", "UIL_WeaponSlot_Accuracy", "UIL_WeaponSlot_Reload" };
+        GunAbilityKind[] arKind = { GunAbilityKind.Damage, GunAbilityKind.Critical, GunAbilityKind.FireRate, GunAbilityKind.Reload };
+        for (int i = 0; i < 4; ++i)
+        {
+            GunAblilitySlotUi kSlot = Child<GunAblilitySlotUi>(kGun, "Ability" + i);
+            kSlot.kind = arKind[i];
+            kSlot.Name = arName[i];
+            kGun.listAbility.Add(kSlot);
+        }
+        Fill(kGun, "listGunParts", 4);
+        Fill(kGun, "labelLimits", 3);
+        Fill(kGun, "toggleLimits", 3);
+        GameObject goMax = new GameObject("spriteMax");
+        goMax.transform.parent = kGun.transform;
+        Child<UISprite>(goMax.transform, "BG");
+        Set(kGun, "spriteMax", goMax);
+        Set(kGun, "btnUpgrade", Child<UIButton>(kGun, "btnUpgrade"));
+        kGun.btnUpgrade.gameObject.AddComponent<UISprite>();
+        Fill(UISingleton<GunBuyMenu>(kLobby), "spritePrice", 2);
+
+        PageSkill kSkill = UISingleton<PageSkill>(kLobby);
+        for (int i = 0; i < 6; ++i)
+        {
+            SkillIconBtn kIcon = Child<SkillIconBtn>(kSkill, "Skill" + i);
+            EventDelegate.Add(kIcon.gameObject.AddComponent<UIButton>().onClick, new EventDelegate(kIcon, "OnClickSelect"));
+            kSkill.listSkills.Add(kIcon);
+        }
+        EngineHost.RegisterPrefab("Effect/skilllevel", () => new GameObject("skilllevel"));
+
+        PageShop kShop = UISingleton<PageShop>(kLobby);
+        foreach (string st in new[] { "m_kItemEnergy", "m_kItemGold", "m_kItemCash", "m_kItemSet" })
+        {
+            Fill(kShop, st, st == "m_kItemSet" ? 2 : 4);
+            foreach (ShopItemUi kItem in (System.Collections.Generic.List<ShopItemUi>)kShop.GetType().GetField(st, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).GetValue(kShop))
+                kItem.BtnBuy = Button(kItem, "BtnBuy", kItem, "BuyItem");
+        }
+
+        PageMission kMission = UISingleton<PageMission>(kLobby);
+        WrapContentMax kMissionWrap = kMission.GetComponentInChildren<WrapContentMax>(true);
+        for (int i = 0; i < 6; ++i)
+        {
+            MissionSlotUi kSlot = Child<MissionSlotUi>(kMissionWrap, "Slot" + i);
+            Set(kSlot, "btnReward", Button(kSlot, "btnReward", kSlot, "OnReward"));
+            kMission.listObject.Add(kSlot);
+        }
+    }
+
+    static T UISingleton<T>(LobbyMain kLobby) where T : Component
+    {
+        return kLobby.transform.Find(typeof(T).Name).GetComponent<T>();
+    }
+}
+
+// The options' sensitivity slider, and the coin effect whose sound plays at the options' volume.
+public static partial class Scenes
+{
+    static void LobbyPopups(LobbyMain kMain)
+    {
+        GameOption kOption = UISingleton<GameOption>(kMain);
+        UISlider kSlider = Child<UISlider>(kOption, "mouseSlider");
+        EventDelegate.Add(kSlider.onChange, new EventDelegate(kOption, "MouseSensitive"));
+        Set(kOption, "mouseSlider", kSlider);
+        EngineHost.RegisterPrefab("Effect/MoneyGetEffect", () =>
+        {
+            AudioSourceManageVolume kVolume = Root<AudioSourceManageVolume>("MoneyGetEffect");
+            kVolume.source = kVolume.gameObject.AddComponent<AudioSource>();
+            kVolume.gameObject.AddComponent<AudioSourceEx>().volume = 1f;
+            return kVolume.gameObject;
+        });
     }
 }

@@ -69,6 +69,7 @@ public class PlayerAbility : MonoSingletone<PlayerAbility>
 
     private void Init()
     {
+        DontDestroyOnLoad(gameObject);
         if (null == PlayInformation.Instance)
         {
             PlayInformation.GInstance.StartLoad();

@@ -1,0 +1,181 @@
+using UnityEngine;
+using Xunit;
+
+// The lobby's modes, from the Player's start: story stages, rankings, Hell Lift and the infinite mode.
+public class LobbyFlowTests
+{
+    // A guest's first login, the tutorial skipped, the sale popup closed: the lobby's main page.
+    static PlayInformation Lobby()
+    {
+        Stage.Game(0);
+        EngineHost.Seconds(3f);
+        Tap("IntroMain/BtnGuest");
+        EngineHost.Seconds(3f);
+        Tap("m_kBtn_Skip");
+        Tap("LobbyMain/PageEventNotice/btnOK");
+        Back();
+        return PlayInformation.Instance;
+    }
+
+    static void Tap(string path)
+    {
+        GameObject go = GameObject.Find(path);
+        Assert.True(go != null, path);
+        EngineHost.Tap(go);
+        EngineHost.Frames(2);
+    }
+
+    static void Back()
+    {
+        EngineHost.PressKey(KeyCode.Escape);
+        EngineHost.Frames(2);
+    }
+
+    static void NoErrors()
+    {
+        Assert.True(EngineHost.Errors.Count == 0, string.Join("\n", EngineHost.Errors));
+    }
+
+    static void Mode(string button)
+    {
+        Tap("LobbyMain/BarBottom/btnPageAreaSelect");
+        Tap("LobbyMain/PageModeSelect/" + button);
+    }
+
+    [Fact]
+    public void AStoryStageStartedFromTheMapSpendsItsEnergyLoadsTheStageAndTheResultLeadsBackToTheMap()
+    {
+        PlayInformation kInfo = Lobby();
+        int iAp = kInfo.ap;
+        Mode("m_kBtn_StoryMode");
+        NoErrors();
+        Assert.Same(PageAreaSelect.Instance, LobbyMain.Instance.curPage);
+        Assert.True(GameObject.Find("LobbyMain/PageAreaSelect/Area1/Stage1").GetComponent<MapStageUi>().IsOpend);
+        Assert.False(GameObject.Find("LobbyMain/PageAreaSelect/Area1/Stage2").GetComponent<MapStageUi>().IsOpend);
+
+        Tap("LobbyMain/PageAreaSelect/Area1/Stage1/btnSelect");
+        Assert.True(StageStart.Instance.IsShow);
+        Assert.Equal(StringTable.Instance["MAP_Name_100"], GameObject.Find("LobbyMain/StageStart/labelMapName").GetComponent<UILabel>().text);
+        Tap("LobbyMain/StageStart/btnStart");
+        EngineHost.Seconds(1f);
+        NoErrors();
+        Assert.Equal(2, Application.loadedLevel);
+        Assert.Equal(iAp - 1, kInfo.ap);
+        Assert.Equal(100, kInfo.currentmap);
+
+        for (int i = 0; i < 90 && !UISingletone<GameResult>.Instance.IsShow; ++i) EngineHost.Seconds(1f);    // the player falls
+        Tap("PlayMain/GameResult/btnPageArea");
+        EngineHost.Seconds(1f);
+        Assert.Equal(1, Application.loadedLevel);
+        Assert.Same(PageAreaSelect.Instance, LobbyMain.Instance.curPage);
+        NoErrors();
+    }
+
+    [Fact]
+    public void AStageTheMapHasNotOpenedOrWhoseStarsAreShortIsNotStarted()
+    {
+        PlayInformation kInfo = Lobby();
+        int iAp = kInfo.ap;
+        Mode("m_kBtn_StoryMode");
+        Tap("LobbyMain/PageAreaSelect/Area1/Stage2/btnSelect");
+        Assert.False(StageStart.Instance.IsShow);
+
+        for (int i = 100; i < 104; ++i) kInfo.ClearStage(i);   // 104 opens, but asks for one stage star
+        Back();
+        Tap("LobbyMain/PageModeSelect/m_kBtn_StoryMode");
+        Tap("LobbyMain/PageAreaSelect/Area1/Stage5/btnSelect");
+        Tap("LobbyMain/StageStart/btnStart");
+        Assert.Same(LimitControl.Instance, LobbyMain.Instance.curPopup);
+        Assert.Equal(string.Format(StringTable.Instance["UIL_LimitPopup_OpenRate"], 1), GameObject.Find("LobbyMain/LimitControl/labelLimits0").GetComponent<UILabel>().text);
+        EngineHost.Seconds(1f);
+        Assert.Equal(1, Application.loadedLevel);
+        Assert.Equal(iAp, kInfo.ap);
+        NoErrors();
+    }
+
+    [Fact]
+    public void WithoutEnoughEnergyTheInfiniteAndTheStoryStartsOfferTheEnergyShop()
+    {
+        PlayInformation kInfo = Lobby();
+        kInfo.MinusAp(kInfo.ap);
+        Mode("m_kBtn_InfiniteMode");
+        Tap("LobbyMain/PageInfiniteMode/m_kBtn_Start");
+        Assert.Same(EnergyChargePopup.Instance, LobbyMain.Instance.curPopup);
+        Tap("LobbyMain/EnergyChargePopup/m_kBtnCancle");
+
+        Back();
+        Tap("LobbyMain/PageModeSelect/m_kBtn_StoryMode");
+        Tap("LobbyMain/PageAreaSelect/Area1/Stage1/btnSelect");
+        Tap("LobbyMain/StageStart/btnStart");
+        Assert.Same(EnergyChargePopup.Instance, LobbyMain.Instance.curPopup);
+        EngineHost.Seconds(1f);
+        Assert.Equal(1, Application.loadedLevel);
+        Assert.Equal(0, kInfo.ap);
+        NoErrors();
+    }
+
+    // The server keeps every player of the test run: the player's own row says where it stands in the list.
+    [Fact]
+    public void TheRankingPageListsTheServersWorldRankingAndTheNextStartShowsTheRank()
+    {
+        Lobby();
+        Tap("LobbyMain/BarBottom/btnPageRanking");
+        EngineHost.Seconds(1f);
+        Assert.Same(PageRanking.Instance, LobbyMain.Instance.curPage);
+        RankingSlotUi[] arRow = PageRanking.Instance.m_kGrid.GetComponentsInChildren<RankingSlotUi>();
+        Assert.NotEmpty(arRow);
+        Assert.Equal("icon_rank0", arRow[0].m_kSptRank.spriteName);
+        RankingSlotUi kMine = PageRanking.Instance.m_kMyRanking;      // ranks 1..3 show a medal sprite
+        int iRank = kMine.m_kLblRank.gameObject.activeSelf ? int.Parse(kMine.m_kLblRank.text) : kMine.m_kSptRank.spriteName[9] - '0' + 1;
+        Assert.InRange(iRank, 1, arRow.Length);
+        Assert.Equal(PlayInformation.Instance.xp.ToString(), arRow[iRank - 1].m_kLblScore.text);
+        NoErrors();
+
+        Stage.Game(0, true);
+        EngineHost.Seconds(4f);
+        Assert.True(StartRankingPopup.Instance.IsShow);
+        Assert.Matches("^[0-9]+" + StringTable.Instance["UIL_Ranking_cha"], GameObject.Find("LobbyMain/StartRankingPopup/m_kLabelWorldRanking").GetComponent<UILabel>().text);
+        NoErrors();
+    }
+
+    [Fact]
+    public void HellLiftOpensWithTheAreaClearedAndStartsItsFirstStageForThreeEnergy()
+    {
+        PlayInformation kInfo = Lobby();
+        Mode("m_kBtn_HellliftMode");
+        Tap("LobbyMain/PageHellLiftMode/m_kBtn_Question");
+        Assert.Equal("< " + StringTable.Instance["UIL_Mod_Helllift"] + " >", GameObject.Find("LobbyMain/PopupQuestion/labelTitle").GetComponent<UILabel>().text);
+        Tap("LobbyMain/PopupQuestion/btnOK");
+        Tap("LobbyMain/PageHellLiftMode/m_AreaSlot0/m_kBtn_Start");
+        Assert.Equal(StringTable.Instance["UIL_ModeMoveFail_NormalClear"], GameObject.Find("LobbyMain/PageNotice/labelDesc").GetComponent<UILabel>().text);
+        Assert.Equal(1, Application.loadedLevel);
+
+        for (int i = 100; i <= 104; ++i) kInfo.ClearStage(i);
+        int iAp = kInfo.ap;
+        Tap("LobbyMain/PageNotice/btnOK");
+        Back();
+        Tap("LobbyMain/PageModeSelect/m_kBtn_HellliftMode");
+        NoErrors();
+        Tap("LobbyMain/PageHellLiftMode/m_AreaSlot0/m_kBtn_Start");
+        EngineHost.Seconds(1f);
+        Assert.Equal(2, Application.loadedLevel);
+        Assert.Equal(iAp - 3, kInfo.ap);
+        Assert.Equal(PlayInformation.eGamePlayMode.eHELL_LIFT, kInfo.GetPlayMode());
+        Assert.Equal(100, kInfo.currentmap);
+    }
+
+    [Fact]
+    public void TheInfiniteModeStartsTheEndlessSceneForThreeEnergy()
+    {
+        PlayInformation kInfo = Lobby();
+        int iAp = kInfo.ap;
+        Mode("m_kBtn_InfiniteMode");
+        Tap("LobbyMain/PageInfiniteMode/m_kBtn_Start");
+        EngineHost.Seconds(1f);
+        NoErrors();
+        Assert.Equal(9, Application.loadedLevel);
+        Assert.Equal(iAp - 3, kInfo.ap);
+        Assert.Equal(PlayInformation.eGamePlayMode.eINFINITE_RUSH, kInfo.GetPlayMode());
+        Assert.Equal(1, AEndlessDungeon.R().Round);
+    }
+}
