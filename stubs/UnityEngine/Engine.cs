@@ -39,7 +39,7 @@ namespace UnityEngine
             go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
             go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
         }
-        public static void PressKey(KeyCode key) { Input.Press(key); }
+        public static void PressKey(KeyCode key, int frames = 1) { Input.Press(key, frames); }
 
         // Destroys every object, forgets the scenes, prefabs and time: a new start of the engine.
         public static void Reset()
@@ -463,6 +463,7 @@ namespace UnityEngine
             foreach (NavMeshAgent agent in Live().OfType<NavMeshAgent>()) agent.Step(Time.deltaTime);
             Tick(false);
             Each("LateUpdate");
+            Each("OnGUI");
             Tick(true);
             foreach (var d in ms_listDestroy.ToArray())
                 if (d.Item2 <= Time.time) { ms_listDestroy.Remove(d); DestroyNow(d.Item1); }

@@ -174,22 +174,24 @@ namespace UnityEngine
 
     public static class Input
     {
-        static readonly HashSet<KeyCode> ms_setQueued = new HashSet<KeyCode>(), ms_setDown = new HashSet<KeyCode>(), ms_setUp = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> ms_setDown = new HashSet<KeyCode>(), ms_setUp = new HashSet<KeyCode>();
+        static readonly Dictionary<KeyCode, int> ms_dicQueued = new Dictionary<KeyCode, int>(), ms_dicHeld = new Dictionary<KeyCode, int>();
         public static Vector3 mousePosition { get; set; }
         public static int touchCount { get { return 0; } }
         public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
-        internal static void Press(KeyCode key) { ms_setQueued.Add(key); }
+        // A key goes down next frame, is held for the given frames, then goes up.
+        internal static void Press(KeyCode key, int frames) { ms_dicQueued[key] = Math.Max(1, frames); }
         internal static void NextFrame()
         {
             ms_setUp.Clear();
-            ms_setUp.UnionWith(ms_setDown);
+            foreach (KeyCode k in ms_dicHeld.Keys.ToList()) if (--ms_dicHeld[k] <= 0) { ms_dicHeld.Remove(k); ms_setUp.Add(k); }
             ms_setDown.Clear();
-            ms_setDown.UnionWith(ms_setQueued);
-            ms_setQueued.Clear();
+            foreach (var kv in ms_dicQueued) { ms_setDown.Add(kv.Key); ms_dicHeld[kv.Key] = kv.Value; }
+            ms_dicQueued.Clear();
         }
-        internal static void Reset() { ms_setQueued.Clear(); ms_setDown.Clear(); ms_setUp.Clear(); }
+        internal static void Reset() { ms_dicQueued.Clear(); ms_dicHeld.Clear(); ms_setDown.Clear(); ms_setUp.Clear(); }
         public static bool GetKeyDown(KeyCode key) { return ms_setDown.Contains(key); }
-        public static bool GetKey(KeyCode key) { return ms_setDown.Contains(key); }
+        public static bool GetKey(KeyCode key) { return ms_dicHeld.ContainsKey(key); }
         public static bool GetKeyUp(KeyCode key) { return ms_setUp.Contains(key); }
         public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
         public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }

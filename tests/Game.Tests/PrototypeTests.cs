@@ -89,6 +89,206 @@ public class PrototypeTests
         Assert.Empty(EngineHost.Errors);
     }
 
+    // A squad member as GuyManager's template prefab holds it: clips in its Animation, an agent, a ring of slots.
+    static GameObject Guy()
+    {
+        SampleNavagation kGuy = Stage.Add<SampleNavagation>("Guy");
+        Animation kAnim = kGuy.gameObject.AddComponent<Animation>();
+        foreach (string stClip in new[] { "Walk", "Run", "Idle", "Attack1", "Strucked", "Stuned", "Die", "Avoid", "Down" })
+        {
+            AnimationClip kClip = new AnimationClip { name = stClip };
+            kAnim.AddClip(kClip, stClip);
+            Set(kGuy, stClip, kClip);
+        }
+        kGuy.gameObject.AddComponent<NavMeshAgent>();
+        TargetAroundPosition kAround = kGuy.gameObject.AddComponent<TargetAroundPosition>();
+        kAround.RadiousStep = 90;
+        kAround.LengthTarget = 1f;
+        kGuy.maxhealth = 30f;
+        kGuy.normalAttack = new SpecialAttackArg { specialDamage = 10f, motion = kAnim.GetClip("Attack1"), hitTime = 0.3f };
+        return kGuy.gameObject;
+    }
+
+    [Fact]
+    public void GuyManagerSpawnsAGuyOfEachTeamWhereTheFloorIsClickedAndTheyWalkUpAndFightToADeath()
+    {
+        GuyManager kManager = null;
+        Stage.Load(() =>
+        {
+            EngineHost.RegisterPrefab("Guy", Guy);
+            EngineHost.RegisterPrefab("HpBar", () => Stage.Add<UIProgressBar>("HpBar").gameObject);
+            kManager = Stage.Add<GuyManager>("GuyManager");
+            kManager.templateMans.Add(Resources.Load<GameObject>("Guy").GetComponent<NaviMan>());
+            kManager.guyCount.Add(2);
+            kManager.nametagTeam0 = kManager.nametagTeam1 = Resources.Load<GameObject>("HpBar");
+            kManager.GameCamera = Stage.Add<Camera>("GameCamera");
+            kManager.GameCamera.transform.position = new Vector3(0f, 20f, 0f);
+            kManager.GameCamera.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
+            kManager.UiCamera = Stage.Add<Camera>("UiCamera");
+            kManager.UiCamera.transform.rotation = Quaternion.Euler(-90f, 0f, 0f);
+            BoxCollider kFloor = Stage.Add<BoxCollider>("Floor");
+            kFloor.size = new Vector3(40f, 1f, 40f);
+            kFloor.transform.position = new Vector3(0f, -0.5f, 0f);
+            kFloor.gameObject.layer = LayerMask.NameToLayer("Floor");
+        });
+        foreach (KeyCode eButton in new[] { KeyCode.Mouse0, KeyCode.Mouse1 })
+        {
+            Input.mousePosition = kManager.GameCamera.WorldToScreenPoint(new Vector3(eButton == KeyCode.Mouse0 ? -4f : 4f, 0f, 0f));
+            EngineHost.PressKey(eButton);
+            EngineHost.Frames(3);
+        }
+        NaviMan[] arrGuys = kManager.GetComponentsInChildren<NaviMan>();
+        Assert.Equal(new[] { 1, 0 }, arrGuys.Select(g => g.TeamNumber));
+        Assert.Equal(new Vector3(-4f, 2f, 0f), arrGuys[0].transform.position, new Vector3Comparer());
+        Assert.Equal(0, kManager.guyCount[0]);
+
+        EngineHost.Seconds(12f);
+        NaviMan kDead = arrGuys.Single(g => g.state == NaviMan.NaviState.Die), kWinner = arrGuys.Single(g => g != kDead);
+        Assert.Equal(0f, kDead.health);
+        Assert.InRange(kWinner.health, 1f, 30f);
+        Assert.InRange(Vector3.Distance(kDead.transform.position, kWinner.transform.position), 0f, 2f);
+        Assert.Empty(kManager.FindShortRangeGuy(kDead.transform.position, kDead.TeamNumber, 100f));
+        Assert.Equal(NaviMan.NaviState.Patrol, kWinner.state);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void StreetManManagerSendsItsPedestriansAlongTheFloorsWays()
+    {
+        StreetManManager kManager = null;
+        Stage.Load(() =>
+        {
+            ExternalSprite kFloor = Stage.Add<ExternalSprite>("Floor");
+            kFloor.transform.position = new Vector3(10f, 0f, 0f);
+            for (int i = 0; i < 3; ++i)
+                kFloor.dummyPoints.Add(new ExternalSprite.DummyPoint { type = ExternalSprite.eDummyType.HumanMove, index = i, position = new Vector3(i == 0 ? 0f : 2f, 0f, i == 2 ? 2f : 0f) });
+            kFloor.dummyWays.Add(new ExternalSprite.DummyWay { Lists = { 0, 1, 2 } });
+            kManager = Stage.Add<StreetManManager>("StreetMen");
+            kManager.naviMan = Stage.Add<StreetNavigation>("Walker");
+            kManager.naviMan.gameObject.AddComponent<Animation>();
+            kManager.naviMan.Speed = kManager.naviMan.TurnSpeed = 1f;
+            kManager.Count = 2;
+        });
+        EngineHost.Step();
+        System.Collections.Generic.List<StreetNavigation> listMen = Stage.Field<System.Collections.Generic.List<StreetNavigation>>(kManager, "lists");
+        Assert.Equal(2, listMen.Count);
+        bool bMidway = false, bArrived = false;
+        for (int i = 0; i < 90 && !bArrived; ++i)
+        {
+            EngineHost.Step();
+            foreach (StreetNavigation kMan in listMen.Where(m => m.IsMoving))
+            {
+                bMidway |= kMan.transform.position.x > 10.5f && kMan.transform.position.x < 11.5f;
+                bArrived |= (kMan.transform.position - new Vector3(12f, 0f, 2f)).magnitude < 0.1f;
+            }
+        }
+        Assert.True(bMidway && bArrived);
+        Assert.Equal(Vector3.zero, kManager.naviMan.transform.position);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void ExampleControllerDragsATargetWithTheMouseAndTheBoltsFollowIt()
+    {
+        LightningController kLightning = null;
+        Transform kTarget = null;
+        Stage.Load(() =>
+        {
+            Camera kCamera = Stage.Add<Camera>("Main Camera");
+            kCamera.orthographic = true;
+            kCamera.transform.position = new Vector3(0f, 0f, -10f);
+            kLightning = Stage.Add<LightningController>("Lightning");
+            GameObject goBolt = new GameObject("BoltPrefab");
+            goBolt.AddComponent<LineRenderer>();
+            Set(kLightning, "_lightningBoltPrefab", goBolt);
+            Set(kLightning, "_from", kLightning.transform);
+            kTarget = Stage.Add<BoxCollider>("Target").transform;
+            kTarget.position = new Vector3(3f, 0f, 0f);
+            kLightning.AddTarget(kTarget);
+            Stage.Add<Assets.Scripts.Example.ExampleController>("Example");
+        });
+        Camera kMain = Camera.main;
+        Input.mousePosition = kMain.WorldToScreenPoint(kTarget.position);
+        EngineHost.PressKey(KeyCode.Mouse0, 3);
+        EngineHost.Step();
+        Input.mousePosition = kMain.WorldToScreenPoint(new Vector3(3f, 2f, 0f));
+        EngineHost.Step();
+        Assert.Equal(new Vector3(3f, 2f, 0f), kTarget.position, new Vector3Comparer());
+        EngineHost.Step();
+        Input.mousePosition = kMain.WorldToScreenPoint(Vector3.zero);
+        EngineHost.Step();
+        Assert.Equal(new Vector3(3f, 2f, 0f), kTarget.position, new Vector3Comparer());
+
+        EngineHost.Seconds(0.6f);
+        Assert.Contains(Object.FindObjectsOfType<LineRenderer>(), r => r.positionCount > 0 && (r.GetPosition(r.positionCount - 1) - new Vector3(3f, 2f, 0f)).magnitude < 0.001f);
+        Assert.Equal(1, kLightning.GetBoltsOnTarget().Min);
+        Assert.Equal(0.5f, kLightning.GetStrikeCooldownPair().Max);
+        Assert.Equal(1f, kLightning.GetColor().b);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void ALightningBulletToldWhereToStrikeDrawsItsBoltsThereAndTheyFadeAndGo()
+    {
+        LightningBullet kBullet = null;
+        Stage.Load(() =>
+        {
+            kBullet = Stage.Add<LightningBullet>("Bullet");
+            GameObject goBolt = new GameObject("BoltPrefab");
+            goBolt.AddComponent<LineRenderer>();
+            Set(kBullet, "_lightningBoltPrefab", goBolt);
+        });
+        kBullet.SendMessage("SetPosition", new Vector3(0f, 1f, 0f));
+        kBullet.SendMessage("StartLighting", new Vector3(0f, 1f, 6f));
+        EngineHost.Step();
+        LineRenderer[] arrBolts = GameObject.Find("Lightning bolts").GetComponentsInChildren<LineRenderer>();
+        Assert.Equal(3, arrBolts.Length);
+        Assert.All(arrBolts, r => Assert.Equal(new Vector3(0f, 1f, 6f), r.GetPosition(r.positionCount - 1)));
+        Assert.All(arrBolts, r => Assert.Equal(new Vector3(0f, 1f, 0f), r.GetPosition(0)));
+        EngineHost.Seconds(2.1f);
+        Assert.Empty(GameObject.Find("Lightning bolts").GetComponentsInChildren<LineRenderer>());
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void UIParticleDrawsInItsPanelsQueueAndTheSceneHelpersLoadQuietly()
+    {
+        ParticleSystemRenderer kParticle = null;
+        Stage.Load(() =>
+        {
+            UIPanel kPanel = Stage.Add<UIPanel>("Panel");
+            kPanel.startingRenderQueue = 3100;
+            kParticle = Scenes.Child<ParticleSystemRenderer>(kPanel, "Effect");
+            kParticle.sharedMaterial = new Material(Shader.Find("Particles/Additive"));
+            kParticle.gameObject.AddComponent<UIParticle>();
+            foreach (System.Type t in new[] { typeof(Zombe), typeof(NGLine), typeof(Gun3dObject), typeof(SkinCloshTest), typeof(TileSystemInfo),
+                typeof(PopupMyInfo), typeof(MessageBridge), typeof(Architecture), typeof(DummyPosition), typeof(SceneEnvironmentValue) })
+                new GameObject(t.Name).AddComponent(t);
+        });
+        Assert.Equal(3100, kParticle.sharedMaterial.renderQueue);
+        EngineHost.Seconds(1f);
+        Assert.NotNull(MonoSingletone<TileSystemInfo>.Instance);
+        Assert.NotNull(UISingletone<PopupMyInfo>.Instance);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void TheIntroQuitPopupOpensAndClosesOnEscape()
+    {
+        Stage.Game(0);
+        EngineHost.Seconds(3f);
+        GameObject goFire = IntroMain.Instance.m_kFireEffect;
+        EngineHost.PressKey(KeyCode.Escape);
+        EngineHost.Frames(2);
+        Assert.True(CommonPopup.Instance.IsShow);
+        Assert.False(goFire.activeSelf);
+        EngineHost.PressKey(KeyCode.Escape);
+        EngineHost.Frames(2);
+        Assert.False(CommonPopup.Instance.IsShow);
+        Assert.True(goFire.activeSelf);
+        Assert.Empty(EngineHost.Errors);
+    }
+
     class Vector3Comparer : System.Collections.Generic.IEqualityComparer<Vector3>
     {
         public bool Equals(Vector3 a, Vector3 b) { return (a - b).magnitude < 0.001f; }

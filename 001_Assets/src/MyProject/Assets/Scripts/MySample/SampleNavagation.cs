@@ -430,6 +430,7 @@ public class SampleNavagation : NaviMan
     {
         yield return new WaitForSeconds(0.1f);//! 전 루틴에서 일부 코루틴을 해제하기에 약간의 딜레이가 필요함.
         ClearMyTarget();
+        navi.Resume();
 
         //! [접근 애니메이션으로 변환]
         if (specialMoveState != null)
