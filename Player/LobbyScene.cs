@@ -263,7 +263,8 @@ public static partial class Scenes
     }
 }
 
-// The options' sensitivity slider, and the coin effect whose sound plays at the options' volume.
+// The options' sensitivity slider, the launch event's quest texts, and the coin effect whose sound plays at the
+// options' volume.
 public static partial class Scenes
 {
     static void LobbyPopups(LobbyMain kMain)
@@ -272,6 +273,7 @@ public static partial class Scenes
         UISlider kSlider = Child<UISlider>(kOption, "mouseSlider");
         EventDelegate.Add(kSlider.onChange, new EventDelegate(kOption, "MouseSensitive"));
         Set(kOption, "mouseSlider", kSlider);
+        Fill(UISingleton<EventQuestPopup>(kMain), "m_kQuestDesc", 6);     // the launch event's six quest texts
         EngineHost.RegisterPrefab("Effect/MoneyGetEffect", () =>
         {
             AudioSourceManageVolume kVolume = Root<AudioSourceManageVolume>("MoneyGetEffect");

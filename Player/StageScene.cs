@@ -114,10 +114,19 @@ public static partial class Scenes
         UiCrosshair kCross = Child<UiCrosshair>(kMain, "UiCrosshair");
         kCross.m_kCrosshairAuto = Child<AUICrossHairAuto>(kCross, "CrosshairAuto");
 
+        // The damage number and the zombie's HP bar fade by their tweens (a head shot's number by group 1); each hides a
+        // second after it plays.
         DamageShow kShow = Child<DamageShow>(kMain, "DamageShow");
         kShow.DamageObject = Child<DamageUi>(kMain, "DamageUi");
-        Fill(kShow.DamageObject, "spriteDamage", 4);
+        Transform kNumbers = Child<Transform>(kShow.DamageObject, "rootNumbers");
+        Set(kShow.DamageObject, "rootNumbers", kNumbers.gameObject);
+        Fill(kNumbers, kShow.DamageObject, "spriteDamage", 4);
+        kNumbers.gameObject.AddComponent<TweenAlpha>();
+        kNumbers.gameObject.AddComponent<TweenScale>().tweenGroup = 1;
         kShow.HpObject = Child<HpProcess>(kMain, "HpProcess");
+        UISprite kBar = Child<UISprite>(kShow.HpObject, "spriteForward");
+        kBar.gameObject.AddComponent<TweenAlpha>();
+        Set(kShow.HpObject, "spriteForward", kBar);
 
         Dialog kDialogUi = Child<Dialog>(kMain, "Dialog");
         kDialogUi.gameObject.AddComponent<UIPanel>();

@@ -61,7 +61,6 @@ namespace UnityEngine
         internal Component AddInternal(Component c)
         {
             c.m_kGameObject = this;
-            c.name = name;
             m_listComponents.Add(c);
             return c;
         }

@@ -15,7 +15,12 @@ namespace UnityEngine
         internal bool m_bDestroyed;
         string m_stName = "";
 
-        public string name { get { return m_stName; } set { m_stName = value ?? ""; } }
+        // A component's name is its GameObject's, as in Unity.
+        public string name
+        {
+            get { Component c = this as Component; return c != null && c.m_kGameObject != null ? c.m_kGameObject.name : m_stName; }
+            set { Component c = this as Component; if (c != null && c.m_kGameObject != null) c.m_kGameObject.name = value; else m_stName = value ?? ""; }
+        }
         public HideFlags hideFlags { get; set; }
 
         public int GetInstanceID() { return m_iId; }

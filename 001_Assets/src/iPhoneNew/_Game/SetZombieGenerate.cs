@@ -179,6 +179,7 @@ public class SetZombieGenerate : BaseZombieGenerate
 		{
 			zombieOne.NavigationPlay(true);
 		}
+		manager.PlayLockZombies();
 
 
 		if (MonoSingletone<ZombieSpawnManager>.Instance.isHaveDropItem)

@@ -296,6 +296,7 @@ public class ZombieScript : ZombieBase
         this.OriginalHealth = Health;
 
         this.AttakAfterDelay = data.AttackAfterDelay;
+        systemBuff.Init(this);
         ValidAttackLength = data.AttackLength * data.AttackLength;
 
         if (ValidAttackLength < 12.0f)
