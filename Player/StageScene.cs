@@ -1,7 +1,7 @@
 // Scenes 2 and 9, a stage: PlayMain with the HUD and popups under it (it wakes every UISingletone below it), the
 // player (FPScontroller, PlayerDamageSingle, the main camera, WeaponManager), the spawners of the first area's stages
-// (ZombieSpawnManager's gen data, by MapTable's StageIndex) and, in scene 9, AEndlessDungeon; and the prefabs the
-// stage loads: monsters of MonsterTable, drop items, skill effects.
+// (ZombieSpawnManager's gen data, by MapTable's StageIndex) and, in scene 9, AEndlessDungeon with the endless rounds'
+// spawns instead; and the prefabs the stage loads: monsters of MonsterTable, drop items, skill effects.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -58,9 +58,16 @@ public static partial class Scenes
         listBoss.Add(kMissile);
         kSpawn.BossPositionList.AddRange(listBoss);
 
+        if (bInfinite)
+        {
+            // The endless rounds: ZombieSpawnManager takes a normal round's data by the round from all but the last
+            // entry (keyed from MapTable 10000 on), a boss round's from the last; each spawns RoundData.MonsterCount.
+            kSpawn.listGenDatas.Add(Rounds(10000, new[] { 1, 2, 3, 4 }, listPoint, null));
+            kSpawn.listGenDatas.Add(Rounds(10001, new[] { 10 }, listPoint, listBoss));
+        }
         // Stages 100..104 (MapTable StageIndex): the table's monsters, then the result when they are all dead.
         int[][] arMonsters = { new[] { 1, 1, 1 }, new[] { 1, 2, 1, 2 }, new[] { 2, 3, 1, 4 }, new[] { 3, 4, 5, 2 }, new[] { 1, 2, 10 } };
-        for (int i = 0; i < arMonsters.Length; ++i)
+        for (int i = 0; i < (bInfinite ? 0 : arMonsters.Length); ++i)
         {
             TimeZombieGenerate kTime = new TimeZombieGenerate();
             for (int j = 0; j < arMonsters[i].Length; ++j)
@@ -98,6 +105,12 @@ public static partial class Scenes
         Fill(kUi, "rewardList", 3);
         kUi.m_objGunList = Child<Transform>(kUi, "GunList").gameObject;
         kUi.m_objGunList.SetActive(false);
+        // Hell Lift's floors (RefreshMode): six floor sprites with their labels, and a clear mark on each.
+        kUi.StageList = Child<Transform>(kUi, "StageList").gameObject;
+        kUi.m_kObj_Stage = Child<Transform>(kUi.StageList.transform, "Stage").gameObject;
+        Fill(kUi.m_kObj_Stage.transform, kUi, "m_kSprite_Stage", 6);
+        foreach (UISprite kFloor in kUi.m_kSprite_Stage) Child<UILabel>(kFloor, "Label");
+        Fill(kUi.m_kObj_Stage.transform, kUi, "m_kSprite_ClearStage", 6);
 
         MapMenu kMenu = Child<MapMenu>(kMain, "MapMenu");
         Fill(kMenu, "listSpriteHeadShot", 3);
@@ -132,7 +145,9 @@ public static partial class Scenes
         kDialogUi.gameObject.AddComponent<UIPanel>();
         kDialogUi.gameObject.SetActive(false);
         Child<GameOption>(kMain, "GameOption").gameObject.SetActive(false);
-        Child<EventQuestPopup>(kMain, "EventQuestPopup").gameObject.SetActive(false);
+        EventQuestPopup kQuest = Child<EventQuestPopup>(kMain, "EventQuestPopup");
+        Fill(kQuest, "m_kQuestDesc", 6);     // the launch event's six quest texts
+        kQuest.gameObject.SetActive(false);
 
         GamePause kPause = Child<GamePause>(kMain, "GamePause");
         Fill(kPause, "rewardList", 3);
@@ -150,8 +165,28 @@ public static partial class Scenes
         Fill(kResultUi, "labelMissionReward", 2);
         Fill(kResultUi, "objList", 4);
         Fill(kResultUi, "m_kLabel_Infi_Info", 2);
-        Fill(kResultUi, "m_objReward", 5);
+        Fill(kResultUi, "m_objReward", 5);      // the endless reward drawn: cash, gold, energy, medal, an armor box
+        for (int i = 0; i < 5; ++i) kResultUi.transform.Find("m_objReward" + i).gameObject.SetActive(false);
+        kResultUi.transform.Find("m_objReward4").gameObject.AddComponent<UISprite>();
+        // Hell Lift's result: the floors cleared, kills and head shots, and the six armor boxes it pays.
+        Transform kHell = Child<Transform>(kResultUi, "HellLiftResult");
+        Set(kResultUi, "m_kObjHellLiftResult", kHell.gameObject);
+        Fill(kHell, kResultUi, "m_kSprite_Stage", 6);
+        Fill(kHell, kResultUi, "m_kSprite_ClearStage", 6);
+        Fill(kHell, kResultUi, "m_kLabel_Info", 2);
+        Fill(kHell, kResultUi, "m_kList_ArmorItems", 6);
+        foreach (ResultItem kBox in kHell.GetComponentsInChildren<ResultItem>(true)) { Child<UISprite>(kBox, "IconItem"); Child<UILabel>(kBox, "Label"); }
         kResultUi.gameObject.SetActive(false);
+    }
+
+    // An endless round's spawns: the monsters in turn at the spawn points (a boss at its start marker), each after
+    // the round's delay.
+    static ZombieSpawnManager.ZombieGenData Rounds(int index, int[] arMonsters, List<Transform> listPoint, List<Transform> listBoss)
+    {
+        TimeZombieGenerate kTime = new TimeZombieGenerate();
+        for (int j = 0; j < arMonsters.Length; ++j)
+            kTime.spawnList.Add(new TimeZombieGenerate.SpawnData { zombieIndex = arMonsters[j], zombePosition = listBoss != null ? listBoss[0] : listPoint[j % 3], isBoss = listBoss != null, bossPositions = listBoss });
+        return new ZombieSpawnManager.ZombieGenData { index = index, listZombieGen = new List<BaseZombieGenerate> { kTime } };
     }
 
     static void Prefabs()

@@ -19,7 +19,6 @@ namespace UnityEngine
             if (!ms_dicShaders.TryGetValue(name, out s)) ms_dicShaders[name] = s = new Shader { name = name };
             return s;
         }
-        public bool isSupported { get { return true; } }
     }
 
     public class Material : Object
@@ -58,7 +57,6 @@ namespace UnityEngine
         public Vector2 mainTextureOffset { get { return Get("_MainTex_Offset", Vector2.zero); } set { Props["_MainTex_Offset"] = value; } }
         public Vector2 mainTextureScale { get { return Get("_MainTex_Scale", Vector2.one); } set { Props["_MainTex_Scale"] = value; } }
 
-        public bool HasProperty(string propertyName) { return m_dicProps.ContainsKey(propertyName); }
         public void SetColor(string propertyName, Color color) { Props[propertyName] = color; }
         public Color GetColor(string propertyName) { return Get(propertyName, Color.white); }
         public void SetFloat(string propertyName, float value) { Props[propertyName] = value; }
@@ -89,18 +87,14 @@ namespace UnityEngine
         int[] m_arrTriangles = new int[0];
 
         public Vector3[] vertices { get { return (Vector3[])m_arrVertices.Clone(); } set { m_arrVertices = (Vector3[])(value ?? new Vector3[0]).Clone(); } }
-        public Vector3[] normals { get { return (Vector3[])m_arrNormals.Clone(); } set { m_arrNormals = (Vector3[])(value ?? new Vector3[0]).Clone(); } }
         public Vector2[] uv { get { return (Vector2[])m_arrUv.Clone(); } set { m_arrUv = (Vector2[])(value ?? new Vector2[0]).Clone(); } }
         public Color[] colors { get { return (Color[])m_arrColors.Clone(); } set { m_arrColors = (Color[])(value ?? new Color[0]).Clone(); } }
         public int[] triangles { get { return (int[])m_arrTriangles.Clone(); } set { m_arrTriangles = (int[])(value ?? new int[0]).Clone(); } }
-        public int vertexCount { get { return m_arrVertices.Length; } }
         public void Clear()
         {
             m_arrVertices = new Vector3[0]; m_arrNormals = new Vector3[0]; m_arrUv = new Vector2[0];
             m_arrColors = new Color[0]; m_arrTriangles = new int[0];
         }
-        public void RecalculateBounds() { }
-        public void RecalculateNormals() { }
     }
 
     public class AudioClip : Object
@@ -125,7 +119,6 @@ namespace UnityEngine
         Material m_kInstance;
 
         public bool enabled { get { return m_bEnabled; } set { m_bEnabled = value; } }
-        public bool isVisible { get { return m_bEnabled && gameObject != null && gameObject.activeInHierarchy; } }
 
         // Like Unity, reading material gives this renderer its own copy of the shared one.
         public Material material
@@ -145,7 +138,6 @@ namespace UnityEngine
         }
         public Material sharedMaterial { get { return m_kShared; } set { m_kShared = value; m_kInstance = null; } }
         public Material[] materials { get { return new[] { material }; } set { material = value == null || value.Length == 0 ? null : value[0]; } }
-        public Material[] sharedMaterials { get { return m_kShared == null ? new Material[0] : new[] { m_kShared }; } set { sharedMaterial = value == null || value.Length == 0 ? null : value[0]; } }
     }
 
     public class MeshRenderer : Renderer { }
@@ -161,21 +153,11 @@ namespace UnityEngine
     public class LineRenderer : Renderer
     {
         Vector3[] m_arrPositions = new Vector3[0];
-        float m_fStartWidth = 1f, m_fEndWidth = 1f;
-        Color m_kStartColor = Color.white, m_kEndColor = Color.white;
-        bool m_bUseWorldSpace = true;
 
         public int positionCount { get { return m_arrPositions.Length; } set { Array.Resize(ref m_arrPositions, Math.Max(0, value)); } }
         public void SetVertexCount(int count) { positionCount = count; }
         public void SetPosition(int index, Vector3 position) { m_arrPositions[index] = position; }
         public Vector3 GetPosition(int index) { return m_arrPositions[index]; }
-        public void SetWidth(float start, float end) { m_fStartWidth = start; m_fEndWidth = end; }
-        public void SetColors(Color start, Color end) { m_kStartColor = start; m_kEndColor = end; }
-        public float startWidth { get { return m_fStartWidth; } set { m_fStartWidth = value; } }
-        public float endWidth { get { return m_fEndWidth; } set { m_fEndWidth = value; } }
-        public Color startColor { get { return m_kStartColor; } set { m_kStartColor = value; } }
-        public Color endColor { get { return m_kEndColor; } set { m_kEndColor = value; } }
-        public bool useWorldSpace { get { return m_bUseWorldSpace; } set { m_bUseWorldSpace = value; } }
     }
 
     public class MeshFilter : Component
@@ -196,34 +178,24 @@ namespace UnityEngine
         public void Stop(bool withChildren) { m_bPlaying = false; }
         public void Pause() { m_bPlaying = false; }
         public void Clear() { }
-        public void Emit(int count) { }
     }
 
     // ---- camera and light ----
     public class Camera : Behaviour
     {
-        float m_fFieldOfView = 60f, m_fNear = 0.3f, m_fFar = 1000f, m_fOrthographicSize = 5f, m_fDepth;
+        float m_fFieldOfView = 60f, m_fNear = 0.3f, m_fOrthographicSize = 5f, m_fDepth;
         bool m_bOrthographic;
-        int m_iCullingMask = -1;
         Rect m_kRect = new Rect(0f, 0f, 1f, 1f);
-        Color m_kBackground = new Color(0.19f, 0.3f, 0.47f, 0f);
 
         public float fieldOfView { get { return m_fFieldOfView; } set { m_fFieldOfView = value; } }
-        public float nearClipPlane { get { return m_fNear; } set { m_fNear = value; } }
-        public float farClipPlane { get { return m_fFar; } set { m_fFar = value; } }
         public bool orthographic { get { return m_bOrthographic; } set { m_bOrthographic = value; } }
-        public float orthographicSize { get { return m_fOrthographicSize; } set { m_fOrthographicSize = value; } }
         public float depth { get { return m_fDepth; } set { m_fDepth = value; } }
-        public int cullingMask { get { return m_iCullingMask; } set { m_iCullingMask = value; } }
-        public Color backgroundColor { get { return m_kBackground; } set { m_kBackground = value; } }
         public Rect rect { get { return m_kRect; } set { m_kRect = value; } }
         public Rect pixelRect
         {
             get { return new Rect(m_kRect.x * Screen.width, m_kRect.y * Screen.height, m_kRect.width * Screen.width, m_kRect.height * Screen.height); }
             set { m_kRect = new Rect(value.x / Screen.width, value.y / Screen.height, value.width / Screen.width, value.height / Screen.height); }
         }
-        public float pixelWidth { get { return pixelRect.width; } }
-        public float pixelHeight { get { return pixelRect.height; } }
         public float aspect { get { Rect r = pixelRect; return r.height > 0f ? r.width / r.height : 1f; } }
 
         // The first active, enabled camera: one tagged MainCamera if there is one.
@@ -236,7 +208,6 @@ namespace UnityEngine
             }
         }
         public static Camera[] allCameras { get { return Engine.Live().OfType<Camera>().Where(c => c.enabled).ToArray(); } }
-        public static int allCamerasCount { get { return allCameras.Length; } }
 
         void Extents(float distance, out float halfWidth, out float halfHeight)
         {
@@ -293,15 +264,12 @@ namespace UnityEngine
     {
         AudioClip m_kClip;
         float m_fVolume = 1f, m_fPitch = 1f, m_fStartTime;
-        bool m_bLoop, m_bMute, m_bPlayOnAwake = true, m_bPlaying;
+        bool m_bLoop, m_bPlaying;
         AudioClip m_kLastOneShot;
 
         public AudioClip clip { get { return m_kClip; } set { m_kClip = value; } }
         public float volume { get { return m_fVolume; } set { m_fVolume = Math.Clamp(value, 0f, 1f); } }
-        public float pitch { get { return m_fPitch; } set { m_fPitch = value; } }
         public bool loop { get { return m_bLoop; } set { m_bLoop = value; } }
-        public bool mute { get { return m_bMute; } set { m_bMute = value; } }
-        public bool playOnAwake { get { return m_bPlayOnAwake; } set { m_bPlayOnAwake = value; } }
         public float time { get { return isPlaying ? (Time.time - m_fStartTime) * MathF.Abs(m_fPitch) % MathF.Max(m_kClip.length, 1e-6f) : 0f; } }
 
         // Plays nothing: a clip counts as playing for its length (a looping one until stopped).
@@ -328,18 +296,15 @@ namespace UnityEngine
     public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
     public enum QueueMode { CompleteOthers = 0, PlayNow = 2 }
     public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
-    public enum AnimationBlendMode { Blend = 0, Additive = 1 }
 
     public class AnimationClip : Object
     {
         float m_fLength = 1f;
         WrapMode m_eWrapMode;
-        float m_fFrameRate = 30f;
 
         // A clip of the stand-in has no curves: it lasts one second unless given a length (or curves through SetCurve).
         public float length { get { return m_fLength; } set { m_fLength = MathF.Max(0f, value); } }
         public WrapMode wrapMode { get { return m_eWrapMode; } set { m_eWrapMode = value; } }
-        public float frameRate { get { return m_fFrameRate; } set { m_fFrameRate = value; } }
         public bool legacy { get { return true; } set { } }
         public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve)
         {
@@ -353,7 +318,7 @@ namespace UnityEngine
         AnimationClip m_kClip;
         string m_stName;
         WrapMode m_eWrapMode;
-        float m_fSpeed = 1f, m_fTime, m_fStart, m_fWeight = 1f;
+        float m_fSpeed = 1f, m_fTime, m_fStart;
         bool m_bPlaying;
 
         internal AnimationState(Animation owner, AnimationClip clip, string name)
@@ -372,21 +337,17 @@ namespace UnityEngine
         public string name { get { return m_stName; } set { m_stName = value; } }
         public float length { get { return m_kClip == null ? 0f : m_kClip.length; } }
         public WrapMode wrapMode { get { return m_eWrapMode; } set { m_eWrapMode = value; } }
-        public float weight { get { return m_fWeight; } set { m_fWeight = value; } }
         public int layer { get; set; }
-        public AnimationBlendMode blendMode { get; set; }
         public float speed
         {
             get { return m_fSpeed; }
             set { m_fTime = time; m_fStart = Time.time; m_fSpeed = value; }
         }
-        public float normalizedSpeed { get { return length > 0f ? m_fSpeed / length : 0f; } set { speed = value * length; } }
         public float time
         {
             get { Update(); return m_bPlaying ? m_fTime + (Time.time - m_fStart) * m_fSpeed : m_fTime; }
             set { m_fTime = value; m_fStart = Time.time; }
         }
-        public float normalizedTime { get { return length > 0f ? time / length : 0f; } set { time = value * length; } }
         public bool enabled
         {
             get { Update(); return m_bPlaying; }
@@ -419,7 +380,6 @@ namespace UnityEngine
         List<AnimationState> m_listStates = new List<AnimationState>();
         AnimationClip m_kClip;
         WrapMode m_eWrapMode;
-        bool m_bPlayAutomatically = true;
 
         // The states belong to this component: a copy made by Instantiate takes its own.
         List<AnimationState> States
@@ -433,11 +393,9 @@ namespace UnityEngine
 
         public AnimationClip clip { get { return m_kClip; } set { m_kClip = value; } }
         public WrapMode wrapMode { get { return m_eWrapMode; } set { m_eWrapMode = value; } }
-        public bool playAutomatically { get { return m_bPlayAutomatically; } set { m_bPlayAutomatically = value; } }
         public bool isPlaying { get { return States.Any(s => s.Playing); } }
         public AnimationState this[string name] { get { return States.FirstOrDefault(s => s.name == name); } }
         public IEnumerator GetEnumerator() { return States.ToList().GetEnumerator(); }
-        public int GetClipCount() { return States.Count; }
         public AnimationClip GetClip(string name) { AnimationState s = this[name]; return s == null ? null : s.clip; }
 
         public void AddClip(AnimationClip clip, string newName)
@@ -540,7 +498,6 @@ namespace UnityEngine
 
     public static class RenderSettings
     {
-        public static bool fog { get; set; }
         public static Color fogColor { get; set; } = Color.gray;
         public static float fogStartDistance { get; set; }
         public static float fogEndDistance { get; set; } = 300f;
@@ -559,7 +516,6 @@ namespace UnityEngine
         public static bool PlayFullScreenMovie(string path) { return true; }
         public static bool PlayFullScreenMovie(string path, Color bgColor) { return true; }
         public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode) { return true; }
-        public static void Vibrate() { }
     }
 
     // No Java here: calls answer default values; one that asks for a Java object gets another inert object.

@@ -56,6 +56,7 @@ namespace UnityEngine
             OpenedUrls.Clear();
             QuitRequested = false;
             Time.Reset();
+            Random.Reset();
             Input.Reset();
             PlayerPrefs.Reload();
         }

@@ -29,7 +29,6 @@ namespace UnityEngine
         public GameObject gameObject { get { return this; } }
         public int layer { get; set; }
         public string tag { get; set; } = "Untagged";
-        public bool isStatic { get; set; }
         public bool activeSelf { get { return m_bActive; } }
         public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
         public bool activeInHierarchy
@@ -52,10 +51,6 @@ namespace UnityEngine
             if (!value && bWas) Engine.Deactivate(this);
             m_bActive = value;
             if (value && activeInHierarchy) Engine.Activate(this);
-        }
-        public void SetActiveRecursively(bool state)
-        {
-            foreach (Transform t in transform.GetComponentsInChildren<Transform>(true)) t.gameObject.SetActive(state);
         }
 
         internal Component AddInternal(Component c)
@@ -147,12 +142,6 @@ namespace UnityEngine
             foreach (GameObject go in Engine.ms_listObjects.ToArray())
                 if (!go.m_bDestroyed && go.name == name && go.activeInHierarchy && !name.Contains("/")) return go;
             return null;
-        }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-        public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return Engine.ms_listObjects.Where(g => !g.m_bDestroyed && g.tag == tag && g.activeInHierarchy).ToArray();
         }
     }
 

@@ -74,7 +74,6 @@ namespace UnityEngine
         internal readonly List<Coroutine> m_listCoroutines = new List<Coroutine>();
         internal readonly List<Engine.Invocation> m_listInvokes = new List<Engine.Invocation>();
 
-        public bool useGUILayout { get; set; }
 
         public Coroutine StartCoroutine(IEnumerator routine) { return StartCoroutine(routine, null); }
         public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }

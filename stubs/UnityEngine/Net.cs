@@ -131,7 +131,6 @@ namespace UnityEngine
         public string url { get { return m_stUrl; } }
         public bool isDone { get { return m_bDone; } }
         public float progress { get { return m_bDone ? 1f : 0f; } }
-        public float uploadProgress { get { return m_bDone ? 1f : 0f; } }
         public string error { get { return m_bDone ? m_stError : null; } }
         public byte[] bytes { get { return m_bDone ? m_arrBytes : new byte[0]; } }
         public string text
@@ -143,7 +142,6 @@ namespace UnityEngine
                 return Encoding.UTF8.GetString(m_arrBytes, skip, m_arrBytes.Length - skip);
             }
         }
-        public Dictionary<string, string> responseHeaders { get { return m_bDone ? m_dicResponseHeaders : new Dictionary<string, string>(); } }
 
         public override bool keepWaiting
         {

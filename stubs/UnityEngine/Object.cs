@@ -21,7 +21,6 @@ namespace UnityEngine
             get { Component c = this as Component; return c != null && c.m_kGameObject != null ? c.m_kGameObject.name : m_stName; }
             set { Component c = this as Component; if (c != null && c.m_kGameObject != null) c.m_kGameObject.name = value; else m_stName = value ?? ""; }
         }
-        public HideFlags hideFlags { get; set; }
 
         public int GetInstanceID() { return m_iId; }
         public override int GetHashCode() { return m_iId; }
@@ -69,5 +68,4 @@ namespace UnityEngine
         public static Object[] FindSceneObjectsOfType(Type type) { return FindObjectsOfType(type); }
     }
 
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 52, HideAndDontSave = 61 }
 }

@@ -10,11 +10,8 @@ namespace UnityEngine
     public class Collider : Component
     {
         bool m_bEnabled = true;
-        bool m_bIsTrigger;
 
         public bool enabled { get { return m_bEnabled; } set { m_bEnabled = value; } }
-        public bool isTrigger { get { return m_bIsTrigger; } set { m_bIsTrigger = value; } }
-        public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
 
         // Distance along the ray (a unit direction) to where it enters the collider; the origin must be outside.
         internal virtual bool Intersect(Ray ray, out float distance, out Vector3 normal) { distance = 0f; normal = Vector3.zero; return false; }
@@ -107,10 +104,9 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         Vector3 m_vVelocity;
-        bool m_bIsKinematic, m_bUseGravity = true;
+        bool m_bIsKinematic;
         public Vector3 velocity { get { return m_vVelocity; } set { m_vVelocity = value; } }
         public bool isKinematic { get { return m_bIsKinematic; } set { m_bIsKinematic = value; } }
-        public bool useGravity { get { return m_bUseGravity; } set { m_bUseGravity = value; } }
     }
 
     public struct RaycastHit
@@ -121,14 +117,12 @@ namespace UnityEngine
         public float distance { get; set; }
         public Collider collider { get { return m_kCollider; } internal set { m_kCollider = value; } }
         public Transform transform { get { return m_kCollider == null ? null : m_kCollider.transform; } }
-        public Rigidbody rigidbody { get { return m_kCollider == null ? null : m_kCollider.attachedRigidbody; } }
     }
 
     public static class Physics
     {
         public const int IgnoreRaycastLayer = 1 << 2;
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public const int AllLayers = ~0;
 
         static List<RaycastHit> Cast(Ray ray, float maxDistance, int layerMask)
         {
@@ -167,25 +161,16 @@ namespace UnityEngine
     {
         Vector3 m_vDestination, m_vVelocity;
         bool m_bHasPath, m_bStopped, m_bUpdatePosition = true, m_bUpdateRotation = true;
-        float m_fSpeed = 3.5f, m_fAngularSpeed = 120f, m_fAcceleration = 8f, m_fStoppingDistance, m_fRadius = 0.5f, m_fHeight = 2f, m_fBaseOffset;
+        float m_fSpeed = 3.5f, m_fAngularSpeed = 120f, m_fAcceleration = 8f, m_fRadius = 0.5f, m_fHeight = 2f;
 
         public float speed { get { return m_fSpeed; } set { m_fSpeed = value; } }
         public float angularSpeed { get { return m_fAngularSpeed; } set { m_fAngularSpeed = value; } }
         public float acceleration { get { return m_fAcceleration; } set { m_fAcceleration = value; } }
-        public float stoppingDistance { get { return m_fStoppingDistance; } set { m_fStoppingDistance = value; } }
         public float radius { get { return m_fRadius; } set { m_fRadius = value; } }
         public float height { get { return m_fHeight; } set { m_fHeight = value; } }
-        public float baseOffset { get { return m_fBaseOffset; } set { m_fBaseOffset = value; } }
-        public bool updatePosition { get { return m_bUpdatePosition; } set { m_bUpdatePosition = value; } }
-        public bool updateRotation { get { return m_bUpdateRotation; } set { m_bUpdateRotation = value; } }
         public bool isStopped { get { return m_bStopped; } set { m_bStopped = value; if (value) m_vVelocity = Vector3.zero; } }
-        public bool isOnNavMesh { get { return isActiveAndEnabled; } }
-        public bool hasPath { get { return m_bHasPath; } }
-        public bool pathPending { get { return false; } }
         public Vector3 velocity { get { return m_vVelocity; } set { m_vVelocity = value; } }
-        public Vector3 desiredVelocity { get { return m_bHasPath && !m_bStopped && remainingDistance > m_fStoppingDistance ? (m_vDestination - transform.position).normalized * m_fSpeed : Vector3.zero; } }
         public Vector3 destination { get { return m_bHasPath ? m_vDestination : transform.position; } set { SetDestination(value); } }
-        public float remainingDistance { get { return m_bHasPath ? Vector3.Distance(transform.position, m_vDestination) : 0f; } }
 
         public bool SetDestination(Vector3 target)
         {
@@ -200,8 +185,6 @@ namespace UnityEngine
         }
         public void Stop() { isStopped = true; }
         public void Resume() { m_bStopped = false; }
-        public void ResetPath() { m_bHasPath = false; m_vVelocity = Vector3.zero; }
-        public bool Warp(Vector3 newPosition) { transform.position = newPosition; m_bHasPath = false; m_vVelocity = Vector3.zero; return true; }
         public void Move(Vector3 offset) { transform.position += offset; }
 
         // One frame of walking: straight toward the destination, turning toward where it walks.
@@ -209,7 +192,7 @@ namespace UnityEngine
         {
             if (!m_bHasPath || m_bStopped || !isActiveAndEnabled || deltaTime <= 0f) { m_vVelocity = Vector3.zero; return; }
             Vector3 pos = transform.position, to = m_vDestination - pos;
-            float dist = to.magnitude, left = dist - m_fStoppingDistance;
+            float dist = to.magnitude, left = dist;
             if (left <= 1e-4f) { m_vVelocity = Vector3.zero; return; }
             Vector3 dir = to / dist;
             float step = MathF.Min(m_fSpeed * deltaTime, left);

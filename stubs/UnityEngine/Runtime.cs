@@ -149,7 +149,6 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue = "") { JsonElement e; return Values.TryGetValue(key, out e) && e.ValueKind == JsonValueKind.String ? e.GetString() : defaultValue; }
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
         public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
         public static void Save()
         {
             Directory.CreateDirectory(Path.GetDirectoryName(ms_stFile ?? Path.Combine(Application.persistentDataPath, "x")));
@@ -163,13 +162,10 @@ namespace UnityEngine
         C = 99, I = 105, O = 111, P = 112, Q = 113, U = 117, V = 118, X = 120, Y = 121, Z = 122, F1 = 282, F2, F3, F4,
         Mouse0 = 323, Mouse1, Mouse2
     }
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
-        public TouchPhase phase { get; set; }
     }
 
     public static class Input

@@ -44,10 +44,6 @@ namespace UnityEngine
         public int childCount { get { return m_listChildren.Count; } }
         public Transform GetChild(int index) { return m_listChildren[index]; }
         public IEnumerator GetEnumerator() { return m_listChildren.ToArray().GetEnumerator(); }
-        public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.m_kParent) if (t == p) return true; return false; }
-        public void DetachChildren() { foreach (Transform c in m_listChildren.ToArray()) c.parent = null; }
-        public int GetSiblingIndex() { return m_kParent == null ? 0 : m_kParent.m_listChildren.IndexOf(this); }
-        public void SetAsLastSibling() { if (m_kParent != null) { m_kParent.m_listChildren.Remove(this); m_kParent.m_listChildren.Add(this); } }
 
         public Transform Find(string path)
         {
@@ -94,7 +90,6 @@ namespace UnityEngine
             return new Vector3(Div(v.x, s.x), Div(v.y, s.y), Div(v.z, s.z));
         }
         public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-        public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
         public void Translate(Vector3 v) { Translate(v, Space.Self); }
         public void Translate(Vector3 v, Space relativeTo) { position += relativeTo == Space.Self ? rotation * v : v; }

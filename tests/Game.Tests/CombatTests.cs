@@ -53,7 +53,7 @@ public class CombatTests
         PlayerDamageSingle.Instance.ResetHp(1000);   // the player lives on to shoot
         WeaponManager.Instance.IsFireEnable = true;
         kBoss.Health = 1;
-        for (int i = 0; i < 20 && !kBoss.IsDieState; ++i) Fire(Part(kBoss, HitPoint.eHitPoint.UpperBody));
+        for (int i = 0; i < 60 && !kBoss.IsDieState; ++i) Fire(Part(kBoss, HitPoint.eHitPoint.UpperBody));   // through a spell's invincibility
         Assert.True(kBoss.IsDieState);
         EngineHost.Seconds(6f);
         Assert.DoesNotContain(kBoss, ZombieSpawnManager.Instance.GetZombieList());

@@ -4,20 +4,27 @@ using Xunit;
 // The lobby's modes, from the Player's start: story stages, rankings, Hell Lift and the infinite mode.
 public class LobbyFlowTests
 {
-    // A guest's first login, the tutorial skipped, the sale popup closed: the lobby's main page.
-    static PlayInformation Lobby()
+    // A guest's first login, the tutorial skipped, the sale popup closed: the lobby's main page. stConfig: the
+    // platform's config file as the intro reads it.
+    internal static PlayInformation Lobby(string stConfig = null)
     {
-        Stage.Game(0);
-        EngineHost.Seconds(3f);
-        Tap("IntroMain/BtnGuest");
-        EngineHost.Seconds(3f);
+        Program.StartServers();
+        PlatformServer.Server.SetReply("/Config/10021.json", stConfig);
+        try
+        {
+            Stage.Game(0);
+            EngineHost.Seconds(3f);
+            Tap("IntroMain/BtnGuest");
+            EngineHost.Seconds(3f);
+        }
+        finally { PlatformServer.Server.SetReply("/Config/10021.json", null); }
         Tap("m_kBtn_Skip");
         Tap("LobbyMain/PageEventNotice/btnOK");
         Back();
         return PlayInformation.Instance;
     }
 
-    static void Tap(string path)
+    internal static void Tap(string path)
     {
         GameObject go = GameObject.Find(path);
         Assert.True(go != null, path);
@@ -31,15 +38,26 @@ public class LobbyFlowTests
         EngineHost.Frames(2);
     }
 
-    static void NoErrors()
+    internal static void NoErrors()
     {
         Assert.True(EngineHost.Errors.Count == 0, string.Join("\n", EngineHost.Errors));
     }
 
-    static void Mode(string button)
+    internal static void Mode(string button)
     {
         Tap("LobbyMain/BarBottom/btnPageAreaSelect");
         Tap("LobbyMain/PageModeSelect/" + button);
+    }
+
+    // The ranking server's answers to the page's requests, which the page shows (its reply handlers read the page,
+    // so the page must not be left before they come).
+    internal static void Answers()
+    {
+        for (int i = 0; i < 30; ++i)
+        {
+            System.Threading.Thread.Sleep(10);
+            EngineHost.Frames(1);
+        }
     }
 
     [Fact]
@@ -162,6 +180,7 @@ public class LobbyFlowTests
         Assert.Equal(iAp - 3, kInfo.ap);
         Assert.Equal(PlayInformation.eGamePlayMode.eHELL_LIFT, kInfo.GetPlayMode());
         Assert.Equal(100, kInfo.currentmap);
+        NoErrors();
     }
 
     [Fact]
@@ -170,6 +189,7 @@ public class LobbyFlowTests
         PlayInformation kInfo = Lobby();
         int iAp = kInfo.ap;
         Mode("m_kBtn_InfiniteMode");
+        Answers();
         Tap("LobbyMain/PageInfiniteMode/m_kBtn_Start");
         EngineHost.Seconds(1f);
         NoErrors();

@@ -215,7 +215,6 @@ public class UIInput : MonoBehaviour
     }
 
     // What NGUI does when the player presses return in the field.
-    public void Submit() { Fire(onSubmit); }
 
     void Fire(List<EventDelegate> list)
     {

@@ -148,11 +148,6 @@ public class EventDelegate
         }
     }
 
-    public static bool IsValid(List<EventDelegate> list)
-    {
-        if (list != null) foreach (EventDelegate del in list) if (del != null && del.isValid) return true;
-        return false;
-    }
 
     public static EventDelegate Set(List<EventDelegate> list, Callback callback)
     {

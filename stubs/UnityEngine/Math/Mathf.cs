@@ -68,6 +68,7 @@ namespace UnityEngine
     public static class Random
     {
         static System.Random ms_kRng = new System.Random(0);
+        internal static void Reset() { ms_kRng = new System.Random(0); }
 
         // [0, 1] inclusive, as Unity's.
         public static float value { get { return ms_kRng.Next(0, 16777217) / 16777216f; } }
