@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Stage;
 
 // Bosses, enemy gunners, their projectiles, the player's weapons and HUD, the story dialog and the infinite mode, from
 // the stage scene started as PlayMain's direct start does.
@@ -24,16 +25,8 @@ public class CombatTests
 
     static void Fire(Vector3 vtAt)
     {
-        Camera.main.transform.LookAt(vtAt);
-        GameObject goFire = MonoSingletone<FpsUiProcess>.Instance.btnFire.gameObject;
-        goFire.SendMessage("OnPress", true);
-        goFire.SendMessage("OnPress", false);
+        Stage.Fire(vtAt);
         EngineHost.Seconds(0.4f);
-    }
-
-    static Vector3 Part(ZombieBase kZombie, HitPoint.eHitPoint eHit)
-    {
-        return kZombie.GetComponentsInChildren<HitPoint>().First(h => h.typeHit == eHit).transform.position;
     }
 
     [Theory]

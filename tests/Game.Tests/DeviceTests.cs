@@ -1,19 +1,12 @@
 using System;
 using UnityEngine;
 using Xunit;
+using static Stage;
 
 // Job 29: the device helpers: AJavaPlugin (locale, country table, online check, push rewards, start time), ATapjoy's
 // offerwall and AMoviePlayer.
 public class DeviceTests
 {
-    static void GuestLogin()
-    {
-        Stage.Game(0);
-        EngineHost.Seconds(3f);
-        EngineHost.Tap(GameObject.Find("IntroMain/BtnGuest"));
-        EngineHost.Seconds(3f);
-    }
-
     static int Cash()
     {
         AObsanorPlatform.R().BillingBonus(0, "", "B1", true);
@@ -41,7 +34,7 @@ public class DeviceTests
     [Fact]
     public void APushRewardPaysItsCashGoldAndEnergyOnce()
     {
-        GuestLogin();
+        Login();
         PlayInformation kInfo = PlayInformation.Instance;
         int iGold = kInfo.gold, iAp = kInfo.ap;
         AJavaPlugin.R().JavaCallBack("push_param|cash|5|gold|100|energy|2");
@@ -58,7 +51,7 @@ public class DeviceTests
     [Fact]
     public void TheOfferwallOpensOnlyWhenConnectedAndItsEarningsBecomeCash()
     {
-        GuestLogin();
+        Login();
         ATapjoy kTapjoy = Stage.Add<ATapjoy>("ATapjoy");
         try
         {

@@ -2,25 +2,13 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Stage;
 
 // The stage's spawners, a zombie's debuffs, HP bar and damage numbers, the HUD, and the allied gunner and tanker,
 // from the stage scene started as PlayMain's direct start does (stage 100: three zombies from z = 15).
 public class HudTests
 {
     static ZombieSpawnManager Spawn { get { return ZombieSpawnManager.Instance; } }
-
-    static void Fire(Vector3 vtAt)
-    {
-        Camera.main.transform.LookAt(vtAt);
-        GameObject goFire = MonoSingletone<FpsUiProcess>.Instance.btnFire.gameObject;
-        goFire.SendMessage("OnPress", true);
-        goFire.SendMessage("OnPress", false);
-    }
-
-    static Vector3 Part(ZombieBase kZombie, HitPoint.eHitPoint eHit)
-    {
-        return kZombie.GetComponentsInChildren<HitPoint>().First(h => h.typeHit == eHit).transform.position;
-    }
 
     static float Walked(ZombieBase kZombie, float fSeconds)
     {

@@ -1,19 +1,12 @@
 using UnityEngine;
 using Xunit;
+using static Stage;
 
 public class IntroTests
 {
-    static void Login()
-    {
-        EngineHost.Seconds(3f);
-        EngineHost.Tap(GameObject.Find("IntroMain/BtnGuest"));
-        EngineHost.Seconds(3f);
-    }
-
     [Fact]
     public void GuestLoginReachesTheLobbyAndASecondStartLogsInAgainFromTheSavedLogin()
     {
-        Stage.Game(0);
         Login();
         Assert.Equal(1, Application.loadedLevel);
         string stUser = AObsanorPlatform.R().GetUserID();
@@ -46,7 +39,6 @@ public class IntroTests
     [Fact]
     public void APurchaseThroughBillingComesBackUnpaid()
     {
-        Stage.Game(0);
         Login();
         int iCash = AObsanorPlatform.R().GetTotalCash();
 

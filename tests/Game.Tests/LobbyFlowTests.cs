@@ -1,48 +1,10 @@
 using UnityEngine;
 using Xunit;
+using static Stage;
 
 // The lobby's modes, from the Player's start: story stages, rankings, Hell Lift and the infinite mode.
 public class LobbyFlowTests
 {
-    // A guest's first login, the tutorial skipped, the sale popup closed: the lobby's main page. stConfig: the
-    // platform's config file as the intro reads it.
-    internal static PlayInformation Lobby(string stConfig = null)
-    {
-        Program.StartServers();
-        PlatformServer.Server.SetReply("/Config/10021.json", stConfig);
-        try
-        {
-            Stage.Game(0);
-            EngineHost.Seconds(3f);
-            Tap("IntroMain/BtnGuest");
-            EngineHost.Seconds(3f);
-        }
-        finally { PlatformServer.Server.SetReply("/Config/10021.json", null); }
-        Tap("m_kBtn_Skip");
-        Tap("LobbyMain/PageEventNotice/btnOK");
-        Back();
-        return PlayInformation.Instance;
-    }
-
-    internal static void Tap(string path)
-    {
-        GameObject go = GameObject.Find(path);
-        Assert.True(go != null, path);
-        EngineHost.Tap(go);
-        EngineHost.Frames(2);
-    }
-
-    static void Back()
-    {
-        EngineHost.PressKey(KeyCode.Escape);
-        EngineHost.Frames(2);
-    }
-
-    internal static void NoErrors()
-    {
-        Assert.True(EngineHost.Errors.Count == 0, string.Join("\n", EngineHost.Errors));
-    }
-
     internal static void Mode(string button)
     {
         Tap("LobbyMain/BarBottom/btnPageAreaSelect");

@@ -1,29 +1,10 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Stage;
 
 public class LobbyPageTests
 {
-    static void Lobby()
-    {
-        Stage.Game(0);
-        EngineHost.Seconds(3f);
-        Tap("IntroMain/BtnGuest");
-        EngineHost.Seconds(3f);
-        Tap("m_kBtn_Skip");
-        Tap("LobbyMain/PageEventNotice/btnOK");
-        EngineHost.PressKey(KeyCode.Escape);
-        EngineHost.Frames(2);
-    }
-
-    static void Tap(string path)
-    {
-        GameObject go = GameObject.Find(path);
-        Assert.True(go != null, path);
-        EngineHost.Tap(go);
-        EngineHost.Frames(2);
-    }
-
     static GameObject Slot(int iGun)
     {
         return PageGun.Instance.listObject.First(s => s.InfoWeapon.indexId == iGun).gameObject;
@@ -71,11 +52,6 @@ public class LobbyPageTests
         Assert.Equal(1, kInfo.GetGunLevel(2, GunAbilityKind.Damage));
         Assert.Equal(2000 - iPrice, kInfo.gold);
         NoErrors();
-    }
-
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     [Fact]
@@ -196,11 +172,6 @@ public class LobbyPageTests
         Assert.Equal("2/20", Text("LobbyMain/StarRewardUi/labelStar"));
         Assert.False(GameObject.Find("LobbyMain/StarRewardUi/BtnEnable"));
         NoErrors();
-    }
-
-    static void NoErrors()
-    {
-        Assert.True(EngineHost.Errors.Count == 0, string.Join("\n", EngineHost.Errors));
     }
 
 }

@@ -1,59 +1,17 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Stage;
 
 // The lobby's options and popups, and its start after a stage, from the Player's start.
 public class LobbyPopupTests
 {
-    // A guest's first login with the tutorial skipped: the sale popup is up.
-    static PlayInformation Start()
-    {
-        Stage.Game(0);
-        EngineHost.Seconds(3f);
-        Tap("IntroMain/BtnGuest");
-        EngineHost.Seconds(3f);
-        Tap("m_kBtn_Skip");
-        Tap("LobbyMain/PageEventNotice/btnOK");
-        return PlayInformation.Instance;
-    }
-
-    static PlayInformation Lobby()
-    {
-        Start();
-        Back();
-        return PlayInformation.Instance;
-    }
-
-    static void Tap(string path)
-    {
-        GameObject go = GameObject.Find(path);
-        Assert.True(go != null, path);
-        EngineHost.Tap(go);
-        EngineHost.Frames(2);
-    }
-
-    static void Back()
-    {
-        EngineHost.PressKey(KeyCode.Escape);
-        EngineHost.Frames(2);
-    }
-
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
-    }
-
     // Cash, as a push reward pays it.
     static void Cash(int iCash)
     {
         AJavaPlugin.R().JavaCallBack("push_param|cash|" + iCash);
         AJavaPlugin.R().RewardPushAlarm();
         EngineHost.Seconds(1f);
-    }
-
-    static void NoErrors()
-    {
-        Assert.True(EngineHost.Errors.Count == 0, string.Join("\n", EngineHost.Errors));
     }
 
     [Fact]
@@ -113,7 +71,7 @@ public class LobbyPopupTests
     [Fact]
     public void TheSalePackAndTheLuckyPackageGoToBillingBehindTheCashNoticeWhichShowsTheUnpaidResult()
     {
-        PlayInformation kInfo = Start();
+        PlayInformation kInfo = Lobby(null, true);
         Assert.Same(SaleEventPopup.Instance, LobbyMain.Instance.curPopup);
         Tap("LobbyMain/SaleEventPopup/m_kBtn_StartBuy");
         Assert.Same(PageCashNotice.Instance, LobbyMain.Instance.curPopup);
@@ -209,10 +167,8 @@ public class LobbyPopupTests
     [Fact]
     public void WithAdsOnSomeLobbyStartsOfferAnAdForCashWhichWithNoAdReadyOnlyCancelCloses()
     {
-        Program.StartServers();         // the platform's config with ads on, as the intro reads it
-        PlatformServer.Server.SetReply("/Config/10021.json", "{\"LastVersion\":\"1\",\"MinVersion\":\"1\",\"UnityAD\":\"1\"}");
-        try { Lobby().AppraiseValue = 0; }  // rated already: no review prompt
-        finally { PlatformServer.Server.SetReply("/Config/10021.json", null); }
+        // the platform's config with ads on, as the intro reads it; rated already: no review prompt
+        Lobby("{\"LastVersion\":\"1\",\"MinVersion\":\"1\",\"UnityAD\":\"1\"}").AppraiseValue = 0;
         for (int i = 0; i < 40 && LobbyMain.Instance.curPopup != AddPlusCashPopup.Instance; ++i)
         {
             Application.LoadLevel(1);

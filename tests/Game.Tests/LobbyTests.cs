@@ -1,36 +1,9 @@
 using UnityEngine;
 using Xunit;
+using static Stage;
 
 public class LobbyTests
 {
-    // A new player's guest login from the intro, to the lobby with the tutorial's first step on screen.
-    static void Lobby()
-    {
-        Stage.Game(0);
-        EngineHost.Seconds(3f);
-        Tap("IntroMain/BtnGuest");
-        EngineHost.Seconds(3f);
-    }
-
-    static void Tap(string path)
-    {
-        GameObject go = GameObject.Find(path);
-        Assert.True(go != null, path);
-        EngineHost.Tap(go);
-        EngineHost.Frames(2);
-    }
-
-    static void NoErrors()
-    {
-        Assert.True(EngineHost.Errors.Count == 0, string.Join("\n", EngineHost.Errors));
-    }
-
-    static void Back()
-    {
-        EngineHost.PressKey(KeyCode.Escape);
-        EngineHost.Frames(2);
-    }
-
     static void SkipTutorial()
     {
         Tap("m_kBtn_Skip");
@@ -40,7 +13,7 @@ public class LobbyTests
     [Fact]
     public void ANewPlayerIsLedThroughTheTutorialAndTheSkipNoticeCancelsOrConfirms()
     {
-        Lobby();
+        Login();
         NoErrors();
         Assert.Equal(101, TutorialManager.instance.m_iStep);
         Assert.Equal(1, PlayInformation.Instance.TutorialStep);
@@ -68,7 +41,7 @@ public class LobbyTests
     [Fact]
     public void TheBackKeyWalksBackThePagesAndOnTheMainPageOpensAndClosesTheQuitPopup()
     {
-        Lobby();
+        Login();
         SkipTutorial();
         Back();
         Assert.False(SaleEventPopup.Instance.IsShow);
@@ -95,7 +68,7 @@ public class LobbyTests
     [Fact]
     public void ALanguagePickedInTheOptionsRelabelsTheLobby()
     {
-        Lobby();
+        Login();
         SkipTutorial();
         Tap("LobbyMain/BarBottom/btnOption");
         Assert.Same(GameOption.Instance, LobbyMain.Instance.curPopup);

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static Stage;
 
 // The modes played from the lobby: Hell Lift's floors, the infinite rounds and the launch event's quest on a story
 // stage.
@@ -29,10 +30,10 @@ public class ModeTests
 
     static PlayInformation HellLift()
     {
-        PlayInformation kInfo = LobbyFlowTests.Lobby();
+        PlayInformation kInfo = Lobby();
         for (int i = 100; i <= 104; ++i) kInfo.ClearStage(i);
         LobbyFlowTests.Mode("m_kBtn_HellliftMode");
-        LobbyFlowTests.Tap("LobbyMain/PageHellLiftMode/m_AreaSlot0/m_kBtn_Start");
+        Tap("LobbyMain/PageHellLiftMode/m_AreaSlot0/m_kBtn_Start");
         EngineHost.Seconds(1f);
         return kInfo;
     }
@@ -63,13 +64,13 @@ public class ModeTests
         Assert.True(Find("m_kObjHellLiftResult").activeSelf);
         Assert.True(Find("m_kTexture_Success").activeSelf);
         Assert.InRange(kInfo.GetHellLiftSecond(1), iSum + iLast, iSum + iLast + 5);    // a floor's last second may tick
-        LobbyFlowTests.NoErrors();
+        NoErrors();
 
         EngineHost.Seconds(3f);       // OK shows after two seconds
-        LobbyFlowTests.Tap("PlayMain/GameResult/BtnOk");
+        Tap("PlayMain/GameResult/BtnOk");
         EngineHost.Seconds(2f);
         Assert.Same(PageHellLiftMode.Instance, LobbyMain.Instance.curPage);
-        LobbyFlowTests.NoErrors();
+        NoErrors();
     }
 
     // A floor lost: the failure's result, no floor marked cleared and no area time saved.
@@ -82,7 +83,7 @@ public class ModeTests
         Assert.False(Find("m_kTexture_Success").activeSelf);
         Assert.DoesNotContain(Stage.Field<UISprite[]>(UISingletone<GameResult>.Instance, "m_kSprite_ClearStage"), k => k.gameObject.activeSelf);
         Assert.Equal(0, kInfo.GetHellLiftSecond(1));
-        LobbyFlowTests.NoErrors();
+        NoErrors();
     }
 
     // Rounds go on as their monsters die; the player's death shows the round reached, and quitting draws one of
@@ -90,10 +91,10 @@ public class ModeTests
     [Fact]
     public void InfiniteRoundsAdvanceAsMonstersDieAndTheResultPaysARewardForTheRoundReached()
     {
-        PlayInformation kInfo = LobbyFlowTests.Lobby();
+        PlayInformation kInfo = Lobby();
         LobbyFlowTests.Mode("m_kBtn_InfiniteMode");
         LobbyFlowTests.Answers();
-        LobbyFlowTests.Tap("LobbyMain/PageInfiniteMode/m_kBtn_Start");
+        Tap("LobbyMain/PageInfiniteMode/m_kBtn_Start");
         for (int i = 0; i < 60 && AEndlessDungeon.R().Round == 1; ++i) Fight(1f);
         Assert.Equal(2, AEndlessDungeon.R().Round);
         Assert.False(UISingletone<GameResult>.Instance.IsShow);
@@ -101,7 +102,7 @@ public class ModeTests
         Assert.Equal("ROUND 2", Find("m_kLabel_Infi_Round").GetComponent<UILabel>().text);
         Assert.Equal(2, kInfo.InfinityModeRound);
 
-        LobbyFlowTests.Tap("PlayMain/GameResult/m_btn_Quit");
+        Tap("PlayMain/GameResult/m_btn_Quit");
         EngineHost.Seconds(1.5f);
         GameObject[] arReward = Stage.Field<GameObject[]>(UISingletone<GameResult>.Instance, "m_objReward");
         int iRank = System.Array.FindIndex(arReward, go => go.activeSelf);
@@ -109,26 +110,26 @@ public class ModeTests
         EndlessDungeonReward.RoundData kReward = MonoSingletone<TableIndex>.Instance.tableEndlessDungeonReward[iRank];
         Assert.Equal(((int)(kReward.MinCount + kReward.Round)).ToString(), Find("m_labelReward").GetComponent<UILabel>().text);
         Assert.True(UISingletone<GameResult>.Instance.BtnOk.gameObject.activeSelf);
-        LobbyFlowTests.NoErrors();
+        NoErrors();
     }
 
     // The launch event's first quest: clearing stage 102 shows it over the result and pays it.
     [Fact]
     public void ClearingTheLaunchEventsStageShowsItsQuestOverTheResult()
     {
-        PlayInformation kInfo = LobbyFlowTests.Lobby("{\"LastVersion\":\"1\",\"MinVersion\":\"1\",\"UnityAD\":\"1\",\"LunchingEvent\":\"1\"}");
+        PlayInformation kInfo = Lobby("{\"LastVersion\":\"1\",\"MinVersion\":\"1\",\"UnityAD\":\"1\",\"LunchingEvent\":\"1\"}");
         kInfo.ClearStage(100);
         kInfo.ClearStage(101);
         int iGold = kInfo.gold;
         LobbyFlowTests.Mode("m_kBtn_StoryMode");
-        LobbyFlowTests.Tap("LobbyMain/PageAreaSelect/Area1/Stage3/btnSelect");
-        LobbyFlowTests.Tap("LobbyMain/StageStart/btnStart");
+        Tap("LobbyMain/PageAreaSelect/Area1/Stage3/btnSelect");
+        Tap("LobbyMain/StageStart/btnStart");
         Fight(60f);
         Assert.True(UISingletone<GameResult>.Instance.bisSuccess);
         Assert.True(EventQuestPopup.Instance.IsShow);
         Assert.True(GameObject.Find("PlayMain/EventQuestPopup/m_kQuestDesc0").activeSelf);
         Assert.Equal(1, kInfo.lunchingEvent);
         Assert.Equal(iGold + 10000 + kInfo.StageRecord.gold, kInfo.gold);
-        LobbyFlowTests.NoErrors();
+        NoErrors();
     }
 }

@@ -37,6 +37,67 @@ static class Stage
         EngineHost.LoadScene(scene);
     }
 
+    // A guest's first login from the intro: the lobby, with the tutorial's first step on screen.
+    public static void Login()
+    {
+        Game(0);
+        EngineHost.Seconds(3f);
+        Tap("IntroMain/BtnGuest");
+        EngineHost.Seconds(3f);
+    }
+
+    // The login, the tutorial skipped, and the sale popup it opens closed (unless bSale): the lobby's main page.
+    // stConfig: the platform's config file as the intro reads it.
+    public static PlayInformation Lobby(string stConfig = null, bool bSale = false)
+    {
+        Program.StartServers();
+        PlatformServer.Server.SetReply("/Config/10021.json", stConfig);
+        try { Login(); }
+        finally { PlatformServer.Server.SetReply("/Config/10021.json", null); }
+        Tap("m_kBtn_Skip");
+        Tap("LobbyMain/PageEventNotice/btnOK");
+        if (!bSale) Back();
+        return PlayInformation.Instance;
+    }
+
+    public static void Tap(string path)
+    {
+        GameObject go = GameObject.Find(path);
+        Assert.True(go != null, path);
+        EngineHost.Tap(go);
+        EngineHost.Frames(2);
+    }
+
+    public static void Back()
+    {
+        EngineHost.PressKey(KeyCode.Escape);
+        EngineHost.Frames(2);
+    }
+
+    public static string Text(string path)
+    {
+        return GameObject.Find(path).GetComponent<UILabel>().text;
+    }
+
+    public static void NoErrors()
+    {
+        Assert.True(EngineHost.Errors.Count == 0, string.Join("\n", EngineHost.Errors));
+    }
+
+    // The player's fire button pressed at a point (the camera turned to it).
+    public static void Fire(Vector3 vtAt)
+    {
+        Camera.main.transform.LookAt(vtAt);
+        GameObject goFire = MonoSingletone<FpsUiProcess>.Instance.btnFire.gameObject;
+        goFire.SendMessage("OnPress", true);
+        goFire.SendMessage("OnPress", false);
+    }
+
+    public static Vector3 Part(ZombieBase kZombie, HitPoint.eHitPoint eHit)
+    {
+        return System.Linq.Enumerable.First(kZombie.GetComponentsInChildren<HitPoint>(), h => h.typeHit == eHit).transform.position;
+    }
+
     public static T Add<T>(string name) where T : Component
     {
         return new GameObject(name).AddComponent<T>();
