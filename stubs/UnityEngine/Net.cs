@@ -97,7 +97,9 @@ namespace UnityEngine
                 if (!Uri.TryCreate(url, UriKind.Absolute, out uri)) throw new ArgumentException("<url> malformed");
                 if (uri.IsFile)
                 {
-                    m_arrBytes = File.ReadAllBytes(uri.LocalPath);
+                    // The Android app's own assets are the game's StreamingAssets, copied beside the assemblies.
+                    string path = uri.LocalPath.StartsWith("/android_asset/") ? Path.Combine(AppContext.BaseDirectory, "StreamingAssets", uri.LocalPath.Substring(15)) : uri.LocalPath;
+                    m_arrBytes = File.ReadAllBytes(path);
                     return;
                 }
                 if (uri.Scheme != "http" && uri.Scheme != "https") throw new ArgumentException("<url> malformed");

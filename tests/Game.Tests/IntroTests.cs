@@ -9,6 +9,7 @@ public class IntroTests
     {
         Login();
         Assert.Equal(1, Application.loadedLevel);
+        Assert.Equal(1, PlayerPrefs.GetInt("ObsanorAggrement"));   // the terms page, agreed to on the first start
         string stUser = AObsanorPlatform.R().GetUserID();
         Assert.StartsWith("guest", stUser);
         Assert.True(PlayInformation.Instance.bLogin);

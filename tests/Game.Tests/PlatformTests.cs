@@ -139,10 +139,10 @@ public class PlatformTests
 
         kClient.LoadAchievements(ok);
         Assert.Equal("-1", kOk.Result);
-        kFail = null;
-        kClient.Agreement(ok, fail);
+        kOk = null;
+        kClient.Agreement(ok, fail);    // the app's terms page, agreed to
         EngineHost.Seconds(1f);
-        Assert.Equal("-99", kFail.Result);
+        Assert.Equal("0", kOk.Result);
     }
 
     [Fact]

@@ -157,8 +157,7 @@ public class AObsanorPlatform : MonoBehaviour
 	#region 약관
 	public void ShowAggrement()
 	{
-		// 약관 페이지는 안드로이드 앱 에셋(file:///android_asset)에만 있다.
-		if(1 == PlayerPrefs.GetInt(AGGREMENT_KEY, 0) || RuntimePlatform.Android != Application.platform)
+		if(1 == PlayerPrefs.GetInt(AGGREMENT_KEY, 0))
 		{
 			m_bAggrementPass = true;
 			return;
