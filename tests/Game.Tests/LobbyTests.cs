@@ -78,4 +78,25 @@ public class LobbyTests
         Assert.Equal("로그아웃 하시겠습니까?", GameObject.Find("LobbyMain/GameOption/btnLogout/labelLogout").GetComponent<UILabel>().text);
         NoErrors();
     }
+
+    [Fact]
+    public void TheTopBarFollowsGoldAndEnergyWithItsRechargeTimeAndTheBottomBarCountsMissionRewards()
+    {
+        PlayInformation kInfo = Lobby();
+        Assert.True(kInfo.UsedGold(1000));
+        Assert.True(kInfo.MinusAp(1));
+        EngineHost.Seconds(2f);
+        Assert.Equal("4,000", Text("LobbyMain/BarTop/labelGold"));
+        Assert.Equal("4/5", Text("LobbyMain/BarTop/labelEnergy"));
+        Assert.StartsWith("09:5", Text("LobbyMain/BarTop/labelEnergyTime"));
+
+        for (int i = 0; i < 10; ++i) kInfo.WeaponKill(WeaponScript.WeaponType.Barrel, HitPoint.eHitPoint.UpperBody);
+        kInfo.ApplyToCharacterData();
+        kInfo.CheckGlobalAchievement();
+        BarBottom.Instance.Refresh();
+        UILabel kCount = Stage.Field<UILabel>(BarBottom.Instance, "labelMissionCount");
+        Assert.True(kCount.transform.parent.gameObject.activeInHierarchy);
+        Assert.Equal("1", kCount.text);
+        NoErrors();
+    }
 }
