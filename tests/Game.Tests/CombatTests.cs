@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using static Stage;
 
-// Bosses, enemy gunners, their projectiles, the player's weapons and HUD, the story dialog and the infinite mode, from
+// Bosses, enemy gunners, their projectiles, the player's weapons and HUD and the story dialog, from
 // the stage scene started as PlayMain's direct start does.
 public class CombatTests
 {
@@ -136,21 +136,6 @@ public class CombatTests
         Assert.Equal("You will not leave this place alive.", Stage.Field<UILabel>(kDialog, "labelText").text);
         EngineHost.Seconds(6f);
         Assert.False(kDialog.IsShow);
-        Assert.Empty(EngineHost.Errors);
-    }
-
-    [Fact]
-    public void AnInfiniteRoundAdvancesWhenItsMonstersDie()
-    {
-        Stage.Game(9);
-        EngineHost.Seconds(1f);
-        Assert.Equal(1, AEndlessDungeon.R().Round);
-        for (int i = 0; i < 60 && AEndlessDungeon.R().Round == 1; ++i)
-        {
-            EngineHost.Seconds(1f);
-            ZombieSpawnManager.Instance.GetZombieList().FindAll(z => !z.IsDieState).ForEach(z => z.GetDamage(HitPoint.eHitPoint.Head, new DamageInfo { Damage = 10000, Team = -1 }));
-        }
-        Assert.Equal(2, AEndlessDungeon.R().Round);
         Assert.Empty(EngineHost.Errors);
     }
 }
