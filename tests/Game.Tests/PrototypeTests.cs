@@ -273,19 +273,21 @@ public class PrototypeTests
     }
 
     [Fact]
-    public void TheIntroQuitPopupOpensAndClosesOnEscape()
+    public void TheIntroQuitPopupOpensAndClosesOnEscapeAndOnNo()
     {
         Stage.Game(0);
         EngineHost.Seconds(3f);
         GameObject goFire = IntroMain.Instance.m_kFireEffect;
-        EngineHost.PressKey(KeyCode.Escape);
-        EngineHost.Frames(2);
-        Assert.True(CommonPopup.Instance.IsShow);
-        Assert.False(goFire.activeSelf);
-        EngineHost.PressKey(KeyCode.Escape);
-        EngineHost.Frames(2);
-        Assert.False(CommonPopup.Instance.IsShow);
-        Assert.True(goFire.activeSelf);
+        foreach (bool bNo in new[] { false, true })
+        {
+            Stage.Back();
+            Assert.True(CommonPopup.Instance.IsShow);
+            Assert.False(goFire.activeSelf);
+            if (bNo) Stage.Tap("CommonPopup/btnNo");
+            else Stage.Back();
+            Assert.False(CommonPopup.Instance.IsShow);
+            Assert.True(goFire.activeSelf);
+        }
         Assert.Empty(EngineHost.Errors);
     }
 

@@ -17,9 +17,11 @@ public class CommonPopup : UISingletone<CommonPopup> {
 
 	public void CloseMethod(UiEvent evt) {
 		IsShow = false;
-		MonoSingletone<LobbyMain>.Instance.ResetCurPopup();
+		if (MonoSingletone<LobbyMain>.Instance != null) {
+			MonoSingletone<LobbyMain>.Instance.ResetCurPopup();
+		}
 		if (MonoSingletone<IntroMain>.Instance != null) {
-			MonoSingletone<IntroMain>.Instance.m_kFireEffect.SetActive(false);
+			MonoSingletone<IntroMain>.Instance.m_kFireEffect.SetActive(true);
 		}
 	}
 
