@@ -76,6 +76,7 @@ namespace UnityEngine
         static int ms_iDefer;
         static readonly List<Component> ms_listPending = new List<Component>();
         internal static int ms_iPendingLoad = -1;
+        internal static bool ms_bInFrame;   // within Step; between steps the host's taps and calls are the next frame's
         internal static AsyncOperation ms_kLoadOperation;
         static readonly Dictionary<string, MethodInfo> ms_dicMethods = new Dictionary<string, MethodInfo>();
 
@@ -455,6 +456,7 @@ namespace UnityEngine
 
         internal static void Step()
         {
+            ms_bInFrame = true;
             Time.Advance(EngineHost.FrameTime);
             Input.NextFrame();
             Each("FixedUpdate");
@@ -476,6 +478,7 @@ namespace UnityEngine
                 Load(index);
                 op.isDone = true;
             }
+            ms_bInFrame = false;
         }
     }
 }

@@ -61,12 +61,14 @@ namespace UnityEngine
         }
     }
 
-    // A coroutine's "yield return www" resumes once the answer is in (the frame that looks waits for it, so runs repeat).
+    // A coroutine's "yield return www" resumes once the answer is in (the frame that looks waits for it, so runs repeat),
+    // and, as on a device, no earlier than the frame after the request is sent.
     public class WWW : CustomYieldInstruction, IDisposable
     {
         static readonly HttpClient ms_kClient = new HttpClient { Timeout = TimeSpan.FromSeconds(20) };
         readonly string m_stUrl;
         readonly Task m_kTask;
+        readonly int m_iFrame = Time.frameCount + (Engine.ms_bInFrame ? 1 : 2);   // the first frame it may be done in
         volatile bool m_bDone;
         byte[] m_arrBytes = new byte[0];
         string m_stError;
@@ -131,15 +133,16 @@ namespace UnityEngine
         }
 
         public string url { get { return m_stUrl; } }
-        public bool isDone { get { return m_bDone; } }
-        public float progress { get { return m_bDone ? 1f : 0f; } }
-        public string error { get { return m_bDone ? m_stError : null; } }
-        public byte[] bytes { get { return m_bDone ? m_arrBytes : new byte[0]; } }
+        bool Done { get { return m_bDone && Time.frameCount >= m_iFrame; } }
+        public bool isDone { get { return Done; } }
+        public float progress { get { return Done ? 1f : 0f; } }
+        public string error { get { return Done ? m_stError : null; } }
+        public byte[] bytes { get { return Done ? m_arrBytes : new byte[0]; } }
         public string text
         {
             get
             {
-                if (!m_bDone) return "";
+                if (!Done) return "";
                 int skip = m_arrBytes.Length >= 3 && m_arrBytes[0] == 0xEF && m_arrBytes[1] == 0xBB && m_arrBytes[2] == 0xBF ? 3 : 0;
                 return Encoding.UTF8.GetString(m_arrBytes, skip, m_arrBytes.Length - skip);
             }
@@ -149,6 +152,7 @@ namespace UnityEngine
         {
             get
             {
+                if (Time.frameCount < m_iFrame) return true;
                 if (!m_bDone) m_kTask.Wait(ms_kClient.Timeout + TimeSpan.FromSeconds(1));
                 return !m_bDone;
             }

@@ -22,6 +22,19 @@ public class IntroTests
     }
 
     [Fact]
+    public void ARefusedLoginGivesTheLoginButtonsBack()
+    {
+        PlatformServer.Server.SetReply("/Member/Check", "11|Invalid user or auth token||||");
+        try { Login(); }
+        finally { PlatformServer.Server.SetReply("/Member/Check", null); }
+        Assert.Equal(0, Application.loadedLevel);
+
+        Tap("IntroMain/BtnGuest");
+        EngineHost.Seconds(3f);
+        Assert.Equal(1, Application.loadedLevel);
+    }
+
+    [Fact]
     public void AServerErrorCodeLeavesTheIntroNoticeOnScreen()
     {
         PlatformServer.Server.SetReply("/Game/Check", "-99|Error||||");
