@@ -518,14 +518,22 @@ namespace UnityEngine
         public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode) { return true; }
     }
 
-    // No Java here: calls answer default values; one that asks for a Java object gets another inert object.
+    // No Java here: calls answer default values; one that asks for a Java object gets another inert object. The
+    // device's locale (java.util.Locale.getDefault()) is this machine's (Application.Locale).
     public class AndroidJavaObject : IDisposable
     {
-        public AndroidJavaObject(string className, params object[] args) { }
-        static T Answer<T>() { return typeof(AndroidJavaObject).IsAssignableFrom(typeof(T)) ? (T)(object)new AndroidJavaObject("java.lang.Object") : default(T); }
+        readonly string m_stClass;
+        public AndroidJavaObject(string className, params object[] args) { m_stClass = className; }
+        T Answer<T>() { return typeof(AndroidJavaObject).IsAssignableFrom(typeof(T)) ? (T)(object)new AndroidJavaObject(m_stClass == "java.util.Locale" ? m_stClass : "java.lang.Object") : default(T); }
         public void Call(string methodName, params object[] args) { }
         // The device's activity is online (the game's servers are stand-ins on this machine).
-        public T Call<T>(string methodName, params object[] args) { return methodName == "isOnline" ? (T)(object)true : Answer<T>(); }
+        public T Call<T>(string methodName, params object[] args)
+        {
+            if (methodName == "isOnline") return (T)(object)true;
+            if (m_stClass == "java.util.Locale" && (methodName == "getLanguage" || methodName == "getCountry"))
+                return (T)(object)Application.Locale(methodName == "getCountry");
+            return Answer<T>();
+        }
         public void CallStatic(string methodName, params object[] args) { }
         public T CallStatic<T>(string methodName, params object[] args) { return Answer<T>(); }
         public T Get<T>(string fieldName) { return Answer<T>(); }

@@ -1,8 +1,9 @@
-// Stand-in of the Unity engine's static services: Time on a fixed step, Application with its scenes, Resources over the
-// data files that ship with the game and the prefabs the host registers, PlayerPrefs kept in a file, Input fed by the
-// host, Screen, Debug, and the attributes and asset types the game's files use.
+// Stand-in of the Unity engine's static services: Time on a fixed step, Application with its scenes and the device's
+// locale, Resources over the data files that ship with the game and the prefabs the host registers, PlayerPrefs kept in
+// a file, Input fed by the host, Screen, Debug, and the attributes and asset types the game's files use.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.Json;
@@ -44,7 +45,24 @@ namespace UnityEngine
         public static string persistentDataPath { get { Directory.CreateDirectory(ms_stPersistent); return ms_stPersistent; } set { ms_stPersistent = value; } }
         public static string dataPath { get { return AppContext.BaseDirectory; } }
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-        public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
+        // The device's language is this machine's: the current culture, which follows LANG (English under the C locale).
+        public static SystemLanguage systemLanguage
+        {
+            get
+            {
+                CultureInfo c = CultureInfo.CurrentCulture;
+                SystemLanguage e;
+                if (c.Name == "") return SystemLanguage.English;
+                return Enum.TryParse((c.IsNeutralCulture ? c : c.Parent).EnglishName, out e) ? e : SystemLanguage.Unknown;
+            }
+        }
+        // Its locale's language (ko) or country (KR) code, as Java's Locale answers them; empty under the C locale.
+        internal static string Locale(bool bCountry)
+        {
+            CultureInfo c = CultureInfo.CurrentCulture;
+            if (c.Name == "") return "";
+            return bCountry ? (c.IsNeutralCulture ? "" : new RegionInfo(c.Name).TwoLetterISORegionName) : c.TwoLetterISOLanguageName;
+        }
         public static string version { get; set; } = "1.0.0";
         public static int loadedLevel { get; internal set; }
         public static string loadedLevelName { get; internal set; } = "";

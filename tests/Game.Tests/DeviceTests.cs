@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 using static Stage;
@@ -17,11 +18,19 @@ public class DeviceTests
     [Fact]
     public void TheIntroReadsTheDeviceLocaleTheCountryTableAndAStartTime()
     {
-        Stage.Game(0);
-        EngineHost.Seconds(1f);
+        CultureInfo kCulture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("ko-KR");   // as LANG=ko_KR.UTF-8
+        try
+        {
+            Stage.Game(0);
+            EngineHost.Seconds(1f);
+        }
+        finally { CultureInfo.CurrentCulture = kCulture; }
         AJavaPlugin kJava = AJavaPlugin.R();
-        Assert.Equal("en", kJava.GetLanguage());
-        Assert.Equal(840, kJava.GetCountryCode());
+        Assert.Equal("ko", kJava.GetLanguage());
+        Assert.Equal(410, kJava.GetCountryCode());
+        Assert.Equal(eLanguageType.Korea, PlayInformation.Instance.language);
+        Assert.Equal("ko", Stage.Field<string>(GardeVio.Client.instance, "language"));   // the SDK's Korean terms page
         Assert.Equal("KR", kJava.GetCountrycode(410));
         Assert.Equal("Korea", kJava.GetCountryName(410));
         Assert.Equal("un", kJava.GetCountrycode(1));

@@ -53,7 +53,11 @@ public class AObsanorPlatform : MonoBehaviour
 		}
 		ms_kInstance = this;
 		DontDestroyOnLoad(gameObject);
+	}
 
+	// 단말의 언어, 국가는 AJavaPlugin 의 Awake 가 읽으므로 모든 Awake 다음에 SDK 를 초기화한다.
+	void Start()
+	{
 		string stLanguage = (null != AJavaPlugin.R()) ? AJavaPlugin.R().GetLanguage() : "en";
 		string stCountry = (null != AJavaPlugin.R()) ? AJavaPlugin.R().GetCountry() : "US";
 
