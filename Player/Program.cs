@@ -2,6 +2,8 @@
 // runs the frame loop, and takes a player's taps and keys as typed lines:
 //   tap <path>     tap the object at that path (as GameObject.Find takes it, e.g. IntroMain/BtnGuest)
 //   key <KeyCode>  press a key (e.g. key Escape)
+//   send <object> <method> <argument>  a device message, as the plug-ins' UnitySendMessage delivers it
+//                  (e.g. send AJavaPlugin JavaCallBack push_param|gold|100)
 //   wait <seconds> let the game run
 //   show           print what the screen shows: the active labels' texts
 //   quit
@@ -37,6 +39,10 @@ public static class Program
                     EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg));
                     EngineHost.Frames(2);
                     break;
+                case "send":
+                    Send(arg);
+                    EngineHost.Frames(2);
+                    break;
                 case "wait":
                     EngineHost.Seconds(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture));
                     break;
@@ -48,7 +54,7 @@ public static class Program
                 case "":
                     break;
                 default:
-                    Console.WriteLine("tap <path> | key <KeyCode> | wait <seconds> | show | quit");
+                    Console.WriteLine("tap <path> | key <KeyCode> | send <object> <method> <argument> | wait <seconds> | show | quit");
                     break;
             }
         }
@@ -62,6 +68,15 @@ public static class Program
         Environment.SetEnvironmentVariable("GAME_SERVER_HOST", "127.0.0.1:" + PlatformServer.Server.Start(0));
         Environment.SetEnvironmentVariable("RANKING_SERVER_HOST", "127.0.0.1");
         RankingServer.Server.Start(12001);
+    }
+
+    // A device message: "<object> <method> <argument>", delivered as the plug-ins' UnitySendMessage does.
+    public static void Send(string stMessage)
+    {
+        string[] arr = stMessage.Split(new[] { ' ' }, 3);
+        GameObject go = Find(arr[0]);
+        if (go == null || arr.Length < 2) Console.WriteLine("no active object at " + arr[0]);
+        else go.SendMessage(arr[1], arr.Length > 2 ? arr[2] : "");
     }
 
     static GameObject Find(string path)

@@ -46,7 +46,7 @@ public class DeviceTests
         Login();
         PlayInformation kInfo = PlayInformation.Instance;
         int iGold = kInfo.gold, iAp = kInfo.ap;
-        AJavaPlugin.R().JavaCallBack("push_param|cash|5|gold|100|energy|2");
+        Program.Send("AJavaPlugin JavaCallBack push_param|cash|5|gold|100|energy|2");   // the device's message, as typed
         for (int i = 0; i < 2; ++i)
         {
             AJavaPlugin.R().RewardPushAlarm();
