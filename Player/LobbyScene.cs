@@ -10,6 +10,8 @@ public static partial class Scenes
         if (PlayInformation.Instance == null) Root<PlayInformation>("PlayInformation");
         if (ANetwork.R() == null) Root<ANetwork>("ANetwork");
         Root<AudioPlayer>("AudioPlayer");
+        Root<ATapjoy>("ATapjoy");                           // the shop's offerwall,
+        Root<TapjoyUnity.TapjoyComponent>("TapjoyUnity");   // and the Tapjoy plug-in's object, which connects it
         LobbyMain kLobby = Root<LobbyMain>("LobbyMain");
         Child<UiCharacterObject>(kLobby, "UiCharacterObject");
         Child<Ui3DObject>(kLobby, "Ui3DObject");

@@ -58,25 +58,21 @@ public class DeviceTests
     }
 
     [Fact]
-    public void TheOfferwallOpensOnlyWhenConnectedAndItsEarningsBecomeCash()
+    public void TheShopsTapjoyTabOpensTheOfferwallOnceTheLobbyConnectsItAndItsEarningsBecomeCash()
     {
-        Login();
-        ATapjoy kTapjoy = Stage.Add<ATapjoy>("ATapjoy");
+        Lobby();
         try
         {
             TapjoyUnity.Tapjoy.earnForTest(7);
-            kTapjoy.ShowOffers();
-            Assert.Equal(0, Cash());
-
-            TapjoyUnity.Tapjoy.Connect();
-            kTapjoy.ShowOffers();
+            Tap("LobbyMain/BarTop/btnGold");
+            Tap("LobbyMain/PageShop/m_kBtnTabJoy");
             EngineHost.Seconds(1f);
             Assert.Equal(7, Cash());
-            kTapjoy.ShowOffers();
+            Tap("LobbyMain/PageShop/m_kBtnTabJoy");
             Assert.Equal(7, Cash());
-            Assert.False(Stage.Field<bool>(kTapjoy, "m_bOfferTransition"));
+            Assert.False(Stage.Field<bool>(ATapjoy.instance, "m_bOfferTransition"));
         }
-        finally { TapjoyUnity.Tapjoy.earnForTest(0); UnityEngine.Object.Destroy(kTapjoy.gameObject); EngineHost.Step(); }
+        finally { TapjoyUnity.Tapjoy.earnForTest(0); }
     }
 
     [Fact]

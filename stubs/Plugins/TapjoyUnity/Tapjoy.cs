@@ -1,10 +1,18 @@
 // Stand-in of the Tapjoy plug-in (the offerwall), written from ATapjoy's calls. There is no offerwall here: Connect (the
-// plug-in's start-up) succeeds, a shown offerwall closes at once, nothing is earned unless a test's own call says so
-// (earnForTest: the next offerwall earns that much), and the balance is 0.
+// plug-in's start-up, which its object in the scene makes by itself) succeeds, a shown offerwall is written to the
+// engine's log and closes at once, nothing is earned unless a test's own call says so (earnForTest: the next offerwall
+// earns that much), and the balance is 0.
 using System;
+using UnityEngine;
 
 namespace TapjoyUnity
 {
+	// The plug-in's object in a scene: it connects by itself as the scene starts (the plug-in's auto-connect).
+	public class TapjoyComponent : MonoBehaviour
+	{
+		void Start() { Tapjoy.Connect(); }
+	}
+
 	public static class Tapjoy
 	{
 		public static event Action OnConnectSuccess;
@@ -29,6 +37,7 @@ namespace TapjoyUnity
 
 		public static void ShowOffers()
 		{
+			Debug.Log("Tapjoy: offerwall shown");
 			if (OnViewWillOpen != null) OnViewWillOpen(0);
 			if (OnViewDidClose != null) OnViewDidClose(0);
 			int iEarn = ms_iEarn;
