@@ -511,11 +511,16 @@ namespace UnityEngine
     // ---- device ----
     public enum FullScreenMovieControlMode { Full = 0, Minimal = 1, CancelOnInput = 2, Hidden = 3 }
 
+    // A full-screen movie is not shown: its play is written to the engine's log.
     public static class Handheld
     {
-        public static bool PlayFullScreenMovie(string path) { return true; }
-        public static bool PlayFullScreenMovie(string path, Color bgColor) { return true; }
-        public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode) { return true; }
+        public static bool PlayFullScreenMovie(string path) { return PlayFullScreenMovie(path, Color.black, FullScreenMovieControlMode.Full); }
+        public static bool PlayFullScreenMovie(string path, Color bgColor) { return PlayFullScreenMovie(path, bgColor, FullScreenMovieControlMode.Full); }
+        public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode)
+        {
+            Debug.Log("Handheld: full-screen movie " + path + " (" + controlMode + ")");
+            return true;
+        }
     }
 
     // No Java here: calls answer default values; one that asks for a Java object gets another inert object. The
