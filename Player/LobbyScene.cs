@@ -208,6 +208,7 @@ public static partial class Scenes
         {
             GunSlotUi kSlot = Child<GunSlotUi>(kWrap, "Slot" + i);
             EventDelegate.Add(kSlot.gameObject.AddComponent<UIButton>().onClick, new EventDelegate(kSlot, "OnClickSelect"));
+            kSlot.gameObject.AddComponent<UIDragScrollView>();
             kGun.listObject.Add(kSlot);
         }
         string[] arName = { "UIL_WeaponSlot_Damage", "UIL_WeaponSlot_Critical", "UIL_WeaponSlot_Accuracy", "UIL_WeaponSlot_Reload" };
@@ -271,6 +272,7 @@ public static partial class Scenes
     {
         GameOption kOption = UISingleton<GameOption>(kMain);
         UISlider kSlider = Child<UISlider>(kOption, "mouseSlider");
+        kSlider.foregroundWidget = Child<UISprite>(kSlider, "Foreground");
         EventDelegate.Add(kSlider.onChange, new EventDelegate(kOption, "MouseSensitive"));
         Set(kOption, "mouseSlider", kSlider);
         Fill(UISingleton<EventQuestPopup>(kMain), "m_kQuestDesc", 6);     // the launch event's six quest texts

@@ -1,6 +1,7 @@
 // The start: does the engine's part for the game's scripts. It registers the scenes and prefabs, loads scene 0,
 // runs the frame loop, and takes a player's taps and keys as typed lines:
 //   tap <path>     tap the object at that path (as GameObject.Find takes it, e.g. IntroMain/BtnGuest)
+//   drag <path> <dx> <dy>  press the object, move the finger that many pixels (y up) over a few frames, lift it
 //   key <KeyCode>  press a key (e.g. key Escape)
 //   wait <seconds> let the game run
 //   show           print what the screen shows: the active labels' texts
@@ -33,6 +34,13 @@ public static class Program
                     else EngineHost.Tap(go);
                     EngineHost.Frames(2);
                     break;
+                case "drag":
+                    string[] arDrag = arg.Split(' ');
+                    GameObject goDrag = arDrag.Length < 3 ? null : Find(string.Join(" ", arDrag.Take(arDrag.Length - 2)));
+                    if (goDrag == null) Console.WriteLine("no active object at " + arg);
+                    else EngineHost.Drag(goDrag, new Vector2(float.Parse(arDrag[arDrag.Length - 2], System.Globalization.CultureInfo.InvariantCulture), float.Parse(arDrag[arDrag.Length - 1], System.Globalization.CultureInfo.InvariantCulture)));
+                    EngineHost.Frames(2);
+                    break;
                 case "key":
                     EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg));
                     EngineHost.Frames(2);
@@ -48,7 +56,7 @@ public static class Program
                 case "":
                     break;
                 default:
-                    Console.WriteLine("tap <path> | key <KeyCode> | wait <seconds> | show | quit");
+                    Console.WriteLine("tap <path> | drag <path> <dx> <dy> | key <KeyCode> | wait <seconds> | show | quit");
                     break;
             }
         }

@@ -89,7 +89,8 @@ public static partial class Scenes
 
         PlayMain kMain = Root<PlayMain>("PlayMain");
         Child<Camera>(kMain, "UiCamera").gameObject.AddComponent<UICamera>();
-        Child<InGameTouch>(kMain, "InGameTouch");
+        InGameTouch kTouch = Child<InGameTouch>(kMain, "InGameTouch");     // the touch area: a press starts the view's turn
+        EventDelegate.Add(kTouch.gameObject.AddComponent<UIEventTrigger>().onPress, kTouch.TouchStart);
 
         FpsUiProcess kUi = Child<FpsUiProcess>(kMain, "FpsUiProcess");
         kUi.ZombieGenIndex = 100;

@@ -454,7 +454,8 @@ namespace UnityEngine
         public void Blend(string animation, float targetWeight, float fadeLength) { }
     }
 
-    // ---- immediate-mode GUI: draws nothing, a button is never pressed, a slider keeps its value ----
+    // ---- immediate-mode GUI: draws nothing; a button answers true in the OnGUI after the host pressed it, a slider
+    // answers the value the host set for it (by its order in that OnGUI), else keeps its value ----
     public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 
     public class GUIStyle
@@ -477,10 +478,20 @@ namespace UnityEngine
         public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { }
         public static void Box(string text, params GUILayoutOption[] options) { }
         public static void Box(string text, GUIStyle style, params GUILayoutOption[] options) { }
-        public static bool Button(string text, params GUILayoutOption[] options) { return false; }
-        public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) { return false; }
-        public static float HorizontalSlider(float value, float leftValue, float rightValue, params GUILayoutOption[] options) { return value; }
-        public static float VerticalSlider(float value, float topValue, float bottomValue, params GUILayoutOption[] options) { return value; }
+        internal static readonly HashSet<string> ms_setPressed = new HashSet<string>();
+        internal static readonly Dictionary<int, float> ms_dicSliders = new Dictionary<int, float>();
+        static int ms_iSlider;
+        internal static void EndPass() { ms_setPressed.Clear(); ms_dicSliders.Clear(); ms_iSlider = 0; }
+
+        public static bool Button(string text, params GUILayoutOption[] options) { return ms_setPressed.Contains(text); }
+        public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) { return Button(text, options); }
+        static float Slider(float value, float a, float b)
+        {
+            float set;
+            return ms_dicSliders.TryGetValue(ms_iSlider++, out set) ? Mathf.Clamp(set, Mathf.Min(a, b), Mathf.Max(a, b)) : value;
+        }
+        public static float HorizontalSlider(float value, float leftValue, float rightValue, params GUILayoutOption[] options) { return Slider(value, leftValue, rightValue); }
+        public static float VerticalSlider(float value, float topValue, float bottomValue, params GUILayoutOption[] options) { return Slider(value, topValue, bottomValue); }
         public static void BeginVertical(params GUILayoutOption[] options) { }
         public static void BeginVertical(GUIStyle style, params GUILayoutOption[] options) { }
         public static void EndVertical() { }

@@ -1,7 +1,8 @@
 // Stand-in of the Unity engine's runtime: the frame loop a host drives, messages found by name, scenes the host
 // registers, Instantiate that clones a hierarchy, and Unity's deserialising of a loaded scene or prefab (a null
 // serialized reference to an engine or plug-in widget gets a blank placeholder child named after the field; one to a
-// game class points at the scene's one object of that class; arrays and lists are empty).
+// game class points at the scene's one object of that class; arrays and lists are empty, as they are on a component
+// added at run time).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -41,6 +42,32 @@ namespace UnityEngine
         }
         public static void PressKey(KeyCode key, int frames = 1) { Input.Press(key, frames); }
 
+        // A player's drag on a widget: NGUI sends it OnPress(true), then OnDrag with each frame's move while the engine
+        // reports touch 0 moving that far from the screen's middle over some frames, then OnPress(false) (no OnClick:
+        // the finger moved).
+        public static void Drag(GameObject go, Vector2 delta, int frames = 5)
+        {
+            Vector2 at = new Vector2(Screen.width * 0.5f, Screen.height * 0.5f), step = delta / frames;
+            Input.SetTouch(at, Vector2.zero);
+            go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+            Step();
+            for (int i = 0; i < frames; ++i)
+            {
+                at += step;
+                Input.SetTouch(at, step);
+                go.SendMessage("OnDrag", step, SendMessageOptions.DontRequireReceiver);
+                Step();
+            }
+            Input.SetTouch(null, Vector2.zero);
+            go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+            Step();
+        }
+
+        // A player's press of an OnGUI button by its text, and a move of an OnGUI slider (by its order in what OnGUI
+        // draws, from 0): the next frame's OnGUI answers them.
+        public static void PressGUIButton(string text) { GUILayout.ms_setPressed.Add(text); }
+        public static void SetGUISlider(int index, float value) { GUILayout.ms_dicSliders[index] = value; }
+
         // Destroys every object, forgets the scenes, prefabs and time: a new start of the engine.
         public static void Reset()
         {
@@ -58,6 +85,7 @@ namespace UnityEngine
             Time.Reset();
             Random.Reset();
             Input.Reset();
+            GUILayout.EndPass();
             PlayerPrefs.Reload();
         }
     }
@@ -130,6 +158,7 @@ namespace UnityEngine
         internal static void Added(Component c)
         {
             if (ms_iDefer > 0) { ms_listPending.Add(c); return; }
+            Deserialize(c, false);
             if (c.gameObject.activeInHierarchy) Wake(c);
         }
 
@@ -239,7 +268,7 @@ namespace UnityEngine
             try
             {
                 result = build();
-                for (int i = iFirst; i < ms_listPending.Count; ++i) Deserialize(ms_listPending[i]);
+                for (int i = iFirst; i < ms_listPending.Count; ++i) Deserialize(ms_listPending[i], true);
             }
             finally { ms_iDefer--; }
             Component[] added = ms_listPending.Skip(iFirst).ToArray();
@@ -292,7 +321,8 @@ namespace UnityEngine
                     if (Serialized(f)) yield return f;
         }
 
-        static void Deserialize(Component c)
+        // A component added at run time (not bRefs) gets only its empty strings, arrays, lists and plain classes.
+        static void Deserialize(Component c, bool bRefs)
         {
             if (!(c is MonoBehaviour) || c.GetType().IsDefined(typeof(StandInAttribute), true)) return;
             foreach (FieldInfo f in Fields(c.GetType()))
@@ -301,6 +331,7 @@ namespace UnityEngine
                 if (v != null && !(v is Object && !((Object)v))) continue;
                 Type t = f.FieldType;
                 object filled = null;
+                if (!bRefs && typeof(Object).IsAssignableFrom(t)) continue;
                 if (t == typeof(GameObject)) filled = Child(c, f.Name).gameObject;
                 else if (t == typeof(Transform)) filled = Child(c, f.Name);
                 else if (typeof(Component).IsAssignableFrom(t))
@@ -465,6 +496,7 @@ namespace UnityEngine
             Tick(false);
             Each("LateUpdate");
             Each("OnGUI");
+            GUILayout.EndPass();
             Tick(true);
             foreach (var d in ms_listDestroy.ToArray())
                 if (d.Item2 <= Time.time) { ms_listDestroy.Remove(d); DestroyNow(d.Item1); }

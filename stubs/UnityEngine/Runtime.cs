@@ -172,9 +172,20 @@ namespace UnityEngine
     {
         static readonly HashSet<KeyCode> ms_setDown = new HashSet<KeyCode>(), ms_setUp = new HashSet<KeyCode>();
         static readonly Dictionary<KeyCode, int> ms_dicQueued = new Dictionary<KeyCode, int>(), ms_dicHeld = new Dictionary<KeyCode, int>();
+        static readonly List<Touch> ms_listTouches = new List<Touch>();
         public static Vector3 mousePosition { get; set; }
-        public static int touchCount { get { return 0; } }
-        public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
+        public static int touchCount { get { return ms_listTouches.Count; } }
+        public static Touch GetTouch(int index)
+        {
+            if (index < 0 || index >= ms_listTouches.Count) throw new ArgumentException("Index out of bounds.");
+            return ms_listTouches[index];
+        }
+        // Touch 0 at a point, moved by delta since the last frame; null: the finger is lifted.
+        internal static void SetTouch(Vector2? position, Vector2 delta)
+        {
+            ms_listTouches.Clear();
+            if (position.HasValue) ms_listTouches.Add(new Touch { position = position.Value, deltaPosition = delta });
+        }
         // A key goes down next frame, is held for the given frames, then goes up.
         internal static void Press(KeyCode key, int frames) { ms_dicQueued[key] = Math.Max(1, frames); }
         internal static void NextFrame()
@@ -185,7 +196,7 @@ namespace UnityEngine
             foreach (var kv in ms_dicQueued) { ms_setDown.Add(kv.Key); ms_dicHeld[kv.Key] = kv.Value; }
             ms_dicQueued.Clear();
         }
-        internal static void Reset() { ms_dicQueued.Clear(); ms_dicHeld.Clear(); ms_setDown.Clear(); ms_setUp.Clear(); }
+        internal static void Reset() { ms_dicQueued.Clear(); ms_dicHeld.Clear(); ms_setDown.Clear(); ms_setUp.Clear(); ms_listTouches.Clear(); }
         public static bool GetKeyDown(KeyCode key) { return ms_setDown.Contains(key); }
         public static bool GetKey(KeyCode key) { return ms_dicHeld.ContainsKey(key); }
         public static bool GetKeyUp(KeyCode key) { return ms_setUp.Contains(key); }

@@ -235,18 +235,27 @@ public class HudTests
         Assert.Empty(EngineHost.Errors);
     }
 
-    // A finger lifted ends the drag that turns the view.
+    // A drag on the touch area turns the view by the finger's move times the sensitivity's ratio, to the zombie on
+    // the left, which the fire button then shoots dead; the lifted finger ends the drag.
     [Fact]
-    public void ALiftedFingerEndsTheDrag()
+    public void ADragOnTheTouchAreaTurnsTheViewToASideZombieThatIsShotDead()
     {
         Stage.Game(2);
+        EngineHost.Seconds(3f);
+        PlayerDamageSingle.Instance.ResetHp(1000);
+        ZombieBase kLeft = Spawn.GetZombieList().Single(z => z.transform.position.x < -1f);
         FPSMouseInputValue kInput = FPSMouseInputValue.Instance;
-        kInput.isDrag = true;
-        kInput.deltaMouse = Vector3.one;
-        Object.FindObjectOfType<InGameTouch>().TouchStart();
-        EngineHost.Step();
+        EngineHost.Drag(GameObject.Find("PlayMain/InGameTouch"), new Vector2(-55f, 0f));
+        Assert.Equal(-55f * kInput.deltaRatio, FPScontroller.Instance.transform.eulerAngles.y - 360f, 3);
         Assert.False(kInput.isDrag);
         Assert.Equal(Vector3.zero, kInput.deltaMouse);
+        for (int i = 0; i < 12 && !kLeft.IsDieState; ++i)
+        {
+            Tap("PlayMain/FpsUiProcess/btnFire");
+            EngineHost.Seconds(0.3f);
+        }
+        Assert.True(kLeft.IsDieState);
+        NoErrors();
     }
 
     // The A0 skill calls a gunner of the player's side by the player; it shoots the zombies and leaves after its time.

@@ -51,6 +51,26 @@ public class LobbyFlowTests
         NoErrors();
     }
 
+    // The map's difficulty list opens on a tap and a tap on an item picks it: Hard is refused until Normal's last stage is cleared.
+    [Fact]
+    public void HardIsPickedFromTheMapsListOnlyAfterNormalIsCleared()
+    {
+        PlayInformation kInfo = Lobby();
+        Mode("m_kBtn_StoryMode");
+        Tap("LobbyMain/PageAreaSelect/poplistGameMode");
+        Tap("LobbyMain/PageAreaSelect/poplistGameMode/Drop-down List/Hard");
+        Assert.Equal(StringTable.Instance["UIL_ModeMoveFail_NormalClear"], Text("LobbyMain/PageNotice/labelDesc"));
+        Assert.Equal(0, kInfo.Diffculty);
+        Tap("LobbyMain/PageNotice/btnOK");
+
+        kInfo.ClearStage(104);
+        Tap("LobbyMain/PageAreaSelect/poplistGameMode");
+        Tap("LobbyMain/PageAreaSelect/poplistGameMode/Drop-down List/Hard");
+        Assert.Equal(1, kInfo.Diffculty);
+        Assert.Equal("Hard", Text("LobbyMain/PageAreaSelect/labelGameMode"));
+        NoErrors();
+    }
+
     [Fact]
     public void AStageTheMapHasNotOpenedOrWhoseStarsAreShortIsNotStarted()
     {

@@ -54,6 +54,22 @@ public class LobbyPageTests
         NoErrors();
     }
 
+    // Six slots hold the seven guns: a drag up the list brings the seventh into the slot that left the top, and back.
+    [Fact]
+    public void ADragScrollsTheGunPageToItsSeventhGunAndBack()
+    {
+        Lobby();
+        Tap("LobbyMain/BarBottom/btnPageGun");
+        Assert.Null(GameObject.Find("LobbyMain/PageGun/scrollView/WrapGrid/0006"));
+        EngineHost.Drag(GameObject.Find("LobbyMain/PageGun/scrollView/WrapGrid/0002"), new Vector2(0f, 450f));
+        Tap("LobbyMain/PageGun/scrollView/WrapGrid/0006");
+        Assert.Equal("AK-47 Gold", Text("LobbyMain/PageGun/labelGunTitle"));
+        EngineHost.Drag(GameObject.Find("LobbyMain/PageGun/scrollView/WrapGrid/0002"), new Vector2(0f, -450f));
+        Assert.NotNull(GameObject.Find("LobbyMain/PageGun/scrollView/WrapGrid/0000"));
+        Assert.Null(GameObject.Find("LobbyMain/PageGun/scrollView/WrapGrid/0006"));
+        NoErrors();
+    }
+
     [Fact]
     public void AGunStopsAtItsMaxUpgradeLevelAndThePageShowsMax()
     {

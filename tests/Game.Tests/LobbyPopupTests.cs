@@ -23,7 +23,7 @@ public class LobbyPopupTests
         Tap("LobbyMain/GameOption/effectToggle");
         Tap("LobbyMain/GameOption/bgmToggle");
         Tap("LobbyMain/GameOption/damageToggle");
-        GameObject.Find("LobbyMain/GameOption/mouseSlider").GetComponent<UISlider>().value = 0.3f;
+        EngineHost.Drag(GameObject.Find("LobbyMain/GameOption/mouseSlider"), new Vector2(-20f, 0f));     // 0.5 - 20 / 100
         Assert.Equal(new[] { 0, 0, 0, 30 }, new[] { kInfo.SfxVolume, kInfo.BgmVolume, kInfo.IsShowDamage, kInfo.MouseSensitive });
         AudioSource[] arAudio = AudioPlayer.Instance.GetComponents<AudioSource>();     // sfx, bgm
         Assert.Equal(0f, AudioPlayer.Instance.SfxVolume);
@@ -41,6 +41,10 @@ public class LobbyPopupTests
         Assert.Equal(0f, kEffect.source.volume);
         Assert.Same(kEffect.GetComponent<AudioSourceEx>().clip, arAudio[0].lastOneShot);
         NoErrors();
+
+        Stage.Game(0, true);
+        EngineHost.Seconds(4f);
+        Assert.Equal(30, PlayInformation.Instance.MouseSensitive);
     }
 
     [Fact]

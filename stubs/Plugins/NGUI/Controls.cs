@@ -1,6 +1,8 @@
 // Stand-in of NGUI's controls (UIButtonColor, UIButton, UIToggle, UIProgressBar, UISlider, UIPopupList, UIInput,
-// UIGrid, UIScrollView, UIDragScrollView), written from the game's calls: a tap (OnClick) runs a button's onClick and
-// flips a toggle, values fire onChange as NGUI does, a grid lays its children out; nothing is drawn or dragged.
+// UIGrid, UIScrollView, UIDragScrollView, UIEventTrigger), written from the game's calls: a tap (OnClick) runs a
+// button's onClick, flips a toggle and opens a popup list (a tap on an item picks it), values fire onChange as NGUI
+// does, a grid lays its children out; a drag (OnDrag, in screen pixels, one pixel a UI unit) moves a slider along its
+// foreground widget and a scroll view by the finger's move (no momentum, no spring back); nothing is drawn.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -165,7 +167,18 @@ public class UIProgressBar : MonoBehaviour
     }
 }
 
-public class UISlider : UIProgressBar { }
+public class UISlider : UIProgressBar
+{
+    [SerializeField] protected UIWidget mFG;
+
+    public UIWidget foregroundWidget { get { return mFG; } set { mFG = value; } }
+
+    // Left to right along the foreground's width, as NGUI's slider follows the finger.
+    void OnDrag(Vector2 delta)
+    {
+        if (enabled && mFG != null && mFG.width > 0) value = mValue + delta.x / mFG.width;
+    }
+}
 
 [StandIn]
 public class UIPopupList : MonoBehaviour
@@ -191,6 +204,31 @@ public class UIPopupList : MonoBehaviour
         }
     }
     public string selection { get { return value; } set { this.value = value; } }
+
+    // As in NGUI, a tap opens the list, one button an item, and a tap on an item picks it and closes the list.
+    [NonSerialized] GameObject mChild;
+
+    void OnClick()
+    {
+        if (!enabled) return;
+        if (mChild != null) { Close(); return; }
+        mChild = NGUITools.AddChild(gameObject);
+        mChild.name = "Drop-down List";
+        foreach (string item in items)
+        {
+            string st = item;
+            GameObject go = NGUITools.AddChild(mChild);
+            go.name = st;
+            go.AddComponent<UILabel>().text = st;
+            EventDelegate.Add(go.AddComponent<UIButton>().onClick, () => { Close(); value = st; });
+        }
+    }
+
+    void Close()
+    {
+        Destroy(mChild);
+        mChild = null;
+    }
 }
 
 [StandIn]
@@ -297,10 +335,36 @@ public class UIScrollView : MonoBehaviour
 
     public void UpdateScrollbars() { }
     public void UpdateScrollbars(bool recalculateBounds) { }
+
+    // NGUI's MoveRelative: the view moves with the finger and its panel's clipping the other way.
+    public void Drag(Vector2 delta)
+    {
+        if (!isActiveAndEnabled) return;
+        Keep();
+        transform.localPosition += (Vector3)delta;
+        UIPanel p = panel;
+        if (p != null) p.clipOffset -= delta;
+    }
 }
 
+// NGUI's drag of a scroll view from a widget in it: the view it was given, else the one it lies in.
 [StandIn]
 public class UIDragScrollView : MonoBehaviour
 {
     public UIScrollView scrollView;
+
+    void OnDrag(Vector2 delta)
+    {
+        UIScrollView view = scrollView != null ? scrollView : NGUITools.FindInParents<UIScrollView>(transform);
+        if (enabled && view != null) view.Drag(delta);
+    }
+}
+
+// NGUI's event trigger: runs its onPress delegates when its object is pressed.
+[StandIn]
+public class UIEventTrigger : MonoBehaviour
+{
+    public List<EventDelegate> onPress = new List<EventDelegate>();
+
+    void OnPress(bool pressed) { if (pressed && enabled) EventDelegate.Execute(onPress); }
 }

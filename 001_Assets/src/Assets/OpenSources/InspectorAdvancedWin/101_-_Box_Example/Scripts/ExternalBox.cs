@@ -68,6 +68,7 @@ public class ExternalBox : MonoBehaviour
 			ExternalSprite sprite = gameObject.AddComponent<ExternalSprite>();
 			MeshRenderer rendererObject = gameObject.AddComponent<MeshRenderer>();
 			MeshFilter filterObject = gameObject.AddComponent<MeshFilter>();
+			filterObject.sharedMesh = new Mesh();
 
 			sprite.transform.parent = transform;
 			sprite.transform.localScale = Vector3.one;
