@@ -63,7 +63,8 @@ public class LobbyPageTests
         Assert.Null(GameObject.Find("LobbyMain/PageGun/scrollView/WrapGrid/0006"));
         EngineHost.Drag(GameObject.Find("LobbyMain/PageGun/scrollView/WrapGrid/0002"), new Vector2(0f, 450f));
         Tap("LobbyMain/PageGun/scrollView/WrapGrid/0006");
-        Assert.Equal("AK-47 Gold", Text("LobbyMain/PageGun/labelGunTitle"));
+        Assert.Equal(12, PageGun.Instance.currentGunInfo.indexId);     // the AK-47 Gold
+        Assert.Equal(StringTable.Instance["W_Name_12"], Text("LobbyMain/PageGun/labelGunTitle"));
         EngineHost.Drag(GameObject.Find("LobbyMain/PageGun/scrollView/WrapGrid/0002"), new Vector2(0f, -450f));
         Assert.NotNull(GameObject.Find("LobbyMain/PageGun/scrollView/WrapGrid/0000"));
         Assert.Null(GameObject.Find("LobbyMain/PageGun/scrollView/WrapGrid/0006"));

@@ -152,6 +152,23 @@ public class PrototypeTests
         Assert.Empty(EngineHost.Errors);
     }
 
+    // A box made at run time: five planes tiled with its atlas's sprite (top width x height, front and back width x
+    // depth, sides depth x height), each with its collider.
+    [Fact]
+    public void AnExternalBoxBuildsItsFivePlanesFromItsAtlasSprite()
+    {
+        Stage.Load(() => { });
+        UIAtlas kAtlas = Stage.Add<UIAtlas>("Atlas");
+        Set(kAtlas, "mTexture", new Texture2D(64, 64));
+        Stage.Field<System.Collections.Generic.List<UISpriteData>>(kAtlas, "mSprites").Add(new UISpriteData { name = "Tile", width = 32, height = 32 });
+        ExternalBox kBox = Stage.Add<ExternalBox>("Box");
+        kBox.CreateBox(2, 3, 1, kAtlas, new Material(Shader.Find("Diffuse")), "Tile");
+        Assert.Equal(new[] { "top", "front", "back", "right", "left" }, kBox.plans.Select(p => p.name));
+        Assert.Equal(new[] { 6, 2, 2, 3, 3 }, kBox.plans.Select(p => p.SharedMesh.vertices.Length / 20));   // 20 vertices a tile
+        Assert.All(kBox.plans, p => Assert.NotNull(p.GetComponent<BoxCollider>()));
+        Assert.Empty(EngineHost.Errors);
+    }
+
     [Fact]
     public void StreetManManagerSendsItsPedestriansAlongTheFloorsWays()
     {
@@ -187,6 +204,7 @@ public class PrototypeTests
         Assert.Empty(EngineHost.Errors);
     }
 
+    // Its OnGUI's buttons add a target from its prefab and remove the last; a slider sets the bolts on a target.
     [Fact]
     public void ExampleControllerDragsATargetWithTheMouseAndTheBoltsFollowIt()
     {
@@ -205,7 +223,7 @@ public class PrototypeTests
             kTarget = Stage.Add<BoxCollider>("Target").transform;
             kTarget.position = new Vector3(3f, 0f, 0f);
             kLightning.AddTarget(kTarget);
-            Stage.Add<Assets.Scripts.Example.ExampleController>("Example");
+            Set(Stage.Add<Assets.Scripts.Example.ExampleController>("Example"), "_targetPrefab", kTarget.gameObject);
         });
         Camera kMain = Camera.main;
         Input.mousePosition = kMain.WorldToScreenPoint(kTarget.position);
@@ -224,6 +242,20 @@ public class PrototypeTests
         Assert.Equal(1, kLightning.GetBoltsOnTarget().Min);
         Assert.Equal(0.5f, kLightning.GetStrikeCooldownPair().Max);
         Assert.Equal(1f, kLightning.GetColor().b);
+        Assert.Empty(EngineHost.Errors);
+
+        EngineHost.PressGUIButton("Add new target");
+        EngineHost.SetGUISlider(0, 7f);     // bolts on target, min
+        EngineHost.Step();
+        Transform kNew = kLightning.GetTargets().Last();
+        Assert.Equal(2, kLightning.GetTargets().Count);
+        Assert.Same(kLightning.transform, kNew.parent);
+        Assert.Equal(5f, kNew.localPosition.magnitude, 3);
+        Assert.Equal(7, kLightning.GetBoltsOnTarget().Min);
+        EngineHost.PressGUIButton("Remove target");
+        EngineHost.Step();
+        Assert.Same(kTarget, kLightning.GetTargets().Single());
+        Assert.False(kNew);
         Assert.Empty(EngineHost.Errors);
     }
 

@@ -205,7 +205,7 @@ public class UIPopupList : MonoBehaviour
     }
     public string selection { get { return value; } set { this.value = value; } }
 
-    // As in NGUI, a tap opens the list, one button an item, and a tap on an item picks it and closes the list.
+    // As in NGUI, a tap opens the list (a button for each item), and a tap on an item picks it and closes the list.
     [NonSerialized] GameObject mChild;
 
     void OnClick()
