@@ -78,11 +78,14 @@ public static partial class Scenes
             EventZombieGenerate kResult = new EventZombieGenerate();
             kResult.eventList.Add(new EventZombieGenerate.EventData { eventKind = EventZombieGenerate.Event.ResultShow, isSuccess = true, delayStart = 1f });
             kSpawn.listGenDatas.Add(new ZombieSpawnManager.ZombieGenData { index = 100 + i, listZombieGen = new List<BaseZombieGenerate> { kTime, kResult } });
-            // The boss stage opens with a line of the story.
-            if (i == arMonsters.Length - 1)
+            // The first stage (its OK goes on with a new player's tutorial, Dialog.OkMethod) and the boss stage open with
+            // a line of the story.
+            if (i == 0 || i == arMonsters.Length - 1)
             {
                 EventZombieGenerate kDialog = new EventZombieGenerate();
-                kDialog.eventList.Add(new EventZombieGenerate.EventData { eventKind = EventZombieGenerate.Event.Dialog, textName = "Eaat", textDialog = "You will not leave this place alive.", duration = 4f });
+                kDialog.eventList.Add(i == 0
+                    ? new EventZombieGenerate.EventData { eventKind = EventZombieGenerate.Event.Dialog, imgPortrait = Dialog.ePortraitKind.Commander_Murphy, textName = "Murphy", textDialog = "The outskirts are overrun. Hold your ground, soldier.", duration = 4f }
+                    : new EventZombieGenerate.EventData { eventKind = EventZombieGenerate.Event.Dialog, textName = "Eaat", textDialog = "You will not leave this place alive.", duration = 4f });
                 kSpawn.listGenDatas[kSpawn.listGenDatas.Count - 1].listZombieGen.Insert(0, kDialog);
             }
         }

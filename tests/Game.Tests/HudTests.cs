@@ -278,7 +278,7 @@ public class HudTests
     public void TheAllyTankerDrawsTheZombiesOffThePlayer()
     {
         Stage.Game(2);
-        TimeZombieGenerate kTime = (TimeZombieGenerate)Spawn.listGenDatas[0].listZombieGen[0];
+        TimeZombieGenerate kTime = Spawn.listGenDatas[0].listZombieGen.OfType<TimeZombieGenerate>().First();
         kTime.spawnList.Add(new TimeZombieGenerate.SpawnData { zombieIndex = 7, isOurTeam = true, zombePosition = Camera.main.transform });
         EngineHost.Seconds(6f);
         ZombieBase kTanker = Spawn.GetZombieList().Single(z => z is ZombieGunTanker);

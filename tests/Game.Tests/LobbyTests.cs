@@ -38,6 +38,46 @@ public class LobbyTests
         NoErrors();
     }
 
+    // Steps 1-3 to 1-6 start the first stage, whose line's OK goes on with steps 2-1 to 2-6: the emptied clip waits for
+    // the reload's explanation and the reload button, and the reload's end leads to the last step.
+    [Fact]
+    public void ANewPlayersTutorialGoesOnInTheFirstStageThroughTheReload()
+    {
+        Login();
+        Tap("m_kBtnNextStep");
+        Tap("m_kBtnNextStep");
+        Tap("LobbyMain/BarBottom/btnPageAreaSelect");
+        Tap("LobbyMain/Prefab_Tutorial(Clone)/m_kFrontPanel/Stage1/btnSelect");
+        Tap("LobbyMain/StageStart/btnStart");
+        EngineHost.Seconds(3f);
+        Assert.Equal(106, TutorialManager.instance.m_iStep);
+        Tap("PlayMain/Dialog/btonOk");
+        EngineHost.Seconds(1.5f);
+        Assert.Equal(201, TutorialManager.instance.m_iStep);
+        Assert.Equal(StringTable.Instance["Tutorial_03"], Text("PlayMain/Prefab_Tutorial(Clone)/m_kLabelText"));
+        Tap("PlayMain/Prefab_Tutorial(Clone)/m_kBtnNextStep");
+
+        WeaponScript kGun = WeaponManager.Instance.SelectedWeapon;
+        GameObject goFire = FpsUiProcess.Instance.btnFire.gameObject;
+        goFire.SendMessage("OnPress", true);
+        while (kGun.machineGun.bulletsLeft > 0) EngineHost.Step();
+        goFire.SendMessage("OnPress", false);
+        EngineHost.Seconds(2f);
+        Assert.Equal(203, TutorialManager.instance.m_iStep);
+        Assert.Equal(0, kGun.machineGun.bulletsLeft);       // no reload of its own
+        Tap("PlayMain/Prefab_Tutorial(Clone)/m_kBtnNextStep");
+        Assert.Equal(204, TutorialManager.instance.m_iStep);
+        EngineHost.Tap(FpsUiProcess.Instance.btnReload.gameObject);
+        EngineHost.Seconds(1.5f);
+        Assert.Equal(205, TutorialManager.instance.m_iStep);
+        Assert.Equal(kGun.machineGun.bulletsPerClip, kGun.machineGun.bulletsLeft);
+        Assert.Equal(StringTable.Instance["Tutorial_05"], Text("PlayMain/Prefab_Tutorial(Clone)/m_kLabelText"));
+        Tap("PlayMain/Prefab_Tutorial(Clone)/m_kBtnNextStep");
+        Assert.Equal(206, TutorialManager.instance.m_iStep);
+        Assert.Equal(1f, Time.timeScale);
+        NoErrors();
+    }
+
     [Fact]
     public void TheBackKeyWalksBackThePagesAndOnTheMainPageOpensAndClosesTheQuitPopup()
     {

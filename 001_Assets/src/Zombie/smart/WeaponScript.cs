@@ -183,6 +183,10 @@ public class WeaponScript : MonoBehaviour
             ShotGun.bulletsLeft = ShotGun.bulletsPerClip;
         }
         m_bReloading = false;
+
+        // 튜토리얼 2-4 : 재장전이 끝나면 2-5
+        if (TutorialManager.instance != null && TutorialManager.instance.m_iStep == 204)
+            TutorialManager.instance.Step_2_5();
     }
 
     void OnDisable()
@@ -222,7 +226,7 @@ public class WeaponScript : MonoBehaviour
                 machineGun.bulletsLeft--;
                 FireRay(1, false, range);
                 if (machineGun.bulletsLeft <= 0)
-                    Reload();
+                    ClipEmpty();
                 break;
 
             case gunType.SHOTGUN:
@@ -234,7 +238,7 @@ public class WeaponScript : MonoBehaviour
                 ShotGun.bulletsLeft--;
                 FireRay(ShotGun.fractions, true, range);
                 if (ShotGun.bulletsLeft <= 0)
-                    Reload();
+                    ClipEmpty();
                 break;
 
             case gunType.GRENADE_LAUNCHER:
@@ -249,6 +253,15 @@ public class WeaponScript : MonoBehaviour
                 FireRay(1, false, sawRange);
                 break;
         }
+    }
+
+    // 탄창이 비면 재장전 : 튜토리얼 2-2 중이면 재장전 설명 (2-3) 을 먼저 보이고, 재장전 버튼으로 한다
+    void ClipEmpty()
+    {
+        if (TutorialManager.instance != null && TutorialManager.instance.m_iStep == 202)
+            TutorialManager.instance.Step_2_3();
+        else
+            Reload();
     }
 
     // 조준 기준 : 메인 카메라, 없으면 플레이어
