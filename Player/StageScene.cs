@@ -147,7 +147,7 @@ public static partial class Scenes
         Dialog kDialogUi = Child<Dialog>(kMain, "Dialog");
         kDialogUi.gameObject.AddComponent<UIPanel>();
         kDialogUi.gameObject.SetActive(false);
-        Child<GameOption>(kMain, "GameOption").gameObject.SetActive(false);
+        Popup<GameOption>(kMain, "GameOption");     // GamePause's Options shows it as LobbyMain's popup
         EventQuestPopup kQuest = Child<EventQuestPopup>(kMain, "EventQuestPopup");
         Fill(kQuest, "m_kQuestDesc", 6);     // the launch event's six quest texts
         kQuest.gameObject.SetActive(false);

@@ -43,6 +43,14 @@ public class LobbyFlowTests
         Assert.Equal(iAp - 1, kInfo.ap);
         Assert.Equal(100, kInfo.currentmap);
 
+        Back();                                     // the pause's Options opens over the frozen stage; closing it resumes
+        Tap("PlayMain/GamePause/btnOption");
+        Assert.True(GameOption.Instance.IsShow);
+        Assert.True(Time.timeScale < 0.01f);
+        Tap("PlayMain/GameOption/btnClose");
+        Assert.False(GameOption.Instance.IsShow);
+        Assert.Equal(1f, Time.timeScale);
+
         for (int i = 0; i < 90 && !UISingletone<GameResult>.Instance.IsShow; ++i) EngineHost.Seconds(1f);    // the player falls
         Tap("PlayMain/GameResult/btnPageArea");
         EngineHost.Seconds(1f);
