@@ -43,7 +43,7 @@ public class LobbyFlowTests
         Assert.Equal(iAp - 1, kInfo.ap);
         Assert.Equal(100, kInfo.currentmap);
 
-        Back();                                     // the pause's Options opens over the frozen stage; closing it resumes
+        Tap("PlayMain/MapMenu/btnPause");           // the pause's Options opens over the frozen stage; closing it resumes
         Tap("PlayMain/GamePause/btnOption");
         Assert.True(GameOption.Instance.IsShow);
         Assert.True(Time.timeScale < 0.01f);

@@ -117,6 +117,8 @@ public class StageTests
     {
         Stage.Game(2);
         EngineHost.Seconds(4f);
+        Stage.Tap("PlayMain/Dialog/btonOk");    // the stage's line read (until then the back key is its OK)
+        EngineHost.Seconds(0.2f);
         EngineHost.PressKey(KeyCode.Escape);
         EngineHost.Frames(2);
         Assert.True(UISingletone<GamePause>.Instance.IsShow);
@@ -151,6 +153,7 @@ public class StageTests
         EngineHost.Seconds(6f);
         BtnSkill kButton = MonoSingletone<FpsUiProcess>.Instance.btnSkills[0];
         Assert.True(kButton.gameObject.activeSelf && kButton.Collider.enabled);
+        Assert.Equal("SK_Title_A3".Convert(), kButton.labelSkillName.text);    // the title's text, as the lobby names it
         int iHealth = ZombieSpawnManager.Instance.GetZombieList().Sum(z => z.Health);
 
         EngineHost.Tap(kButton.gameObject);

@@ -344,7 +344,7 @@ public class FpsUiProcess : MonoSingletone<FpsUiProcess>
 
 		foreach (var data in ActiveSkill)
 		{
-			btnSkills[count].SkillName = skillTable[data.kind].nameTitle;
+			btnSkills[count].SkillName = skillTable[data.kind].nameTitle.Convert();
 			btnSkills[count].SkilData = skillTable[data.kind][data.level];
 			btnSkills[count].IconSprite = skillTable[data.kind].nameSprite;
 			btnSkills[count].CoolTime = 0;
