@@ -86,12 +86,17 @@ public class ModeTests
         NoErrors();
     }
 
-    // Rounds go on as their monsters die; the player's death shows the round reached, and quitting draws one of
-    // EndlessDungeonReward's rewards, its count grown by the round.
+    // Rounds go on as their monsters die; the player's death shows the round reached, a revive goes on with the run,
+    // and quitting pays the run's reward once and draws one of EndlessDungeonReward's rewards, its count grown by the
+    // round.
     [Fact]
     public void InfiniteRoundsAdvanceAsMonstersDieAndTheResultPaysARewardForTheRoundReached()
     {
         PlayInformation kInfo = Lobby();
+        AJavaPlugin.R().JavaCallBack("push_param|cash|10");     // the revive's price
+        AJavaPlugin.R().RewardPushAlarm();
+        EngineHost.Seconds(1f);
+        int iGold = kInfo.gold;
         LobbyFlowTests.Mode("m_kBtn_InfiniteMode");
         LobbyFlowTests.Answers();
         Tap("LobbyMain/PageInfiniteMode/m_kBtn_Start");
@@ -101,8 +106,12 @@ public class ModeTests
         for (int i = 0; i < 120 && !UISingletone<GameResult>.Instance.IsShow; ++i) EngineHost.Seconds(1f);     // the player falls
         Assert.Equal("ROUND 2", Find("m_kLabel_Infi_Round").GetComponent<UILabel>().text);
         Assert.Equal(2, kInfo.InfinityModeRound);
+        Tap("PlayMain/GameResult/m_btn_Revive");
+        Assert.False(UISingletone<GameResult>.Instance.IsShow);
+        for (int i = 0; i < 120 && !UISingletone<GameResult>.Instance.IsShow; ++i) EngineHost.Seconds(1f);     // it falls again
 
         Tap("PlayMain/GameResult/m_btn_Quit");
+        Assert.Equal(iGold + int.Parse(Find("m_kLabel_Infi_RewardGold").GetComponent<UILabel>().text.Replace(",", "")), kInfo.gold);
         EngineHost.Seconds(1.5f);
         GameObject[] arReward = Stage.Field<GameObject[]>(UISingletone<GameResult>.Instance, "m_objReward");
         int iRank = System.Array.FindIndex(arReward, go => go.activeSelf);

@@ -142,6 +142,7 @@ public class GameResult : UISingletone<GameResult>
     private UILabel m_labelReward;
 
     bool m_isRevive;
+    int m_iInfiniteRewardGold, m_iInfiniteRewardExp;   // 판이 끝날 때 받을 무한 모드 보상
 
     #endregion
 
@@ -278,8 +279,18 @@ public class GameResult : UISingletone<GameResult>
         AEndlessDungeon.R().Revival = true;
     }
 
+    void InfiniteReward()
+    {
+        if (m_iInfiniteRewardGold == 0)
+            return;
+        MonoSingletone<PlayInformation>.Instance.HellLiftReward(m_iInfiniteRewardGold, m_iInfiniteRewardExp);
+        MonoSingletone<PlayInformation>.Instance.Save(true);
+        m_iInfiniteRewardGold = 0;
+    }
+
     void onClickInfiniteMode()
     {
+        InfiniteReward();
         m_kObjInfiniteResult.gameObject.SetActive(false);
         m_Obj_Reward.gameObject.SetActive(true);
         m_sprite_White.gameObject.SetActive(true);
@@ -346,6 +357,7 @@ public class GameResult : UISingletone<GameResult>
 
     public void onClickMoveLobby()
     {
+        InfiniteReward();
         MonoSingletone<PlayInformation>.Instance.CurrentMapEvent(0);
         Time.timeScale = 1f;
         Application.LoadLevel(1);
@@ -880,7 +892,9 @@ public class GameResult : UISingletone<GameResult>
         m_kLabel_Infi_RewardGold.text = string.Format("{0:N0}", iRewardGold);
         m_kLabel_Infi_RewardExp.text = string.Format("{0:N0}", iRewardExp);
 
-        MonoSingletone<PlayInformation>.Instance.HellLiftReward(iRewardGold, iRewardExp);
+        // 부활하면 판이 이어지므로 보상은 판을 끝낼 때 한번만 받는다 (InfiniteReward)
+        m_iInfiniteRewardGold = iRewardGold;
+        m_iInfiniteRewardExp = iRewardExp;
 
         if (MonoSingletone<TableIndex>.Instance.Config.RiviveCount > MonoSingletone<PlayInformation>.Instance.cash)
         {
