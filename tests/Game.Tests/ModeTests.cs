@@ -71,6 +71,13 @@ public class ModeTests
         EngineHost.Seconds(2f);
         Assert.Same(PageHellLiftMode.Instance, LobbyMain.Instance.curPage);
         NoErrors();
+
+        Tap("LobbyMain/PageHellLiftMode/m_AreaSlot0/m_kBtn_Rank");     // the server's ranking has the time saved
+        LobbyFlowTests.Answers();
+        int iSecond = kInfo.GetHellLiftSecond(1);
+        RankingSlotUi kMine = System.Array.Find(PopupHellLiftRanking.Instance.m_kGrid_ActiveTrue.GetComponentsInChildren<RankingSlotUi>(), r => r.m_kLblNicName.text == AObsanorPlatform.R().GetNickName());
+        Assert.Equal(string.Format("{0:D2} : {1:D2} : {2:D2}", iSecond / 3600, (iSecond / 60) % 60, iSecond % 60), kMine.m_kLblScore.text);
+        NoErrors();
     }
 
     // A floor lost: the failure's result, no floor marked cleared and no area time saved.

@@ -726,7 +726,7 @@ public class GameResult : UISingletone<GameResult>
             if (MonoSingletone<PlayInformation>.Instance.HellLiftSecondSave(iZone))
             {
                 ANetwork.R().Send_PACKET_UPDATE_SUB_RANK((short)iZone,
-                                                            (int)UISingletone<GameTopTime>.Instance.m_fAccTime);
+                                                            MonoSingletone<PlayInformation>.Instance.GetHellLiftSecond(iZone));
             }
             
             m_kTexture_Success.gameObject.SetActive(true);
