@@ -50,6 +50,33 @@ public class HudTests
         Assert.Empty(EngineHost.Errors);
     }
 
+    // A generator that a scene holds makes a zombie of its list at one of its points every few seconds, going for the
+    // player, until its count is made, and counts those left.
+    [Fact]
+    public void TheZombieGeneratorMakesItsCountOfZombiesForThePlayer()
+    {
+        Stage.Game(2);
+        Gen();
+        GameObject go = new GameObject("ZombieGenerator");
+        go.SetActive(false);
+        ZombieGenerator kGen = go.AddComponent<ZombieGenerator>();
+        kGen.zombies.Add(Resources.Load<GameObject>("Monsters/Prefabs/Zombie").GetComponent<ZombieScript>());
+        kGen.spawnPosition.Add(GameObject.Find("ZombieSpawnManager/SpawnPoint0"));
+        kGen.zombieParent = new GameObject("Zombies");
+        kGen.Player = PlayerDamageSingle.Instance.gameObject;
+        kGen.fTimeStart = kGen.fTimeEnd = 1f;
+        kGen.Count = 2;
+        go.SetActive(true);
+        EngineHost.Seconds(3.5f);
+        Assert.Equal(2, kGen.RemainCont);
+        ZombieScript[] arZombie = kGen.zombieParent.GetComponentsInChildren<ZombieScript>();
+        Assert.Equal(2, arZombie.Length);
+        Assert.All(arZombie, z => Assert.Same(kGen.Player, z.Target));
+        EngineHost.Seconds(3f);
+        Assert.Equal(2, kGen.zombieParent.transform.childCount);
+        Assert.Empty(EngineHost.Errors);
+    }
+
     // The time spawner makes its entries one by one after their delays and starts the stage's clock.
     [Fact]
     public void TheTimeSpawnerMakesItsEntriesAfterTheirDelaysAndStartsTheStageClock()

@@ -19,6 +19,8 @@ using AdvancedInspector;
 	
 	private void Awake()
 	{
+		StartCoroutine(Gen());
+		StartCoroutine(CalcChildCount());
 	}
 	
 	private IEnumerator CalcChildCount()
