@@ -21,7 +21,7 @@ public class LobbyPageTests
     {
         Lobby();
         PlayInformation kInfo = PlayInformation.Instance;
-        Tap("LobbyMain/BarBottom/btnPageGun");
+        TapGo(Field<PlayerWeapon>(MyWeaponInfo.Instance, "SubWeapon").btnGun.gameObject);    // the empty sub slot: the main gun
         Assert.Same(PageGun.Instance, LobbyMain.Instance.curPage);
         Assert.Equal(kInfo.mainWeapon, PageGun.Instance.currentGunInfo.indexId);
 

@@ -1,4 +1,7 @@
+using Func = System.Func<string, string>;
 using System.IO;
+using System.Security.Cryptography;
+using System.Xml;
 using UnityEngine;
 using Xunit;
 
@@ -125,6 +128,7 @@ public class PlayInformationTests
     {
         PlayInformation k = Start();
         k.MapStageBuffUse(100, false, false);
+        k.Load();
         Assert.Equal(4, k.ap);
         Assert.False(k.MinusAp(5));
 
@@ -163,6 +167,56 @@ public class PlayInformationTests
         kStream.Position = 0;
         k.RestoreSaveAllData(new BinaryReader(kStream));
         Assert.Equal(stSaved, Player(k));
+    }
+
+    // The file is always the encrypted one, and each record's check key must match its values and the key kept in
+    // PlayerPrefs: a file edited (even with its key mended), cut short or plain is not taken, as if there were none.
+    [Fact]
+    public void AnEditedCutOrPlainSaveFileIsNotTaken()
+    {
+        PlayInformation k = Start();
+        string stFresh = Player(k);
+        string stPath = Application.persistentDataPath + "/player_enc.xml";
+        Func[] arBad =
+        {
+            e => Encrypt(Edit(Decrypt(e), d =>
+            {
+                XmlElement x = (XmlElement)d.SelectSingleNode("//GameData/GameData");
+                x.SetAttribute("KEY", (int.Parse(x.GetAttribute("KEY")) + 94999).ToString());
+                x.SetAttribute("gold", "99999");
+            })),
+            e => Encrypt(Edit(Decrypt(e), d => d.SelectSingleNode("//GunList/Gun").AppendChild(d.CreateElement("Gun4")).InnerText = "4|0")),
+            e => e.Substring(0, 100),
+            e => Decrypt(e),
+        };
+        foreach (Func bad in arBad)
+        {
+            k.ClearStage(100);
+            k.Save();
+            k.Load();
+            Assert.True(k.IsClearedStage(0, 100));
+            File.WriteAllText(stPath, bad(File.ReadAllText(stPath)));
+            k.Load();
+            Assert.Equal(stFresh, Player(k));
+        }
+    }
+
+    static string Edit(string stXml, System.Action<XmlDocument> edit)
+    {
+        XmlDocument kDoc = new XmlDocument();
+        kDoc.LoadXml(stXml);
+        edit(kDoc);
+        return kDoc.OuterXml;
+    }
+
+    static string Encrypt(string stXml)
+    {
+        return GardeVio.Common.AES.Encrypt(stXml, "player", CipherMode.CBC);
+    }
+
+    static string Decrypt(string stFile)
+    {
+        return GardeVio.Common.AES.Decrypt(stFile, "player", CipherMode.CBC);
     }
 
     static string Player(PlayInformation k)

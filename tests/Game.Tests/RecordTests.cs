@@ -95,7 +95,7 @@ public class RecordTests
     }
 
     [Fact]
-    public void PrefRecordsReadBackPerUserAndATamperedValueNoLongerMatchesItsCheckKey()
+    public void PrefRecordsReadBackPerUser()
     {
         Stage.Load(() => UnityEngine.Object.Instantiate(Resources.Load("SystemPrefab/@obsanor_platform")), true);
         GardeVio.Client.loginUserInfo.UserID = "recorder";
@@ -111,17 +111,5 @@ public class RecordTests
         kDay = New<RecordGameData>();
         kDay.DayPrefLoad();
         Assert.Equal(2, kDay.clearmap);
-
-        // the check key: kept in PlayerPrefs and in the save; values edited in the save no longer add up to it
-        kPref.KeySave();
-        XmlDocument kDoc = new XmlDocument();
-        kPref.Save(kDoc, kDoc.AppendChild(kDoc.CreateElement("Save")));
-        ((XmlElement)kDoc.DocumentElement.FirstChild).SetAttribute("VS", "100");
-        kPrefLoad.Load(kDoc.DocumentElement);
-        int iSavedKey = kPrefLoad.Key;
-        kPrefLoad.KeyLoad();
-        Assert.Equal(iSavedKey, kPrefLoad.Key);
-        kPrefLoad.RefreshKey();
-        Assert.NotEqual(iSavedKey, kPrefLoad.Key);
     }
 }

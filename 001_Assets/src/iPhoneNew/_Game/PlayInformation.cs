@@ -30,21 +30,21 @@ public class PlayInformation : MonoSingletone<PlayInformation>
 	// ------------------------------------------------------------------------
 	// 세이브 레코드
 	// ------------------------------------------------------------------------
-	RecordGameData							m_kGameData			= NewRecord<RecordGameData>();		// 캐릭터 누적 (gold, xp, level ...)
+	RecordGameData							m_kGameData			= NewRecord<GameDataRecord>();		// 캐릭터 누적 (gold, xp, level ...)
 	RecordGameData							m_kStageRecord		= NewRecord<RecordGameData>();		// 이번 스테이지
 	RecordGameData							m_kDayRecord		= NewRecord<RecordGameData>();		// 오늘 (PlayerPrefs)
-	RecordEnumDataInt<globalGamedata>		m_kGlobalData		= NewRecord<RecordEnumDataInt<globalGamedata>>();
+	RecordEnumDataInt<globalGamedata>		m_kGlobalData		= NewRecord<EnumRecord<globalGamedata>>();
 	RecordEnumDataInt<prefGamedata>			m_kPrefData			= NewRecord<RecordEnumDataInt<prefGamedata>>();		// PlayerPrefs
-	RecordEnumDataInt<eHellLiftRecord>		m_kHellLift			= NewRecord<RecordEnumDataInt<eHellLiftRecord>>();
-	RecordEnumDataInt<SkillKind>			m_kSkill			= NewRecord<RecordEnumDataInt<SkillKind>>();
-	RecordEnumDataInt<ArmorKind>			m_kArmor			= NewRecord<RecordEnumDataInt<ArmorKind>>();
-	RecordEnumDataString<gamestringdata>	m_kStringData		= NewRecord<RecordEnumDataString<gamestringdata>>();
+	RecordEnumDataInt<eHellLiftRecord>		m_kHellLift			= NewRecord<EnumRecord<eHellLiftRecord>>();
+	RecordEnumDataInt<SkillKind>			m_kSkill			= NewRecord<EnumRecord<SkillKind>>();
+	RecordEnumDataInt<ArmorKind>			m_kArmor			= NewRecord<EnumRecord<ArmorKind>>();
+	RecordEnumDataString<gamestringdata>	m_kStringData		= NewRecord<StringRecord>();
 	RecordGunAbilityList					m_kGunList			= new RecordGunAbilityList();
 	RecordBuffList							m_kBuffList			= new RecordBuffList();
-	RecordIntList[]							m_kClearMap			= { new RecordIntList(), new RecordIntList(), new RecordIntList() };	// 난이도별 클리어 스테이지
-	RecordIntList							m_kClearAchievement	= new RecordIntList();		// 달성한 미션
-	RecordIntList							m_kRewardAchievement	= new RecordIntList();		// 보상 대기 미션
-	RecordIntList							m_kDayAchievement	= new RecordIntList();		// 오늘의 미션
+	RecordIntList[]							m_kClearMap			= { new IntListRecord("ClearMap0"), new IntListRecord("ClearMap1"), new IntListRecord("ClearMap2") };	// 난이도별 클리어 스테이지
+	RecordIntList							m_kClearAchievement	= new IntListRecord("ClearAchievement");		// 달성한 미션
+	RecordIntList							m_kRewardAchievement	= new IntListRecord("RewardAchievement");		// 보상 대기 미션
+	RecordIntList							m_kDayAchievement	= new IntListRecord("DayAchievement");		// 오늘의 미션
 
 	// ------------------------------------------------------------------------
 	// 실행중 데이터
@@ -62,6 +62,12 @@ public class PlayInformation : MonoSingletone<PlayInformation>
 	int m_iHellLiftSecond = 0;
 	float m_fEnergyChargeTime = 0f;
 	bool m_bDefault = false;
+
+	// 저장 레코드 : 레코드마다 자기 이름 (체크 키는 PlayerPrefs 의 "{이름}Key")
+	class GameDataRecord : RecordGameData { public GameDataRecord() { prefixName = "GameData"; } }
+	class EnumRecord<T> : RecordEnumDataInt<T> { public EnumRecord() { prefixName = typeof(T).Name; } }
+	class StringRecord : RecordEnumDataString<gamestringdata> { public StringRecord() { prefixName = "StringData"; } }
+	class IntListRecord : RecordIntList { public IntListRecord(string stName) { prefixName = stName; } }
 
 	static T NewRecord<T>() where T : RecordBase, new()
 	{
@@ -651,6 +657,7 @@ public class PlayInformation : MonoSingletone<PlayInformation>
 
 		if (IsScenarioMode())
 			MinusAp(kMap.Energy);
+		Save();
 	}
 
 	void BuyBuff(MapTable.Map kMap, Ability.Kind eKind, float fValue, int iGold, int iCash)
@@ -1238,6 +1245,9 @@ public class PlayInformation : MonoSingletone<PlayInformation>
 		if (null != AObsanorPlatform.R())
 			m_kStringData[gamestringdata.name] = AObsanorPlatform.R().GetNickName();
 
+		foreach (RecordBase kRecord in SavedRecords())
+			kRecord.RefreshKey();
+
 		XmlDocument kDoc = new XmlDocument();
 		kDoc.AppendChild(kDoc.CreateElement("PlayInformation"));
 		m_kGameData.Save(kDoc, SaveNode(kDoc, "GameData"));
@@ -1256,6 +1266,26 @@ public class PlayInformation : MonoSingletone<PlayInformation>
 		m_kRewardAchievement.Save(kDoc, kNode, 1);
 		m_kDayAchievement.Save(kDoc, kNode, 2);
 		return kDoc;
+	}
+
+	// 파일에 저장하는 레코드 (키를 파일과 PlayerPrefs 에 둔다)
+	RecordBase[] SavedRecords()
+	{
+		List<RecordBase> kList = new List<RecordBase>() { m_kGameData, m_kGlobalData, m_kHellLift, m_kSkill, m_kArmor, m_kStringData,
+			m_kGunList, m_kBuffList, m_kClearAchievement, m_kRewardAchievement, m_kDayAchievement };
+		kList.AddRange(m_kClearMap);
+		return kList.ToArray();
+	}
+
+	// 읽은 키 = 값으로 다시 계산한 키 = 저장할 때 PlayerPrefs 에 둔 키
+	static bool KeyMatch(RecordBase kRecord)
+	{
+		int iKey = kRecord.Key;
+		kRecord.RefreshKey();
+		if (kRecord.Key != iKey)
+			return false;
+		kRecord.KeyLoad();
+		return kRecord.Key == iKey;
 	}
 
 	static XmlNode SaveNode(XmlDocument kDoc, string stName)
@@ -1277,6 +1307,8 @@ public class PlayInformation : MonoSingletone<PlayInformation>
 
 		string stXml = MakeSaveData().OuterXml;
 		File.WriteAllText(SavePath, AES.Encrypt(stXml, UserID, CipherMode.CBC));
+		foreach (RecordBase kRecord in SavedRecords())
+			kRecord.KeySave();
 		m_kPrefData.PrefSave();
 		m_kDayRecord.DayPrefSave();
 
@@ -1289,29 +1321,47 @@ public class PlayInformation : MonoSingletone<PlayInformation>
 		if (null == AObsanorPlatform.R() || !File.Exists(SavePath))
 			return;
 
-		string stText = File.ReadAllText(SavePath);
-		XmlDocument kDoc = new XmlDocument();
-		kDoc.LoadXml(stText.StartsWith("<") ? stText : AES.Decrypt(stText, UserID, CipherMode.CBC));
-
-		m_kGameData.Load(LoadNode(kDoc, "GameData"));
-		m_kGlobalData.Load(LoadNode(kDoc, "GlobalData"));
-		m_kHellLift.Load(LoadNode(kDoc, "HellLift"));
-		m_kSkill.Load(LoadNode(kDoc, "Skill"));
-		m_kArmor.Load(LoadNode(kDoc, "Armor"));
-		m_kStringData.Load(LoadNode(kDoc, "StringData"));
-		m_kGunList.Load(LoadNode(kDoc, "GunList"));
-		m_kBuffList.Load(LoadNode(kDoc, "BuffList"));
-		XmlNode kNode = LoadNode(kDoc, "ClearMap");
-		for (int i = 0; i < m_kClearMap.Length; ++i)
-			m_kClearMap[i].Load(kNode, i);
-		kNode = LoadNode(kDoc, "Achievement");
-		m_kClearAchievement.Load(kNode, 0);
-		m_kRewardAchievement.Load(kNode, 1);
-		m_kDayAchievement.Load(kNode, 2);
+		// 복호화나 읽기가 안 되거나 키가 맞지 않는 파일은 받지 않는다 : 파일이 없을 때처럼 시작
+		if (!LoadFile())
+			ResetLoadData();
 
 		m_kPrefData.PrefLoad();
 		m_kDayRecord.DayPrefLoad();
 		AfterLoad();
+	}
+
+	bool LoadFile()
+	{
+		try
+		{
+			XmlDocument kDoc = new XmlDocument();
+			kDoc.LoadXml(AES.Decrypt(File.ReadAllText(SavePath), UserID, CipherMode.CBC));
+
+			m_kGameData.Load(LoadNode(kDoc, "GameData"));
+			m_kGlobalData.Load(LoadNode(kDoc, "GlobalData"));
+			m_kHellLift.Load(LoadNode(kDoc, "HellLift"));
+			m_kSkill.Load(LoadNode(kDoc, "Skill"));
+			m_kArmor.Load(LoadNode(kDoc, "Armor"));
+			m_kStringData.Load(LoadNode(kDoc, "StringData"));
+			m_kGunList.Load(LoadNode(kDoc, "GunList"));
+			m_kBuffList.Load(LoadNode(kDoc, "BuffList"));
+			XmlNode kNode = LoadNode(kDoc, "ClearMap");
+			for (int i = 0; i < m_kClearMap.Length; ++i)
+				m_kClearMap[i].Load(kNode, i);
+			kNode = LoadNode(kDoc, "Achievement");
+			m_kClearAchievement.Load(kNode, 0);
+			m_kRewardAchievement.Load(kNode, 1);
+			m_kDayAchievement.Load(kNode, 2);
+		}
+		catch (Exception)
+		{
+			return false;
+		}
+
+		foreach (RecordBase kRecord in SavedRecords())
+			if (!KeyMatch(kRecord))
+				return false;
+		return true;
 	}
 
 	// 클라우드 백업 (ANetwork) 바이너리 : 계정 진행도만
