@@ -76,6 +76,8 @@ public class LobbyTests
         Tap("LobbyMain/GameOption/LanguageSelect/listLanguage0/btnArea");
         Assert.Equal(eLanguageType.Korea, PlayInformation.Instance.language);
         Assert.Equal("로그아웃 하시겠습니까?", GameObject.Find("LobbyMain/GameOption/btnLogout/labelLogout").GetComponent<UILabel>().text);
+        Tap("LobbyMain/GameOption/btnLogout");      // the question comes from the one string table every scene shares
+        Assert.Equal("로그아웃 하시겠습니까?", Text("LobbyMain/PageEventNotice/labelDesc"));
         NoErrors();
     }
 

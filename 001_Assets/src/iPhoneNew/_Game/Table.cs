@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 
 // 게임설정 Table
@@ -39,10 +40,16 @@ public class TableIndex : MonoSingletone<TableIndex> {
 		tableEndlessDungeonReward = Load(tableEndlessDungeonReward, "EndlessDungeonReward");
 	}
 
+	// 테이블 에셋은 하나 : 씬마다의 TableIndex 가 같은 테이블을 가리킨다
+	static Dictionary<string, ScriptableObject> ms_dicTable = new Dictionary<string, ScriptableObject>();
+
 	static T Load<T>(T table, string stName) where T : ScriptableObject, ILoadXml
 	{
 		if (table != null)
 			return table;
+		ScriptableObject kLoaded;
+		if (ms_dicTable.TryGetValue(stName, out kLoaded))
+			return kLoaded as T;
 		string stPath = Application.dataPath + "/Resources/Table/" + stName;
 		table = ScriptableObject.CreateInstance<T>();
 		table.LoadXml(stPath + ".xml");
@@ -50,6 +57,7 @@ public class TableIndex : MonoSingletone<TableIndex> {
 		if (table is SkillTable) (table as SkillTable).LoadXmlAbility(stPath + "Ability.xml");
 		if (table is ArmorTable) (table as ArmorTable).LoadXmlAbility(stPath + "Ability.xml");
 		table.ToDictionary();
+		ms_dicTable[stName] = table;
 		return table;
 	}
 }
