@@ -18,7 +18,7 @@ public static class Program
         if (Environment.GetEnvironmentVariable("PLAYER_LOG") != null) EngineHost.Log = Console.Error;
         StartServers();
         Scenes.Register();
-        EngineHost.LoadScene(0);
+        EngineHost.LoadScene(args.Length > 1 ? int.Parse(args[1]) : 0);
         EngineHost.Seconds(1f);
         string line;
         while (!EngineHost.QuitRequested && (line = Console.ReadLine()) != null)

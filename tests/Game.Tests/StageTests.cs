@@ -69,11 +69,12 @@ public class StageTests
     [Fact]
     public void AClearedStageOpensTheResultAndPaysItsRewardOnce()
     {
-        Stage.Game(2);
+        Stage.Game(2);      // the direct start: stage 100, a new player's language from the device
         PlayInformation kInfo = PlayInformation.Instance;
-        kInfo.CurrentMap(100);      // as StageStart sets it in the lobby
         int iGold = kInfo.gold, iXp = kInfo.xp;
         EngineHost.Seconds(6f);
+        Assert.Equal(100, kInfo.currentmap);
+        Assert.Equal("[ffffff]Clear the stage", Stage.Text("PlayMain/FpsUiProcess/rewardList0/labelDesc"));
         ZombieBase kZombie;
         while ((kZombie = ZombieSpawnManager.Instance.GetZombieList().FirstOrDefault(z => !z.IsDieState)) != null) Shoot(kZombie, HitPoint.eHitPoint.Head);
         EngineHost.Seconds(5f);

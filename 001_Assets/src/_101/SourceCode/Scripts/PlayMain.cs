@@ -33,8 +33,10 @@ public class PlayMain : MainBase<PlayMain>
             }
 
             PlayInformation.GInstance.Load();
+            PlayInformation.GInstance.CurrentMap(MonoSingletone<FpsUiProcess>.GInstance.ZombieGenIndex);
             PlayerAbility.GInstance.InitGame();
             PlayerAbility.GInstance.StartGame();
+            ALanguage.R().SetLanguage();
         }
 
         TableIndex.GInstance.tableString.Init();
