@@ -78,6 +78,15 @@ public class LobbyTests
         Assert.Equal("로그아웃 하시겠습니까?", GameObject.Find("LobbyMain/GameOption/btnLogout/labelLogout").GetComponent<UILabel>().text);
         Tap("LobbyMain/GameOption/btnLogout");      // the question comes from the one string table every scene shares
         Assert.Equal("로그아웃 하시겠습니까?", Text("LobbyMain/PageEventNotice/labelDesc"));
+        Back();
+
+        // every language offered has its texts: the lobby starts again in Spanish
+        Tap("LobbyMain/GameOption/btnLanguage");
+        Tap("LobbyMain/GameOption/LanguageSelect/listLanguage2/btnArea");
+        Stage.Game(0, true);
+        EngineHost.Seconds(4f);
+        Assert.True(BarBottom.Instance.IsShow);
+        Assert.Equal("¿Cerrar sesión?", StringTable.Instance["UIL_Option_Logout"]);
         NoErrors();
     }
 
