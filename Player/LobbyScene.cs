@@ -79,8 +79,17 @@ public static partial class Scenes
 
         Child<PageEffect>(kLobby, "PageEffect");
         BarTop kTop = Child<BarTop>(kLobby, "BarTop");
-        Fill(kTop, "btnPack", 5);
-        Fill(kTop, "labelPackTime", 5);
+        UIGrid kPacks = Child<UIGrid>(kTop, "gridPack");     // the sale packs' buttons, each with its time left
+        Set(kTop, "gridPack", kPacks);
+        UIButton[] arPack = new UIButton[5];
+        UILabel[] arPackTime = new UILabel[5];
+        for (int i = 0; i < 5; ++i)
+        {
+            arPack[i] = Button(kPacks, "btnPack" + i, kTop, "EventPack" + i);
+            arPackTime[i] = Child<UILabel>(arPack[i], "labelPackTime" + i);
+        }
+        Set(kTop, "btnPack", arPack);
+        Set(kTop, "labelPackTime", arPackTime);
         BarBottom kBottom = Child<BarBottom>(kLobby, "BarBottom");
         kBottom.gameObject.AddComponent<UIPanel>();
         Set(kBottom, "labelMissionCount", Child<UILabel>(Child<UISprite>(kBottom, "MissionMark"), "labelMissionCount"));
@@ -240,11 +249,20 @@ public static partial class Scenes
         EngineHost.RegisterPrefab("Effect/skilllevel", () => new GameObject("skilllevel"));
 
         PageShop kShop = UISingleton<PageShop>(kLobby);
-        foreach (string st in new[] { "m_kItemEnergy", "m_kItemGold", "m_kItemCash", "m_kItemSet" })
+        string[] arGrid = { "m_kGridEnergy", "m_kGridGold", "m_kGridCash", "m_kGridSetItem" };      // a tab's grid holds its items
+        string[] arItems = { "m_kItemEnergy", "m_kItemGold", "m_kItemCash", "m_kItemSet" };
+        for (int i = 0; i < 4; ++i)
         {
-            Fill(kShop, st, st == "m_kItemSet" ? 2 : 4);
-            foreach (ShopItemUi kItem in (System.Collections.Generic.List<ShopItemUi>)kShop.GetType().GetField(st, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).GetValue(kShop))
+            Transform kGrid = Child<Transform>(kShop, arGrid[i]);
+            Set(kShop, arGrid[i], kGrid.gameObject);
+            Fill(kGrid, kShop, arItems[i], i == 3 ? 2 : 4);
+            foreach (ShopItemUi kItem in (System.Collections.Generic.List<ShopItemUi>)kShop.GetType().GetField(arItems[i], System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).GetValue(kShop))
                 kItem.BtnBuy = Button(kItem, "BtnBuy", kItem, "BuyItem");
+        }
+        for (int i = 0; i < 2; ++i)     // the sets' guns: ShopTable 40000 names 3, 40001 names 6
+        {
+            Fill(kShop.m_kItemSet[i], "labelWeapon", 3 * (i + 1));
+            Fill(kShop.m_kItemSet[i], "spriteWeapon", 3 * (i + 1));
         }
 
         PageMission kMission = UISingleton<PageMission>(kLobby);

@@ -105,7 +105,7 @@ public class LobbyPageTests
         PlayInformation kInfo = PlayInformation.Instance;
         Tap("LobbyMain/BarTop/btnGold");
         Assert.Same(PageShop.Instance, LobbyMain.Instance.curPage);
-        Tap("LobbyMain/PageShop/m_kItemGold0/BtnBuy");
+        Tap("LobbyMain/PageShop/m_kGridGold/m_kItemGold0/BtnBuy");
         Assert.Equal(StringTable.Instance["UIL_NoCash"].Convert(), Text("LobbyMain/PageNotice/labelDesc"));
         Assert.Equal(5000, kInfo.gold);
         Tap("LobbyMain/PageNotice/btnOK");
@@ -114,19 +114,30 @@ public class LobbyPageTests
         AJavaPlugin.R().RewardPushAlarm();
         EngineHost.Seconds(1f);
         Assert.Equal(50, kInfo.cash);
-        Tap("LobbyMain/PageShop/m_kItemGold0/BtnBuy");
+        Tap("LobbyMain/PageShop/m_kGridGold/m_kItemGold0/BtnBuy");
         Assert.Equal(StringTable.Instance["UIL_BuyCheck_Gold"], Text("LobbyMain/PageEventNotice/labelDesc"));
         Tap("LobbyMain/PageEventNotice/btnOK");
         EngineHost.Seconds(1f);
         ShopTable.ShopElement kRow = TableIndex.Instance.tableShop[20000];
-        Assert.Equal(5000 + int.Parse(Text("LobbyMain/PageShop/m_kItemGold0/labelProduct").Replace(",", "")), kInfo.gold);
+        Assert.Equal(5000 + int.Parse(Text("LobbyMain/PageShop/m_kGridGold/m_kItemGold0/labelProduct").Replace(",", "")), kInfo.gold);
         Assert.Equal(50 - kRow.PriceDiamond, kInfo.cash);
 
         Tap("LobbyMain/BarTop/btnCash");
-        Tap("LobbyMain/PageShop/m_kItemCash0/BtnBuy");
+        Tap("LobbyMain/PageShop/m_kGridCash/m_kItemCash0/BtnBuy");
         EngineHost.Seconds(2f);
         Assert.Equal(StringTable.Instance["UIL_Buy_Fail"].Convert(), Text("LobbyMain/PageCashNotice/labelDesc"));
         Assert.Equal(50 - kRow.PriceDiamond, kInfo.cash);
+
+        Tap("LobbyMain/PageCashNotice/btnOK");
+        Tap("LobbyMain/PageNotice/btnOK");      // the gold bought
+        Back();
+        Tap("LobbyMain/BarTop/btnSetItem");
+        Assert.False(GameObject.Find("LobbyMain/PageShop/m_kGridCash"));
+        int iGun = TableIndex.Instance.tableShop[40000].RewardItem1;
+        Assert.Equal(StringTable.Instance[TableIndex.Instance.tableWeapon[iGun].nameId], Text("LobbyMain/PageShop/m_kGridSetItem/m_kItemSet0/labelWeapon0"));
+        Field<RecordEnumDataInt<globalGamedata>>(kInfo, "m_kGlobalData")[globalGamedata.WP] = 1;  // a bought set: no purchase path sets it
+        PageShop.Instance.Show("SetItem");
+        Assert.Equal("Sold Out", Text("LobbyMain/PageShop/m_kGridSetItem/m_kItemSet0/labelPrice"));
         NoErrors();
     }
 

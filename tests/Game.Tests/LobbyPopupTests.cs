@@ -80,6 +80,9 @@ public class LobbyPopupTests
         Tap("LobbyMain/PageCashNotice/btnOK");
         Assert.Null(LobbyMain.Instance.curPopup);
         Assert.False(kInfo.HaveGun(TableIndex.Instance.tableShop[50000].RewardItem1));
+        Tap("LobbyMain/BarTop/gridPack/btnPack0");      // the pack opened at the start, from its button
+        Assert.Same(SaleEventPopup.Instance, LobbyMain.Instance.curPopup);
+        Back();
 
         LobbyMain.Instance.PopupShow(PopupLuckyPackage.Instance);   // as BarTop.LuckyPackView (its button is hidden)
         Assert.Equal(TableIndex.Instance.tableShop[70001].DiscountRate + "%", Text("LobbyMain/PopupLuckyPackage/m_lebelOFF"));
@@ -102,13 +105,13 @@ public class LobbyPopupTests
         Tap("LobbyMain/EnergyChargePopup/m_kBtnShopMove");
         Assert.Same(PageShop.Instance, LobbyMain.Instance.curPage);
         Assert.Null(LobbyMain.Instance.curPopup);
-        Tap("LobbyMain/PageShop/m_kItemEnergy0/BtnBuy");
+        Tap("LobbyMain/PageShop/m_kGridEnergy/m_kItemEnergy0/BtnBuy");
         Assert.Equal(StringTable.Instance["UIL_NoCash"].Convert(), Text("LobbyMain/PageNotice/labelDesc"));
         Tap("LobbyMain/PageNotice/btnOK");
         Assert.Equal(0, kInfo.ap);
 
         Cash(50);
-        Tap("LobbyMain/PageShop/m_kItemEnergy0/BtnBuy");
+        Tap("LobbyMain/PageShop/m_kGridEnergy/m_kItemEnergy0/BtnBuy");
         Tap("LobbyMain/PageEventNotice/btnOK");
         EngineHost.Seconds(1f);
         ShopTable.ShopElement kRow = TableIndex.Instance.tableShop[30000];
