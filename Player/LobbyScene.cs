@@ -67,6 +67,7 @@ public static partial class Scenes
         Popup<EventQuestPopup>(kLobby, "EventQuestPopup");
         Popup<CommonPopup>(kLobby, "CommonPopup");
         GunEquipMenu kEquip = Popup<GunEquipMenu>(kLobby, "GunEquipMenu");
+        kEquip.gameObject.AddComponent<UIPanel>();      // the tutorials raise its depth over their own
         foreach (string st in new[] { "btnSlot", "spriteWeapon", "LabelName", "LabelDamage", "spriteType" }) Fill(kEquip, st, 2);
         Popup<GunPartsPopup>(kLobby, "GunPartsPopup");
         Popup<GunBuyMenu>(kLobby, "GunBuyMenu");
@@ -219,13 +220,12 @@ public static partial class Scenes
             EventDelegate.Add(kSlot.gameObject.AddComponent<UIButton>().onClick, new EventDelegate(kSlot, "OnClickSelect"));
             kGun.listObject.Add(kSlot);
         }
-        string[] arName = { "UIL_WeaponSlot_Damage", "UIL_WeaponSlot_Critical", "UIL_WeaponSlot_Accuracy", "UIL_WeaponSlot_Reload" };
         GunAbilityKind[] arKind = { GunAbilityKind.Damage, GunAbilityKind.Critical, GunAbilityKind.FireRate, GunAbilityKind.Reload };
         for (int i = 0; i < 4; ++i)
         {
             GunAblilitySlotUi kSlot = Child<GunAblilitySlotUi>(kGun, "Ability" + i);
             kSlot.kind = arKind[i];
-            kSlot.Name = arName[i];
+            kSlot.Name = "UIL_GunAbility_" + arKind[i];
             kGun.listAbility.Add(kSlot);
         }
         Fill(kGun, "listGunParts", 4);
@@ -247,6 +247,10 @@ public static partial class Scenes
             kSkill.listSkills.Add(kIcon);
         }
         EngineHost.RegisterPrefab("Effect/skilllevel", () => new GameObject("skilllevel"));
+        Transform kArmor = Child<Transform>(kSkill, "m_objArmor");     // the armor material shop, hidden on the skill tabs
+        Set(kSkill, "m_objArmor", kArmor.gameObject);
+        foreach (string st in new[] { "btnBuyArmorNormal", "btnBuyArmorSpecial" }) Set(kSkill, st, Child<UIButton>(kArmor, st));
+        foreach (string st in new[] { "labelBuyArmorGold", "labelBuyArmorCash", "labelBuyArmorGoldDesc", "labelBuyArmorCashDesc" }) Set(kSkill, st, Child<UILabel>(kArmor, st));
 
         PageShop kShop = UISingleton<PageShop>(kLobby);
         string[] arGrid = { "m_kGridEnergy", "m_kGridGold", "m_kGridCash", "m_kGridSetItem" };      // a tab's grid holds its items

@@ -24,6 +24,7 @@ public class LobbyPageTests
         Tap("LobbyMain/BarBottom/btnPageGun");
         Assert.Same(PageGun.Instance, LobbyMain.Instance.curPage);
         Assert.Equal(kInfo.mainWeapon, PageGun.Instance.currentGunInfo.indexId);
+        Assert.Equal(StringTable.Instance["UIL_GunAbility_FireRate"], Text("LobbyMain/PageGun/Ability2/lavelName"));
 
         TapGo(Slot(2));
         Tap("LobbyMain/PageGun/btnBuygold");
@@ -77,6 +78,7 @@ public class LobbyPageTests
         Assert.Same(PageSkill.Instance, LobbyMain.Instance.curPage);
         Tap("LobbyMain/PageSkill/Skill0");
         Assert.Equal(SkillKind.A3, PageSkill.Instance.current.type);
+        Assert.False(GameObject.Find("LobbyMain/PageSkill/m_objArmor"));
         Tap("LobbyMain/PageSkill/btnUpgrade");
         Assert.Equal(StringTable.Instance["UIL_Skill_Upgrade"], Text("LobbyMain/PageEventNotice/labelDesc"));
         Tap("LobbyMain/PageEventNotice/btnOK");
@@ -87,7 +89,7 @@ public class LobbyPageTests
         Assert.Equal("Lv.1", Text("LobbyMain/PageSkill/Skill0/labellevel"));
 
         Tap("LobbyMain/PageSkill/btnBuyArmor");
-        Tap("LobbyMain/PageSkill/btnBuyArmorNormal");
+        Tap("LobbyMain/PageSkill/m_objArmor/btnBuyArmorNormal");
         Tap("LobbyMain/PageEventNotice/btnOK");
         Assert.Equal(iGold - 1000, kInfo.gold);
         Assert.Same(PopupBuyArmor.Instance, LobbyMain.Instance.curPopup);
