@@ -69,6 +69,7 @@ public static partial class Scenes
         Popup<EventQuestPopup>(kLobby, "EventQuestPopup");
         Popup<CommonPopup>(kLobby, "CommonPopup");
         GunEquipMenu kEquip = Popup<GunEquipMenu>(kLobby, "GunEquipMenu");
+        kEquip.gameObject.AddComponent<UIPanel>();      // the tutorials raise its depth over their own
         foreach (string st in new[] { "btnSlot", "spriteWeapon", "LabelName", "LabelDamage", "spriteType" }) Fill(kEquip, st, 2);
         Popup<GunPartsPopup>(kLobby, "GunPartsPopup");
         Popup<GunBuyMenu>(kLobby, "GunBuyMenu");
@@ -81,8 +82,17 @@ public static partial class Scenes
 
         Child<PageEffect>(kLobby, "PageEffect");
         BarTop kTop = Child<BarTop>(kLobby, "BarTop");
-        Fill(kTop, "btnPack", 5);
-        Fill(kTop, "labelPackTime", 5);
+        UIGrid kPacks = Child<UIGrid>(kTop, "gridPack");     // the sale packs' buttons, each with its time left
+        Set(kTop, "gridPack", kPacks);
+        UIButton[] arPack = new UIButton[5];
+        UILabel[] arPackTime = new UILabel[5];
+        for (int i = 0; i < 5; ++i)
+        {
+            arPack[i] = Button(kPacks, "btnPack" + i, kTop, "EventPack" + i);
+            arPackTime[i] = Child<UILabel>(arPack[i], "labelPackTime" + i);
+        }
+        Set(kTop, "btnPack", arPack);
+        Set(kTop, "labelPackTime", arPackTime);
         BarBottom kBottom = Child<BarBottom>(kLobby, "BarBottom");
         kBottom.gameObject.AddComponent<UIPanel>();
         Set(kBottom, "labelMissionCount", Child<UILabel>(Child<UISprite>(kBottom, "MissionMark"), "labelMissionCount"));
@@ -213,13 +223,12 @@ public static partial class Scenes
             kSlot.gameObject.AddComponent<UIDragScrollView>();
             kGun.listObject.Add(kSlot);
         }
-        string[] arName = { "UIL_WeaponSlot_Damage", "UIL_WeaponSlot_Critical", "UIL_WeaponSlot_Accuracy", "UIL_WeaponSlot_Reload" };
         GunAbilityKind[] arKind = { GunAbilityKind.Damage, GunAbilityKind.Critical, GunAbilityKind.FireRate, GunAbilityKind.Reload };
         for (int i = 0; i < 4; ++i)
         {
             GunAblilitySlotUi kSlot = Child<GunAblilitySlotUi>(kGun, "Ability" + i);
             kSlot.kind = arKind[i];
-            kSlot.Name = arName[i];
+            kSlot.Name = "UIL_GunAbility_" + arKind[i];
             kGun.listAbility.Add(kSlot);
         }
         Fill(kGun, "listGunParts", 4);
@@ -241,13 +250,26 @@ public static partial class Scenes
             kSkill.listSkills.Add(kIcon);
         }
         EngineHost.RegisterPrefab("Effect/skilllevel", () => new GameObject("skilllevel"));
+        Transform kArmor = Child<Transform>(kSkill, "m_objArmor");     // the armor material shop, hidden on the skill tabs
+        Set(kSkill, "m_objArmor", kArmor.gameObject);
+        foreach (string st in new[] { "btnBuyArmorNormal", "btnBuyArmorSpecial" }) Set(kSkill, st, Child<UIButton>(kArmor, st));
+        foreach (string st in new[] { "labelBuyArmorGold", "labelBuyArmorCash", "labelBuyArmorGoldDesc", "labelBuyArmorCashDesc" }) Set(kSkill, st, Child<UILabel>(kArmor, st));
 
         PageShop kShop = UISingleton<PageShop>(kLobby);
-        foreach (string st in new[] { "m_kItemEnergy", "m_kItemGold", "m_kItemCash", "m_kItemSet" })
+        string[] arGrid = { "m_kGridEnergy", "m_kGridGold", "m_kGridCash", "m_kGridSetItem" };      // a tab's grid holds its items
+        string[] arItems = { "m_kItemEnergy", "m_kItemGold", "m_kItemCash", "m_kItemSet" };
+        for (int i = 0; i < 4; ++i)
         {
-            Fill(kShop, st, st == "m_kItemSet" ? 2 : 4);
-            foreach (ShopItemUi kItem in (System.Collections.Generic.List<ShopItemUi>)kShop.GetType().GetField(st, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).GetValue(kShop))
+            Transform kGrid = Child<Transform>(kShop, arGrid[i]);
+            Set(kShop, arGrid[i], kGrid.gameObject);
+            Fill(kGrid, kShop, arItems[i], i == 3 ? 2 : 4);
+            foreach (ShopItemUi kItem in (System.Collections.Generic.List<ShopItemUi>)kShop.GetType().GetField(arItems[i], System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).GetValue(kShop))
                 kItem.BtnBuy = Button(kItem, "BtnBuy", kItem, "BuyItem");
+        }
+        for (int i = 0; i < 2; ++i)     // the sets' guns: ShopTable 40000 names 3, 40001 names 6
+        {
+            Fill(kShop.m_kItemSet[i], "labelWeapon", 3 * (i + 1));
+            Fill(kShop.m_kItemSet[i], "spriteWeapon", 3 * (i + 1));
         }
 
         PageMission kMission = UISingleton<PageMission>(kLobby);

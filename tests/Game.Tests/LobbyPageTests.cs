@@ -24,6 +24,7 @@ public class LobbyPageTests
         TapGo(Field<PlayerWeapon>(MyWeaponInfo.Instance, "SubWeapon").btnGun.gameObject);    // the empty sub slot: the main gun
         Assert.Same(PageGun.Instance, LobbyMain.Instance.curPage);
         Assert.Equal(kInfo.mainWeapon, PageGun.Instance.currentGunInfo.indexId);
+        Assert.Equal(StringTable.Instance["UIL_GunAbility_FireRate"], Text("LobbyMain/PageGun/Ability2/lavelName"));
 
         TapGo(Slot(2));
         Tap("LobbyMain/PageGun/btnBuygold");
@@ -94,6 +95,7 @@ public class LobbyPageTests
         Assert.Same(PageSkill.Instance, LobbyMain.Instance.curPage);
         Tap("LobbyMain/PageSkill/Skill0");
         Assert.Equal(SkillKind.A3, PageSkill.Instance.current.type);
+        Assert.False(GameObject.Find("LobbyMain/PageSkill/m_objArmor"));
         Tap("LobbyMain/PageSkill/btnUpgrade");
         Assert.Equal(StringTable.Instance["UIL_Skill_Upgrade"], Text("LobbyMain/PageEventNotice/labelDesc"));
         Tap("LobbyMain/PageEventNotice/btnOK");
@@ -104,7 +106,7 @@ public class LobbyPageTests
         Assert.Equal("Lv.1", Text("LobbyMain/PageSkill/Skill0/labellevel"));
 
         Tap("LobbyMain/PageSkill/btnBuyArmor");
-        Tap("LobbyMain/PageSkill/btnBuyArmorNormal");
+        Tap("LobbyMain/PageSkill/m_objArmor/btnBuyArmorNormal");
         Tap("LobbyMain/PageEventNotice/btnOK");
         Assert.Equal(iGold - 1000, kInfo.gold);
         Assert.Same(PopupBuyArmor.Instance, LobbyMain.Instance.curPopup);
@@ -122,7 +124,7 @@ public class LobbyPageTests
         PlayInformation kInfo = PlayInformation.Instance;
         Tap("LobbyMain/BarTop/btnGold");
         Assert.Same(PageShop.Instance, LobbyMain.Instance.curPage);
-        Tap("LobbyMain/PageShop/m_kItemGold0/BtnBuy");
+        Tap("LobbyMain/PageShop/m_kGridGold/m_kItemGold0/BtnBuy");
         Assert.Equal(StringTable.Instance["UIL_NoCash"].Convert(), Text("LobbyMain/PageNotice/labelDesc"));
         Assert.Equal(5000, kInfo.gold);
         Tap("LobbyMain/PageNotice/btnOK");
@@ -131,19 +133,30 @@ public class LobbyPageTests
         AJavaPlugin.R().RewardPushAlarm();
         EngineHost.Seconds(1f);
         Assert.Equal(50, kInfo.cash);
-        Tap("LobbyMain/PageShop/m_kItemGold0/BtnBuy");
+        Tap("LobbyMain/PageShop/m_kGridGold/m_kItemGold0/BtnBuy");
         Assert.Equal(StringTable.Instance["UIL_BuyCheck_Gold"], Text("LobbyMain/PageEventNotice/labelDesc"));
         Tap("LobbyMain/PageEventNotice/btnOK");
         EngineHost.Seconds(1f);
         ShopTable.ShopElement kRow = TableIndex.Instance.tableShop[20000];
-        Assert.Equal(5000 + int.Parse(Text("LobbyMain/PageShop/m_kItemGold0/labelProduct").Replace(",", "")), kInfo.gold);
+        Assert.Equal(5000 + int.Parse(Text("LobbyMain/PageShop/m_kGridGold/m_kItemGold0/labelProduct").Replace(",", "")), kInfo.gold);
         Assert.Equal(50 - kRow.PriceDiamond, kInfo.cash);
 
         Tap("LobbyMain/BarTop/btnCash");
-        Tap("LobbyMain/PageShop/m_kItemCash0/BtnBuy");
+        Tap("LobbyMain/PageShop/m_kGridCash/m_kItemCash0/BtnBuy");
         EngineHost.Seconds(2f);
         Assert.Equal(StringTable.Instance["UIL_Buy_Fail"].Convert(), Text("LobbyMain/PageCashNotice/labelDesc"));
         Assert.Equal(50 - kRow.PriceDiamond, kInfo.cash);
+
+        Tap("LobbyMain/PageCashNotice/btnOK");
+        Tap("LobbyMain/PageNotice/btnOK");      // the gold bought
+        Back();
+        Tap("LobbyMain/BarTop/btnSetItem");
+        Assert.False(GameObject.Find("LobbyMain/PageShop/m_kGridCash"));
+        int iGun = TableIndex.Instance.tableShop[40000].RewardItem1;
+        Assert.Equal(StringTable.Instance[TableIndex.Instance.tableWeapon[iGun].nameId], Text("LobbyMain/PageShop/m_kGridSetItem/m_kItemSet0/labelWeapon0"));
+        Field<RecordEnumDataInt<globalGamedata>>(kInfo, "m_kGlobalData")[globalGamedata.WP] = 1;  // a bought set: no purchase path sets it
+        PageShop.Instance.Show("SetItem");
+        Assert.Equal("Sold Out", Text("LobbyMain/PageShop/m_kGridSetItem/m_kItemSet0/labelPrice"));
         NoErrors();
     }
 
