@@ -224,25 +224,28 @@ public static partial class Scenes
             kColl.health = 10;
             kColl.radius = 5f;
             kColl.damage = 200;
-            kColl.effectExplosion = Child<ASelfDestroyer>(kColl, "Explosion").gameObject;
+            kColl.effectExplosion = (GameObject)Resources.Load("Effect/explosion");
             return kBarrel.gameObject;
         });
+        // The burst of a barrel or a bomb toad: who loads it sets its damage (the barrel hurts by itself).
+        EngineHost.RegisterPrefab("Effect/explosion", () => Root<ExplosionAround>("explosion").gameObject);
         // MonsterTable's prefabs, and the allies of the active skills A0 and A1.
-        Monster<ZombieScript>("Zombie");
-        Monster<ZombieScript>("Imp");
-        Monster<ZombieScript>("Savage");
-        Monster<ZombieScript>("Toad_bomb");
+        // Each sets its ZombieKind, which the stage record counts its kills by (none for the gunners and the caster).
+        Monster<ZombieScript>("Zombie", ZombieBase.ZombieType.Zombie);
+        Monster<ZombieScript>("Imp", ZombieBase.ZombieType.Imp);
+        Monster<ZombieScript>("Savage", ZombieBase.ZombieType.Savage);
+        Monster<ZombieScript>("Toad_bomb", ZombieBase.ZombieType.Toad_bomb);
         Monster<ZombieScript>("Skill_defense");
         Monster<ZombieGunAttacker>("ZombieGunAttacker");
         Monster<ZombieGunAttacker>("Playernpc_gunattck");
         Monster<ZombieGunAttackerSentry>("ZombieGunAttackerSentry");
         Monster<ZombieGunTanker>("ZombieGunTanker");
-        Monster<ZombieAracrotosBaby>("ZombieAracrotosBaby");
+        Monster<ZombieAracrotosBaby>("ZombieAracrotosBaby", ZombieBase.ZombieType.Aracrotos_baby);
         Monster<ZombieBelzebubCaster>("ZombieBelzebubCaster");
-        Monster<ZombieEaat>("ZombieEaat");
-        Monster<ZombieBelzebub>("ZombieBelzebub");
-        Monster<ZombieAracrotos>("ZombieAracrotos");
-        Monster<ZombieSydonai>("ZombieSydonai");
+        Monster<ZombieEaat>("ZombieEaat", ZombieBase.ZombieType.Eaat);
+        Monster<ZombieBelzebub>("ZombieBelzebub", ZombieBase.ZombieType.Belzebub);
+        Monster<ZombieAracrotos>("ZombieAracrotos", ZombieBase.ZombieType.Aracrotos);
+        Monster<ZombieSydonai>("ZombieSydonai", ZombieBase.ZombieType.Sydonai);
 
         // A drop item is shot to be used: the collider is on the child that holds DropItem.
         foreach (MapTable.DropItemType eType in System.Enum.GetValues(typeof(MapTable.DropItemType)))
@@ -276,11 +279,12 @@ public static partial class Scenes
 
     // A monster prefab: its class, an Animation holding a clip for each clip field (one second long), a NavMeshAgent,
     // and HitPoint colliders on the head, the upper body and the legs with their damage ratios (set from the table).
-    static void Monster<T>(string stPrefab) where T : ZombieBase
+    static void Monster<T>(string stPrefab, ZombieBase.ZombieType eKind = ZombieBase.ZombieType.None) where T : ZombieBase
     {
         EngineHost.RegisterPrefab("Monsters/Prefabs/" + stPrefab, () =>
         {
             T kZombie = Root<T>(stPrefab);
+            SetIf(kZombie, "ZombieKind", eKind);
             Animation kAnimation = kZombie.gameObject.AddComponent<Animation>();
             kZombie.gameObject.AddComponent<NavMeshAgent>();
             foreach (System.Reflection.FieldInfo f in typeof(T).GetFields())
@@ -302,8 +306,11 @@ public static partial class Scenes
             SetIf(kZombie, "RangeEffect", goShot);
             SetIf(kZombie, "RangeEffect2", goShot);
             if (kZombie is ZombieAracrotos) (kZombie as ZombieAracrotos).babyObject = ((GameObject)Resources.Load("Monsters/Prefabs/ZombieAracrotosBaby")).GetComponent<ZombieAracrotosBaby>();
-            // The sentry shoots what comes within its range (a squared length), a few shots at a time.
+            // The sentry and the gunners shoot what comes within their range (a squared length), the sentry a few shots at a time.
             if (kZombie is ZombieGunAttackerSentry) { (kZombie as ZombieGunAttackerSentry).RangeAttackLength = 900f; (kZombie as ZombieGunAttackerSentry).AttackCount = 3; }
+            if (kZombie is ZombieGunAttacker) (kZombie as ZombieGunAttacker).RangeAttackLength = 900f;
+            // Sydonai calls zombies and imps below 30 % of its health.
+            if (kZombie is ZombieSydonai) (kZombie as ZombieSydonai).spawnList = new List<int> { 1, 2 };
             // Belzebub's caster heals the hurt around it (else it shoots) or calls two zombies.
             if (kZombie is ZombieBelzebubCaster) (kZombie as ZombieBelzebubCaster).Skills = new List<ZombieBelzebubCaster.SkillData> {
                 new ZombieBelzebubCaster.SkillData { kind = ZombieBelzebubCaster.CastAttackKind.HealRange, damage = 50, speed = 20 },

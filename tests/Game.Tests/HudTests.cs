@@ -152,6 +152,27 @@ public class HudTests
         Assert.Empty(EngineHost.Errors);
     }
 
+    // A bomb toad that dies bursts (Effect/explosion), hurting the zombies and the player near it.
+    [Fact]
+    public void ABombToadBurstsAtItsDeathHurtingWhatIsNear()
+    {
+        Stage.Game(2);
+        EngineHost.Seconds(6f);     // the three zombies of stage 100 walk up to the player
+        PlayerDamageSingle.Instance.ResetHp(100000);
+        ZombieBase kNear = Spawn[0];
+        ZombieBase kToad = Spawn.UtilZombie.Create(4, kNear.transform, null, Spawn.RootPosition);
+        Spawn.Add(kToad);
+        EngineHost.Step();
+        int iHealth = kNear.Health;
+        float fHealth = PlayerDamageSingle.Instance.HealthRatio;
+        kToad.GetDamage(HitPoint.eHitPoint.Head, new DamageInfo { Damage = 1000, Team = -1 });
+        EngineHost.Seconds(1f);
+        Assert.True(kToad.IsDieState);
+        Assert.Equal(iHealth - 60, kNear.Health);       // MonsterTable 4's burst: 60 within 5
+        Assert.True(PlayerDamageSingle.Instance.HealthRatio < fHealth);
+        Assert.Empty(EngineHost.Errors);
+    }
+
     // A progress bar over a thing of the stage keeps turning to the player.
     [Fact]
     public void AProgressBarTurnsToThePlayer()
@@ -249,7 +270,8 @@ public class HudTests
         Assert.Equal(Vector3.zero, kInput.deltaMouse);
     }
 
-    // The A0 skill calls a gunner of the player's side by the player; it shoots the zombies and leaves after its time.
+    // The A0 skill calls a gunner of the player's side by the player; it shoots the zombies again and again and leaves
+    // after its time.
     [Fact]
     public void TheAllyGunnerShootsTheZombiesAndLeavesAfterItsTime()
     {
@@ -265,7 +287,7 @@ public class HudTests
         PlayerDamageSingle.Instance.ResetHp(100000);
         EngineHost.Seconds(1f);
         int iHealth = Spawn.GetZombieList().Where(z => z != kAlly).Sum(z => z.Health);
-        EngineHost.Seconds(8f);
+        Assert.True(Shots(kAlly, 8f) >= 15);
         Assert.True(Spawn.GetZombieList().Where(z => z != kAlly).Sum(z => z.Health) < iHealth);
         Assert.Empty(EngineHost.Errors);
         for (int i = 0; i < 20 && kAlly; ++i) EngineHost.Seconds(1f);

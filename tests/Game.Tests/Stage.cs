@@ -98,6 +98,18 @@ static class Stage
         return System.Linq.Enumerable.First(kZombie.GetComponentsInChildren<HitPoint>(), h => h.typeHit == eHit).transform.position;
     }
 
+    // The shots a gunner fires in the given time: the projectiles that start by it (five an attack).
+    public static int Shots(ZombieBase kGunner, float fSeconds)
+    {
+        System.Collections.Generic.HashSet<TargetProjectile> setShot = new System.Collections.Generic.HashSet<TargetProjectile>();
+        for (float fEnd = Time.time + fSeconds; Time.time < fEnd && kGunner; EngineHost.Step())
+        {
+            foreach (TargetProjectile kShot in UnityEngine.Object.FindObjectsOfType<TargetProjectile>())
+                if (Vector3.Distance(kShot.transform.position, kGunner.transform.position) < 2f) setShot.Add(kShot);
+        }
+        return setShot.Count;
+    }
+
     public static T Add<T>(string name) where T : Component
     {
         return new GameObject(name).AddComponent<T>();

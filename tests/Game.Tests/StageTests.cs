@@ -67,13 +67,20 @@ public class StageTests
     }
 
     [Fact]
-    public void AClearedStageOpensTheResultAndPaysItsRewardOnce()
+    public void AClearedStageOpensTheResultAndPaysItsRewardAndAShotGoldDropOnce()
     {
         Stage.Game(2);
         PlayInformation kInfo = PlayInformation.Instance;
         kInfo.CurrentMap(100);      // as StageStart sets it in the lobby
         int iGold = kInfo.gold, iXp = kInfo.xp;
-        EngineHost.Seconds(6f);
+        EngineHost.Seconds(1f);
+        GameObject goGold = (GameObject)Object.Instantiate(Resources.Load("DropItem/Gold"), new Vector3(2f, 0.3f, 5f), Quaternion.identity);
+        goGold.GetComponentInChildren<DropItem>().value = 70;
+        Stage.Fire(goGold.transform.position);
+        EngineHost.Step();
+        Assert.False(goGold);
+        Assert.Equal(70, kInfo.StageRecord.gold);
+        EngineHost.Seconds(5f);
         ZombieBase kZombie;
         while ((kZombie = ZombieSpawnManager.Instance.GetZombieList().FirstOrDefault(z => !z.IsDieState)) != null) Shoot(kZombie, HitPoint.eHitPoint.Head);
         EngineHost.Seconds(5f);
@@ -81,8 +88,9 @@ public class StageTests
         GameResult kResult = UISingletone<GameResult>.Instance;
         Assert.True(kResult.IsShow && kResult.bisSuccess);
         Assert.Equal(3, kInfo.StageRecord.kill);
-        int iReward = kInfo.StageRecord.gold;   // MapTable 100's RewardGold, three zombies' GiveGold, the missions' gold
-        Assert.InRange(iReward, 100 + 3 * 50, int.MaxValue);
+        int iReward = kInfo.StageRecord.gold;   // MapTable 100's RewardGold, three zombies' GiveGold, the drop, the missions' gold
+        Assert.InRange(iReward, 100 + 3 * 50 + 70, int.MaxValue);
+        Assert.Equal(3, kInfo.GetValue(TableIndex.Instance.tableAchievements[2001], AchievementsTable.Type.Day));   // "Kill 50 zombies today"
         Assert.Equal(iGold + iReward, kInfo.gold);
         Assert.Equal(iXp + kInfo.StageRecord.xp, kInfo.xp);
         Assert.True(kInfo.IsClearedStage(0, 100));

@@ -43,7 +43,7 @@ public class ExplosionAround : MonoBehaviour
         DamageZombies(transform.position, exploRadius, exploDamage, team, WeaponType);
 
         PlayerDamageSingle kPlayer = MonoSingletone<PlayerDamageSingle>.Instance;
-        if (kPlayer != null && (kPlayer.transform.position - transform.position).magnitude < exploRadius)
+        if (kPlayer != null && exploDamage > 0 && (kPlayer.transform.position - transform.position).magnitude < exploRadius)
         {
             kPlayer.SendMessage("ApplyDamage", new DamageInfo() { Damage = exploDamage, Team = team, IsShotgun = true, WeaponType = WeaponType, HitPoint = kPlayer.transform.position }, SendMessageOptions.DontRequireReceiver);
         }

@@ -681,6 +681,7 @@ public class PlayInformation : MonoSingletone<PlayInformation>
 	{
 		AddStageRecord(m_kGameData, true);
 		AddStageRecord(m_kDayRecord, true);
+		BonusCash(m_kStageRecord.cash);
 		m_kBuffList.Reset();
 		UpdateLevel();
 	}
@@ -841,6 +842,19 @@ public class PlayInformation : MonoSingletone<PlayInformation>
 	public void IncMonsterBulletKill()
 	{
 		m_kStageRecord.IncPartsKillCount(HitPoint.eHitPoint.MonsterBullet);
+	}
+
+	// 쏘아 맞힌 아이템 : 스테이지 기록에 더해 결과와 함께 지급
+	public void GetDropItem(MapTable.DropItemType eType, int iValue)
+	{
+		switch (eType)
+		{
+			case MapTable.DropItemType.Score:	m_kStageRecord.rankScore += iValue;	break;
+			case MapTable.DropItemType.Gold:	m_kStageRecord.gold += iValue;		break;
+			case MapTable.DropItemType.Cash:	m_kStageRecord.cash += iValue;		break;
+			case MapTable.DropItemType.Xp:		m_kStageRecord.xp += iValue;		break;
+		}
+		DropItemLabel(iValue);
 	}
 
 	public void DropItemLabel(int iCount)

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// 몬스터가 떨군 아이템 : 쏘아 맞히면 효과가 나고 사라진다. (value : 회복량, 폭탄 데미지, 빙결 시간)
+/// 몬스터가 떨군 아이템 : 쏘아 맞히면 효과가 나고 사라진다. (value : 회복량, 폭탄 데미지, 빙결 시간, 점수, 골드, 캐시, 경험치)
 /// </summary>
 public class DropItem : MonoBehaviour
 {
@@ -42,6 +42,13 @@ public class DropItem : MonoBehaviour
                     foreach (ZombieBase kZombie in listZombie)
                         kZombie.IcedState(value);
                 }
+                break;
+
+            case MapTable.DropItemType.Score:
+            case MapTable.DropItemType.Gold:
+            case MapTable.DropItemType.Cash:
+            case MapTable.DropItemType.Xp:
+                MonoSingletone<PlayInformation>.Instance.GetDropItem(type, value);
                 break;
         }
         Remove();
