@@ -34,7 +34,7 @@ public static partial class Scenes
         UIPanel kMissionView = Child<UIPanel>(kMission, "scrollView");
         Set(kMission, "scrollView", kMissionView.gameObject.AddComponent<UIScrollView>());
         Set(kMission, "WrapGrid", Child<WrapContentMax>(kMissionView, "WrapGrid"));
-        Fill(Page<PageHellLiftMode>(kLobby, "PageHellLiftMode"), "m_AreaSlot", 1);    // MapTable's one area
+        Fill(Page<PageHellLiftMode>(kLobby, "PageHellLiftMode"), "m_AreaSlot", 2);    // MapTable's two areas
         PageInfiniteMode kInfinite = Page<PageInfiniteMode>(kLobby, "PageInfiniteMode");
         kInfinite.m_kMyRanking = Child<RankingSlotUi>(kInfinite, "m_kMyRanking");
         kInfinite.m_kScroll_ActiveTrue = Child<UIPanel>(kInfinite, "m_kScroll_ActiveTrue").gameObject.AddComponent<UIScrollView>();
@@ -111,23 +111,27 @@ public static partial class Scenes
         return Page<T>(parent, name, UISingletoneBase.eMenuType.Popup);
     }
 
-    // The story map: MapTable's area 1, its stages 100..104 from Config.OpenMap, each a button that selects it; the
-    // difficulty list (normal, hard, hell) and the stage box colour of each.
+    // The story map: MapTable's areas 1 (stages 100..104 from Config.OpenMap) and 2 (200..205), each stage a button
+    // that selects it; the difficulty list (normal, hard, hell) and the stage box colour of each.
     static void AreaSelect(PageAreaSelect kPage)
     {
         kPage.Stage_BoxColor = new[] { Color.white, Color.yellow, Color.red };
         UIPopupList kMode = Child<UIPopupList>(kPage, "poplistGameMode");
         kMode.items.AddRange(new[] { "Normal", "Hard", "Hell" });
         Set(kPage, "poplistGameMode", kMode);
-        MapAreaUi kArea = Child<MapAreaUi>(kPage, "Area1");
-        kPage.listArea.Add(kArea);
-        for (int i = 0; i < 5; ++i)
+        int[] arStages = { 5, 6 };
+        for (int a = 0; a < arStages.Length; ++a)
         {
-            MapStageUi kPoint = Child<MapStageUi>(kArea, "Stage" + (i + 1));
-            Set(kPoint, "btnSelect", Button(kPoint, "btnSelect", kPoint, "OnClickSelect"));
-            Fill(kPoint, "spriteClearModeOn", 2);
-            Fill(kPoint, "listlevel", 3);
-            kArea.listPoint.Add(kPoint);
+            MapAreaUi kArea = Child<MapAreaUi>(kPage, "Area" + (a + 1));
+            kPage.listArea.Add(kArea);
+            for (int i = 0; i < arStages[a]; ++i)
+            {
+                MapStageUi kPoint = Child<MapStageUi>(kArea, "Stage" + (i + 1));
+                Set(kPoint, "btnSelect", Button(kPoint, "btnSelect", kPoint, "OnClickSelect"));
+                Fill(kPoint, "spriteClearModeOn", 2);
+                Fill(kPoint, "listlevel", 3);
+                kArea.listPoint.Add(kPoint);
+            }
         }
     }
 

@@ -1,7 +1,7 @@
 // The scenes and prefabs that Unity's editor holds for the game: each is the short list of objects and game classes
 // that it holds; values a scene would tune stay at their defaults unless a job cannot run without one. The engine's
-// loading gives their unset widget references blank placeholders. Scenes: 0 intro, 1 lobby, 2 the first area's
-// stages, 9 the infinite mode (StageStart loads MapTable's GroupIndex + 1, or 9).
+// loading gives their unset widget references blank placeholders. Scenes: 0 intro, 1 lobby, 2 and 3 the first and
+// second areas' stages, 9 the infinite mode (StageStart loads MapTable's GroupIndex + 1, or 9).
 using UnityEngine;
 
 public static partial class Scenes
@@ -11,6 +11,7 @@ public static partial class Scenes
         EngineHost.RegisterScene(0, "Intro", Intro);
         EngineHost.RegisterScene(1, "Lobby", Lobby);
         EngineHost.RegisterScene(2, "Stage", Stage);
+        EngineHost.RegisterScene(3, "Stage2", Stage);
         EngineHost.RegisterScene(9, "Infinite", Stage);
         EngineHost.RegisterPrefab("SystemPrefab/@obsanor_platform", () => Root<AObsanorPlatform>("@obsanor_platform").gameObject);
         EngineHost.RegisterPrefab("SystemPrefab/PlayerAbility", () => Root<PlayerAbility>("PlayerAbility").gameObject);

@@ -1,7 +1,8 @@
-// Scenes 2 and 9, a stage: PlayMain with the HUD and popups under it (it wakes every UISingletone below it), the
+// Scenes 2, 3 and 9, a stage: PlayMain with the HUD and popups under it (it wakes every UISingletone below it), the
 // player (FPScontroller, PlayerDamageSingle, the main camera, WeaponManager), the spawners of the first area's stages
-// (ZombieSpawnManager's gen data, by MapTable's StageIndex) and, in scene 9, AEndlessDungeon with the endless rounds'
-// spawns instead; and the prefabs the stage loads: monsters of MonsterTable, drop items, skill effects.
+// (ZombieSpawnManager's gen data, by MapTable's StageIndex), in scene 3 also the second area's, and, in scene 9,
+// AEndlessDungeon with the endless rounds' spawns instead; and the prefabs the stage loads: monsters of MonsterTable,
+// drop items, skill effects.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -86,6 +87,8 @@ public static partial class Scenes
                 kSpawn.listGenDatas[kSpawn.listGenDatas.Count - 1].listZombieGen.Insert(0, kDialog);
             }
         }
+
+        if (Application.loadedLevel == 3) Area2(kSpawn, listPoint, listBoss);
 
         PlayMain kMain = Root<PlayMain>("PlayMain");
         Child<Camera>(kMain, "UiCamera").gameObject.AddComponent<UICamera>();
@@ -177,6 +180,37 @@ public static partial class Scenes
         Fill(kHell, kResultUi, "m_kList_ArmorItems", 6);
         foreach (ResultItem kBox in kHell.GetComponentsInChildren<ResultItem>(true)) { Child<UISprite>(kBox, "IconItem"); Child<UILabel>(kBox, "Label"); }
         kResultUi.gameObject.SetActive(false);
+    }
+
+    // Scene 3, stages 200..205 (MapTable's area 2): the gunners, the sentry, Belzebub's caster, Belzebub, Aracrotos with a
+    // tanker of the player's side (a set spawn, after a pause) and Sydonai, the sentry, the caster and the bosses at the
+    // boss markers; then the result. A bar over the spawn faces the player.
+    static void Area2(ZombieSpawnManager kSpawn, List<Transform> listPoint, List<Transform> listBoss)
+    {
+        int[][] arMonsters = { new[] { 5, 1, 5, 2 }, new[] { 6 }, new[] { 9 }, new[] { 11 }, new[] { 7, 12 }, new[] { 13 } };
+        for (int i = 0; i < arMonsters.Length; ++i)
+        {
+            TimeZombieGenerate kTime = new TimeZombieGenerate();
+            SetZombieGenerate kSet = new SetZombieGenerate();
+            for (int j = 0; j < arMonsters[i].Length; ++j)
+            {
+                int iMonster = arMonsters[i][j];
+                bool bBoss = iMonster == 6 || iMonster >= 9;
+                Transform kAt = bBoss ? listBoss[0] : listPoint[j % 3];
+                if (i == 4) kSet.stageList.Add(new SetZombieGenerate.SpawnStageData { zombieIndex = iMonster, zombePosition = kAt, isBoss = bBoss, isOurTeam = iMonster == 7, bossPositions = bBoss ? listBoss : null });
+                else kTime.spawnList.Add(new TimeZombieGenerate.SpawnData { zombieIndex = iMonster, tiemDelay = j == 0 ? 0f : 1f, zombePosition = kAt, isBoss = bBoss, bossPositions = bBoss ? listBoss : null });
+            }
+            // (the time spawner starts the clock and waits for the monsters' deaths)
+            List<BaseZombieGenerate> listGen = i == 4 ? new List<BaseZombieGenerate> { new UnitZombieGenerate(), kSet, kTime } : new List<BaseZombieGenerate> { kTime };
+            EventZombieGenerate kResult = new EventZombieGenerate();
+            kResult.eventList.Add(new EventZombieGenerate.EventData { eventKind = EventZombieGenerate.Event.ResultShow, isSuccess = true, delayStart = 1f });
+            listGen.Add(kResult);
+            kSpawn.listGenDatas.Add(new ZombieSpawnManager.ZombieGenData { index = 200 + i, listZombieGen = listGen });
+        }
+        ProgressBarObject kBar = Root<ProgressBarObject>("ProgressBarObject");
+        kBar.transform.position = new Vector3(0f, 3f, 15f);
+        kBar.spriteBk = Child<UISprite>(kBar, "spriteBk");
+        kBar.spriteBar = Child<UISprite>(kBar, "spriteBar");
     }
 
     // An endless round's spawns: the monsters in turn at the spawn points (a boss at its start marker), each after

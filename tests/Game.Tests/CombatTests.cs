@@ -7,20 +7,26 @@ using static Stage;
 // the stage scene started as PlayMain's direct start does.
 public class CombatTests
 {
-    // Stage 104 (the boss stage) with its boss (MonsterTable 10, Eaat) or another monster in its place at the markers.
-    static ZombieBase Boss(int iMonster, bool bOurTeam = false)
+    // A boss stage of MapTable (104 Eaat, 201 the sentry, 202 Belzebub's caster, 203 Belzebub, 204 Aracrotos and a
+    // tanker, 205 Sydonai) in its scene, as StageStart starts it, with its boss alone: the monster at the boss markers.
+    static ZombieBase Boss(int iMap)
+    {
+        ZombieSpawnManager kSpawn = Play(iMap);
+        foreach (TimeZombieGenerate kTime in kSpawn.listGenDatas.Single(d => d.index == iMap).listZombieGen.OfType<TimeZombieGenerate>())
+            kTime.spawnList.RemoveAll(d => !d.isBoss);
+        ZombieBase kBoss;
+        while ((kBoss = kSpawn.GetZombieList().FirstOrDefault(z => z.Positions != null)) == null) EngineHost.Step();   // after the stage's dialog
+        EngineHost.Seconds(1f);
+        return kBoss;
+    }
+
+    static ZombieSpawnManager Play(int iMap)
     {
         Stage.Game(2);
-        ZombieSpawnManager kSpawn = ZombieSpawnManager.Instance;
-        kSpawn.StopAllCoroutines();
-        TimeZombieGenerate kTime = (TimeZombieGenerate)kSpawn.listGenDatas.Last().listZombieGen[1];
-        kTime.spawnList.RemoveRange(0, 2);
-        kTime.spawnList[0].zombieIndex = iMonster;
-        kTime.spawnList[0].isOurTeam = bOurTeam;
-        kSpawn.StartZombieGen(104);
-        while (kSpawn.ZombieCount == 0) EngineHost.Step();   // after the stage's dialog
-        EngineHost.Seconds(1f);
-        return kSpawn.GetZombieList().First();
+        PlayInformation.Instance.CurrentMap(iMap);
+        PlayInformation.Instance.GameStage(iMap);
+        EngineHost.LoadScene(TableIndex.Instance.tableMap[iMap].GroupIndex + 1);
+        return ZombieSpawnManager.Instance;
     }
 
     static void Fire(Vector3 vtAt)
@@ -30,21 +36,25 @@ public class CombatTests
     }
 
     [Theory]
-    [InlineData(10)]    // Eaat: its markers, babies and projectile spawners
-    [InlineData(12)]    // Aracrotos: lays its babies (the baby's prefab)
-    [InlineData(13)]    // Sydonai: comes down to its set marker first
-    [InlineData(9)]     // Belzebub's caster: its spells
-    [InlineData(6)]     // the sentry gunner: shoots from where it stands
-    public void ABossSpawnsAtItsMarkersHurtsThePlayerAndDiesToItsShots(int iMonster)
+    [InlineData(104)]   // Eaat: its markers, babies and projectile spawners
+    [InlineData(201)]   // the sentry gunner: shoots from where it stands
+    [InlineData(202)]   // Belzebub's caster: its spells
+    [InlineData(203)]   // Belzebub
+    [InlineData(204)]   // Aracrotos: lays its babies (the baby's prefab); a tanker comes with it (a set spawn)
+    [InlineData(205)]   // Sydonai: comes down to its set marker first, calls zombies below 30 % of its health
+    public void ABossSpawnsAtItsMarkersHurtsThePlayerAndDiesToItsShots(int iMap)
     {
-        ZombieBase kBoss = Boss(iMonster);
+        ZombieBase kBoss = Boss(iMap);
         Assert.Equal(ZombieSpawnManager.Instance.BossPositionList[0], kBoss.Positions[0]);
+        PlayerDamageSingle.Instance.ResetHp(100000);   // the player lives on to shoot
         for (int i = 0; i < 40 && PlayerDamageSingle.Instance.HealthRatio == 1f; ++i) EngineHost.Seconds(1f);
         Assert.True(PlayerDamageSingle.Instance.HealthRatio < 1f);
         Assert.Empty(EngineHost.Errors);
 
-        PlayerDamageSingle.Instance.ResetHp(1000);   // the player lives on to shoot
         WeaponManager.Instance.IsFireEnable = true;
+        kBoss.Health = kBoss.OriginalHealth / 10;       // its skills of low health, until it calls zombies (Sydonai) or a minute
+        for (int i = 0; i < 60 && ZombieSpawnManager.Instance.ZombieCount == 1; ++i) EngineHost.Seconds(1f);
+        Assert.Empty(EngineHost.Errors);
         kBoss.Health = 1;
         for (int i = 0; i < 60 && !kBoss.IsDieState; ++i) Fire(Part(kBoss, HitPoint.eHitPoint.UpperBody));   // through a spell's invincibility
         Assert.True(kBoss.IsDieState);
@@ -56,7 +66,7 @@ public class CombatTests
     [Fact]
     public void ABossTakesShotsByBodyPartLessItsDefense()
     {
-        ZombieBase kBoss = Boss(10);
+        ZombieBase kBoss = Boss(104);
         kBoss.StopAllCoroutines();
         kBoss.transform.position = new Vector3(0f, 0f, 5f);
         int iHealth = kBoss.Health;
@@ -69,7 +79,7 @@ public class CombatTests
     [Fact]
     public void AGunnersShotHurtsThePlayerByItsDamageWhenItArrives()
     {
-        ZombieBase kSentry = Boss(6);
+        ZombieBase kSentry = Boss(201);
         TargetProjectile kShot = null;
         for (int i = 0; i < 400 && kShot == null; ++i) { EngineHost.Step(); kShot = Object.FindObjectOfType<TargetProjectile>(); }
         Assert.Same(PlayerDamageSingle.Instance.gameObject, kShot.Target);
@@ -80,13 +90,28 @@ public class CombatTests
         Assert.True(PlayerDamageSingle.Instance.HealthRatio < fHealth);
     }
 
-    // Eaat's barrels land by the player without hurting it; a shot bursts one, hurting the monsters around it.
+    // Stage 200's two gunners come within their range of the player and shoot it again and again.
+    [Fact]
+    public void TheEnemyGunnersShootThePlayerAgainAndAgain()
+    {
+        ZombieSpawnManager kSpawn = Play(200);
+        PlayerDamageSingle.Instance.ResetHp(100000);
+        EngineHost.Seconds(4f);
+        ZombieGunAttacker[] arGunner = kSpawn.GetZombieList().OfType<ZombieGunAttacker>().ToArray();
+        Assert.Equal(2, arGunner.Length);
+        foreach (ZombieGunAttacker kGunner in arGunner) Assert.True(Shots(kGunner, 10f) >= 15);
+        Assert.True(PlayerDamageSingle.Instance.HealthRatio < 1f);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    // Eaat's barrels land by the player without hurting it; a shot bursts one, even long after, hurting the monsters
+    // around it.
     [Fact]
     public void ABarrelLandsHarmlesslyAndBurstsWhenShot()
     {
-        ZombieBase kBoss = Boss(10);
+        ZombieBase kBoss = Boss(104);
         kBoss.StopAllCoroutines();      // it stands: no babies, no blows, only its barrels come
-        EngineHost.Seconds(10f);
+        EngineHost.Seconds(20f);
         CollProjectile kBarrel = ZombieSpawnManager.Instance.GetProjectTileList().First();
         Assert.Equal(1f, PlayerDamageSingle.Instance.HealthRatio);
         kBoss.transform.position = kBarrel.transform.position + Vector3.forward * 2f;

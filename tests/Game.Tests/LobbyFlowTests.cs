@@ -51,6 +51,32 @@ public class LobbyFlowTests
         NoErrors();
     }
 
+    // The first area cleared, the map shows the second (MapTable 200..205), whose stage loads its scene (3) with its
+    // gunners; a stage of it lost, the return to the lobby offers the first sale pack.
+    [Fact]
+    public void TheFirstAreaClearedTheMapOpensTheSecondWhoseStagePlaysInItsScene()
+    {
+        PlayInformation kInfo = Lobby();
+        for (int i = 100; i <= 104; ++i) kInfo.ClearStage(i);
+        Mode("m_kBtn_StoryMode");
+        Assert.Equal(1, PageAreaSelect.Instance.currentArea);
+        Assert.True(GameObject.Find("LobbyMain/PageAreaSelect/Area2/Stage1").GetComponent<MapStageUi>().IsOpend);
+        Assert.False(GameObject.Find("LobbyMain/PageAreaSelect/Area2/Stage2").GetComponent<MapStageUi>().IsOpend);
+        Tap("LobbyMain/PageAreaSelect/Area2/Stage1/btnSelect");
+        Tap("LobbyMain/StageStart/btnStart");
+        EngineHost.Seconds(5f);
+        Assert.Equal(3, Application.loadedLevel);
+        Assert.Equal(200, kInfo.currentmap);
+        Assert.Equal(2, System.Linq.Enumerable.Count(ZombieSpawnManager.Instance.GetZombieList(), z => z is ZombieGunAttacker));
+
+        for (int i = 0; i < 90 && !UISingletone<GameResult>.Instance.IsShow; ++i) EngineHost.Seconds(1f);    // the player falls
+        Tap("PlayMain/GameResult/btnPageArea");
+        EngineHost.Seconds(1f);
+        Assert.Equal(1, Application.loadedLevel);
+        Assert.True(SaleEventPopup.Instance.IsShow);
+        NoErrors();
+    }
+
     [Fact]
     public void AStageTheMapHasNotOpenedOrWhoseStarsAreShortIsNotStarted()
     {
