@@ -1,7 +1,8 @@
-// Scenes 2 and 9, a stage: PlayMain with the HUD and popups under it (it wakes every UISingletone below it), the
+// Scenes 2, 3 and 9, a stage: PlayMain with the HUD and popups under it (it wakes every UISingletone below it), the
 // player (FPScontroller, PlayerDamageSingle, the main camera, WeaponManager), the spawners of the first area's stages
-// (ZombieSpawnManager's gen data, by MapTable's StageIndex) and, in scene 9, AEndlessDungeon with the endless rounds'
-// spawns instead; and the prefabs the stage loads: monsters of MonsterTable, drop items, skill effects.
+// (ZombieSpawnManager's gen data, by MapTable's StageIndex), in scene 3 also the second area's, and, in scene 9,
+// AEndlessDungeon with the endless rounds' spawns instead; and the prefabs the stage loads: monsters of MonsterTable,
+// drop items, skill effects.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -89,6 +90,8 @@ public static partial class Scenes
                 kSpawn.listGenDatas[kSpawn.listGenDatas.Count - 1].listZombieGen.Insert(0, kDialog);
             }
         }
+
+        if (Application.loadedLevel == 3) Area2(kSpawn, listPoint, listBoss);
 
         PlayMain kMain = Root<PlayMain>("PlayMain");
         Child<Camera>(kMain, "UiCamera").gameObject.AddComponent<UICamera>();
@@ -183,6 +186,37 @@ public static partial class Scenes
         kResultUi.gameObject.SetActive(false);
     }
 
+    // Scene 3, stages 200..205 (MapTable's area 2): the gunners, the sentry, Belzebub's caster, Belzebub, Aracrotos with a
+    // tanker of the player's side (a set spawn, after a pause) and Sydonai, the sentry, the caster and the bosses at the
+    // boss markers; then the result. A bar over the spawn faces the player.
+    static void Area2(ZombieSpawnManager kSpawn, List<Transform> listPoint, List<Transform> listBoss)
+    {
+        int[][] arMonsters = { new[] { 5, 1, 5, 2 }, new[] { 6 }, new[] { 9 }, new[] { 11 }, new[] { 7, 12 }, new[] { 13 } };
+        for (int i = 0; i < arMonsters.Length; ++i)
+        {
+            TimeZombieGenerate kTime = new TimeZombieGenerate();
+            SetZombieGenerate kSet = new SetZombieGenerate();
+            for (int j = 0; j < arMonsters[i].Length; ++j)
+            {
+                int iMonster = arMonsters[i][j];
+                bool bBoss = iMonster == 6 || iMonster >= 9;
+                Transform kAt = bBoss ? listBoss[0] : listPoint[j % 3];
+                if (i == 4) kSet.stageList.Add(new SetZombieGenerate.SpawnStageData { zombieIndex = iMonster, zombePosition = kAt, isBoss = bBoss, isOurTeam = iMonster == 7, bossPositions = bBoss ? listBoss : null });
+                else kTime.spawnList.Add(new TimeZombieGenerate.SpawnData { zombieIndex = iMonster, tiemDelay = j == 0 ? 0f : 1f, zombePosition = kAt, isBoss = bBoss, bossPositions = bBoss ? listBoss : null });
+            }
+            // (the time spawner starts the clock and waits for the monsters' deaths)
+            List<BaseZombieGenerate> listGen = i == 4 ? new List<BaseZombieGenerate> { new UnitZombieGenerate(), kSet, kTime } : new List<BaseZombieGenerate> { kTime };
+            EventZombieGenerate kResult = new EventZombieGenerate();
+            kResult.eventList.Add(new EventZombieGenerate.EventData { eventKind = EventZombieGenerate.Event.ResultShow, isSuccess = true, delayStart = 1f });
+            listGen.Add(kResult);
+            kSpawn.listGenDatas.Add(new ZombieSpawnManager.ZombieGenData { index = 200 + i, listZombieGen = listGen });
+        }
+        ProgressBarObject kBar = Root<ProgressBarObject>("ProgressBarObject");
+        kBar.transform.position = new Vector3(0f, 3f, 15f);
+        kBar.spriteBk = Child<UISprite>(kBar, "spriteBk");
+        kBar.spriteBar = Child<UISprite>(kBar, "spriteBar");
+    }
+
     // An endless round's spawns: the monsters in turn at the spawn points (a boss at its start marker), each after
     // the round's delay.
     static ZombieSpawnManager.ZombieGenData Rounds(int index, int[] arMonsters, List<Transform> listPoint, List<Transform> listBoss)
@@ -228,25 +262,28 @@ public static partial class Scenes
             kColl.health = 10;
             kColl.radius = 5f;
             kColl.damage = 200;
-            kColl.effectExplosion = Child<ASelfDestroyer>(kColl, "Explosion").gameObject;
+            kColl.effectExplosion = (GameObject)Resources.Load("Effect/explosion");
             return kBarrel.gameObject;
         });
+        // The burst of a barrel or a bomb toad: who loads it sets its damage (the barrel hurts by itself).
+        EngineHost.RegisterPrefab("Effect/explosion", () => Root<ExplosionAround>("explosion").gameObject);
         // MonsterTable's prefabs, and the allies of the active skills A0 and A1.
-        Monster<ZombieScript>("Zombie");
-        Monster<ZombieScript>("Imp");
-        Monster<ZombieScript>("Savage");
-        Monster<ZombieScript>("Toad_bomb");
+        // Each sets its ZombieKind, which the stage record counts its kills by (none for the gunners and the caster).
+        Monster<ZombieScript>("Zombie", ZombieBase.ZombieType.Zombie);
+        Monster<ZombieScript>("Imp", ZombieBase.ZombieType.Imp);
+        Monster<ZombieScript>("Savage", ZombieBase.ZombieType.Savage);
+        Monster<ZombieScript>("Toad_bomb", ZombieBase.ZombieType.Toad_bomb);
         Monster<ZombieScript>("Skill_defense");
         Monster<ZombieGunAttacker>("ZombieGunAttacker");
         Monster<ZombieGunAttacker>("Playernpc_gunattck");
         Monster<ZombieGunAttackerSentry>("ZombieGunAttackerSentry");
         Monster<ZombieGunTanker>("ZombieGunTanker");
-        Monster<ZombieAracrotosBaby>("ZombieAracrotosBaby");
+        Monster<ZombieAracrotosBaby>("ZombieAracrotosBaby", ZombieBase.ZombieType.Aracrotos_baby);
         Monster<ZombieBelzebubCaster>("ZombieBelzebubCaster");
-        Monster<ZombieEaat>("ZombieEaat");
-        Monster<ZombieBelzebub>("ZombieBelzebub");
-        Monster<ZombieAracrotos>("ZombieAracrotos");
-        Monster<ZombieSydonai>("ZombieSydonai");
+        Monster<ZombieEaat>("ZombieEaat", ZombieBase.ZombieType.Eaat);
+        Monster<ZombieBelzebub>("ZombieBelzebub", ZombieBase.ZombieType.Belzebub);
+        Monster<ZombieAracrotos>("ZombieAracrotos", ZombieBase.ZombieType.Aracrotos);
+        Monster<ZombieSydonai>("ZombieSydonai", ZombieBase.ZombieType.Sydonai);
 
         // A drop item is shot to be used: the collider is on the child that holds DropItem.
         foreach (MapTable.DropItemType eType in System.Enum.GetValues(typeof(MapTable.DropItemType)))
@@ -280,11 +317,12 @@ public static partial class Scenes
 
     // A monster prefab: its class, an Animation holding a clip for each clip field (one second long), a NavMeshAgent,
     // and HitPoint colliders on the head, the upper body and the legs with their damage ratios (set from the table).
-    static void Monster<T>(string stPrefab) where T : ZombieBase
+    static void Monster<T>(string stPrefab, ZombieBase.ZombieType eKind = ZombieBase.ZombieType.None) where T : ZombieBase
     {
         EngineHost.RegisterPrefab("Monsters/Prefabs/" + stPrefab, () =>
         {
             T kZombie = Root<T>(stPrefab);
+            SetIf(kZombie, "ZombieKind", eKind);
             Animation kAnimation = kZombie.gameObject.AddComponent<Animation>();
             kZombie.gameObject.AddComponent<NavMeshAgent>();
             foreach (System.Reflection.FieldInfo f in typeof(T).GetFields())
@@ -306,8 +344,11 @@ public static partial class Scenes
             SetIf(kZombie, "RangeEffect", goShot);
             SetIf(kZombie, "RangeEffect2", goShot);
             if (kZombie is ZombieAracrotos) (kZombie as ZombieAracrotos).babyObject = ((GameObject)Resources.Load("Monsters/Prefabs/ZombieAracrotosBaby")).GetComponent<ZombieAracrotosBaby>();
-            // The sentry shoots what comes within its range (a squared length), a few shots at a time.
+            // The sentry and the gunners shoot what comes within their range (a squared length), the sentry a few shots at a time.
             if (kZombie is ZombieGunAttackerSentry) { (kZombie as ZombieGunAttackerSentry).RangeAttackLength = 900f; (kZombie as ZombieGunAttackerSentry).AttackCount = 3; }
+            if (kZombie is ZombieGunAttacker) (kZombie as ZombieGunAttacker).RangeAttackLength = 900f;
+            // Sydonai calls zombies and imps below 30 % of its health.
+            if (kZombie is ZombieSydonai) (kZombie as ZombieSydonai).spawnList = new List<int> { 1, 2 };
             // Belzebub's caster heals the hurt around it (else it shoots) or calls two zombies.
             if (kZombie is ZombieBelzebubCaster) (kZombie as ZombieBelzebubCaster).Skills = new List<ZombieBelzebubCaster.SkillData> {
                 new ZombieBelzebubCaster.SkillData { kind = ZombieBelzebubCaster.CastAttackKind.HealRange, damage = 50, speed = 20 },
