@@ -55,11 +55,12 @@ public static class Program
         return 0;
     }
 
-    // The game's servers, stand-ins on this machine, unless GAME_SERVER_HOST already points at one.
+    // The game's servers, stand-ins on this machine, each unless GAME_SERVER_HOST or RANKING_SERVER_HOST already points at one.
     public static void StartServers()
     {
-        if (Environment.GetEnvironmentVariable("GAME_SERVER_HOST") != null) return;
-        Environment.SetEnvironmentVariable("GAME_SERVER_HOST", "127.0.0.1:" + PlatformServer.Server.Start(0));
+        if (Environment.GetEnvironmentVariable("GAME_SERVER_HOST") == null)
+            Environment.SetEnvironmentVariable("GAME_SERVER_HOST", "127.0.0.1:" + PlatformServer.Server.Start(0));
+        if (Environment.GetEnvironmentVariable("RANKING_SERVER_HOST") != null) return;
         Environment.SetEnvironmentVariable("RANKING_SERVER_HOST", "127.0.0.1");
         RankingServer.Server.Start(12001);
     }
