@@ -1,6 +1,10 @@
 // Stand-in of the GardeVio platform's web API (the api/testapi and app/testapp/appapi hosts), written from the calls of the
 // SDK's Client (002_Assets/src/GardeVio_BG1/Client.cs) and BillingClient (002_Assets/src/__external__/some/file.cs).
-// It keeps members, their tokens, game registrations, push set-ups, cash and purchases in memory. Replies are plain text
+// It keeps members, their tokens, game registrations, push set-ups, cash and purchases in platform.json in its data folder
+// (the setting GAME_SERVER_DATA, else game-servers in the system's temp folder), which every start on this machine shares:
+// read at the start, written after each change. Its own data, which a user edits, is game.json there (written with the
+// defaults when missing, read at each request): RunningMode and InspectFinishTime (/Game/Check), Config (the game's
+// config file) and Events (the event banners' keys). Replies are plain text
 // "code|..." padded to six fields (Client reads field 4 before it looks at the code), except the JSON of /Billing/Goods.
 // ClientAppEncData is JSON encrypted with the app secret: AES-CBC for Client, AES-ECB for BillingClient, PKCS7, Base64.
 // The key is the secret's UTF-8 bytes zero-padded (or cut) to 16 bytes and the CBC IV is that same key; other common
@@ -42,9 +46,22 @@ namespace PlatformServer
         // The apps registered on the platform: the game's ClientAppID and secret.
         static readonly Dictionary<string, string> ms_dicSecret = new Dictionary<string, string> { { "10021", "ObsanorHellgateFps2015AppSecrete" } };
         static readonly Dictionary<string, string> ms_dicReply = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-        static readonly Dictionary<string, Member> ms_dicMember = new Dictionary<string, Member>();
-        static readonly Dictionary<string, Order> ms_dicOrder = new Dictionary<string, Order>();
+        static Dictionary<string, Member> ms_dicMember = new Dictionary<string, Member>();
+        static Dictionary<string, Order> ms_dicOrder = new Dictionary<string, Order>();
         static int ms_iSeq;
+        static string ms_stSaved;
+
+        // What platform.json holds.
+        class Saved
+        {
+            public Dictionary<string, Member> Members = new Dictionary<string, Member>();
+            public Dictionary<string, Order> Orders = new Dictionary<string, Order>();
+            public int Seq;
+        }
+
+        static readonly JsonSerializerOptions ms_kJson = new JsonSerializerOptions { IncludeFields = true, WriteIndented = true };
+        const string DefaultGame = "{\n  \"RunningMode\": 0,\n  \"InspectFinishTime\": \"\",\n"
+            + "  \"Config\": { \"LastVersion\": \"1\", \"MinVersion\": \"1\", \"UnityAD\": \"0\", \"LunchingEvent\": \"0\" },\n  \"Events\": []\n}\n";
 
         public static int Port { get; private set; }
         public static TextWriter Log { get; set; }
@@ -62,8 +79,12 @@ namespace PlatformServer
                     port = ((IPEndPoint)kProbe.LocalEndpoint).Port;
                     kProbe.Stop();
                 }
-                ms_dicMember.Clear(); ms_dicOrder.Clear(); ms_dicReply.Clear();
-                ms_iSeq = 0;
+                ms_dicReply.Clear();
+                Directory.CreateDirectory(DataFile(""));
+                if (!File.Exists(DataFile("game.json"))) File.WriteAllText(DataFile("game.json"), DefaultGame);
+                ms_stSaved = File.Exists(DataFile("platform.json")) ? File.ReadAllText(DataFile("platform.json")) : null;
+                Saved kSaved = ms_stSaved == null ? new Saved() : JsonSerializer.Deserialize<Saved>(ms_stSaved, ms_kJson);
+                ms_dicMember = kSaved.Members; ms_dicOrder = kSaved.Orders; ms_iSeq = kSaved.Seq;
                 HttpListener kListener = new HttpListener();
                 kListener.Prefixes.Add("http://127.0.0.1:" + port + "/");
                 kListener.Start();
@@ -72,6 +93,36 @@ namespace PlatformServer
                 Task.Run(() => Serve(kListener));
                 return port;
             }
+        }
+
+        // A file in the data folder that every start on this machine shares.
+        public static string DataFile(string stName)
+        {
+            string stFolder = Environment.GetEnvironmentVariable("GAME_SERVER_DATA");
+            return Path.Combine(string.IsNullOrEmpty(stFolder) ? Path.Combine(Path.GetTempPath(), "game-servers") : stFolder, stName);
+        }
+
+        // platform.json written anew when the state changed.
+        static void Save()
+        {
+            string stText = JsonSerializer.Serialize(new Saved { Members = ms_dicMember, Orders = ms_dicOrder, Seq = ms_iSeq }, ms_kJson);
+            if (stText == ms_stSaved) return;
+            File.WriteAllText(DataFile("platform.json"), stText);
+            ms_stSaved = stText;
+        }
+
+        // A value of game.json (the default's when the file lacks it); a list is joined with '|'.
+        static string Game(string stKey)
+        {
+            string stFile = DataFile("game.json");
+            foreach (string stText in new[] { File.Exists(stFile) ? File.ReadAllText(stFile) : "{}", DefaultGame })
+                using (JsonDocument kDoc = JsonDocument.Parse(stText))
+                {
+                    JsonElement kValue;
+                    if (kDoc.RootElement.TryGetProperty(stKey, out kValue))
+                        return kValue.ValueKind == JsonValueKind.Array ? string.Join("|", kValue.EnumerateArray()) : kValue.ToString();
+                }
+            return "";
         }
 
         public static void Stop()
@@ -90,7 +141,7 @@ namespace PlatformServer
             lock (ms_kLock) ms_dicSecret[clientAppID ?? ""] = secret;
         }
 
-        // A fixed reply for a path (a test's error code or maintenance, e.g. "/Game/Check" -> "1|20991231235959"); null clears it.
+        // A fixed reply for a path (a test's error code, e.g. "/Member/Check" -> "11|Invalid user or auth token"); null clears it.
         public static void SetReply(string path, string reply)
         {
             lock (ms_kLock) { if (reply == null) ms_dicReply.Remove(path); else ms_dicReply[path] = reply; }
@@ -117,7 +168,7 @@ namespace PlatformServer
                 using (StreamReader kReader = new StreamReader(kContext.Request.InputStream, Encoding.UTF8)) stBody = kReader.ReadToEnd();
                 if (!(kContext.Request.ContentType ?? "").StartsWith("multipart/", StringComparison.OrdinalIgnoreCase))
                     foreach (KeyValuePair<string, string> kv in ParseForm(stBody)) dicForm[kv.Key] = kv.Value;
-                lock (ms_kLock) stReply = Answer(stPath, dicForm);
+                lock (ms_kLock) { stReply = Answer(stPath, dicForm); Save(); }
                 if (stReply.StartsWith("<")) stType = "text/html; charset=utf-8";
             }
             catch (Exception e)
@@ -173,9 +224,9 @@ namespace PlatformServer
                         return Page("Login", "uniwebview://register?registerInfo=" + Uri.EscapeDataString(MemberReply(kNew)));
                     }
                     return Page(stPage, "uniwebview://close");
-                case "/app/appmaineventgetpar.aspx": return "";
+                case "/app/appmaineventgetpar.aspx": return Game("Events");
                 case "/app/uploadimgfiles": return Pipe("0", "OK");
-                case "/config/10021.json": return "{\"LastVersion\":\"1\",\"MinVersion\":\"1\",\"UnityAD\":\"0\",\"LunchingEvent\":\"0\"}";
+                case "/config/10021.json": return Game("Config");
             }
             if (stPath.EndsWith(".aspx", StringComparison.OrdinalIgnoreCase) || stPath.EndsWith(".html", StringComparison.OrdinalIgnoreCase))
                 return Page(stPath, "uniwebview://close");
@@ -193,7 +244,7 @@ namespace PlatformServer
             ms_dicMember.TryGetValue(f("UserID"), out kMember);
             switch (stPath.ToLowerInvariant())
             {
-                case "/game/check": return Pipe("0", "");
+                case "/game/check": return Pipe(Game("RunningMode"), Game("InspectFinishTime"));
                 case "/game/currentutctime": return Pipe("0", Now());
                 case "/member/register":
                     string stUserType = f("UserType");

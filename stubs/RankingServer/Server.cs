@@ -1,7 +1,9 @@
 // Stand-in of the game's ranking server (UDP, port 12001): rankings by XP (world, own country, countries), the endless
 // (sub rank 100, most rounds first) and Hell Lift (sub rank = area, fewest seconds first) rankings, the endless "kings"
 // (honor), cloud save and gold medals, written from the packets of 001_Assets/src/Assets/Scripts/ANetwork.cs and its
-// callers (PageRanking, PageInfiniteMode, PopupHellLiftRanking, StartRankingPopup). It keeps what it is sent in memory.
+// callers (PageRanking, PageInfiniteMode, PopupHellLiftRanking, StartRankingPopup). It keeps what it is sent in ranking.json
+// in its data folder (the setting GAME_SERVER_DATA, else game-servers in the system's temp folder), which every start on
+// this machine shares: read at the start, written after each change.
 // A request is [34][Int16 random][checksum][type][body...]: bytes from 3 on are XORed with (byte)(random ^ 0x5678) and
 // the checksum is the XOR of the plain bytes from 4 on. A reply is [type][body...], little-endian, at most 1600 bytes
 // (ANetwork's receive buffer); long lists go out in several replies (the first with the request's type, then its "Ack").
@@ -13,6 +15,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Text.Json;
 using System.Threading;
 
 namespace RankingServer
@@ -36,7 +39,9 @@ namespace RankingServer
 
         static readonly object ms_kLock = new object();
         static Socket ms_kSocket;
-        static readonly Dictionary<string, User> ms_dicUser = new Dictionary<string, User>();
+        static Dictionary<string, User> ms_dicUser = new Dictionary<string, User>();
+        static string ms_stSaved;
+        static readonly JsonSerializerOptions ms_kJson = new JsonSerializerOptions { IncludeFields = true, WriteIndented = true };
 
         public static int Port { get; private set; }
         public static TextWriter Log { get; set; }
@@ -47,7 +52,10 @@ namespace RankingServer
             lock (ms_kLock)
             {
                 if (ms_kSocket != null) throw new InvalidOperationException("ranking server already started on port " + Port);
-                ms_dicUser.Clear();
+                string stFile = DataFile();
+                Directory.CreateDirectory(Path.GetDirectoryName(stFile));
+                ms_stSaved = File.Exists(stFile) ? File.ReadAllText(stFile) : null;
+                ms_dicUser = ms_stSaved == null ? new Dictionary<string, User>() : JsonSerializer.Deserialize<Dictionary<string, User>>(ms_stSaved, ms_kJson);
                 Socket kSocket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
                 kSocket.Bind(new IPEndPoint(IPAddress.Loopback, port));
                 ms_kSocket = kSocket;
@@ -56,6 +64,22 @@ namespace RankingServer
                 kThread.Start();
                 return Port;
             }
+        }
+
+        // ranking.json in the data folder that every start on this machine shares.
+        static string DataFile()
+        {
+            string stFolder = Environment.GetEnvironmentVariable("GAME_SERVER_DATA");
+            return Path.Combine(string.IsNullOrEmpty(stFolder) ? Path.Combine(Path.GetTempPath(), "game-servers") : stFolder, "ranking.json");
+        }
+
+        // ranking.json written anew when the state changed.
+        static void Save()
+        {
+            string stText = JsonSerializer.Serialize(ms_dicUser, ms_kJson);
+            if (stText == ms_stSaved) return;
+            File.WriteAllText(DataFile(), stText);
+            ms_stSaved = stText;
         }
 
         public static void Stop()
@@ -81,7 +105,7 @@ namespace RankingServer
                 try
                 {
                     List<byte[]> kReplies;
-                    lock (ms_kLock) kReplies = Handle(pbyBuffer, iSize);
+                    lock (ms_kLock) { kReplies = Handle(pbyBuffer, iSize); Save(); }
                     foreach (byte[] pbyReply in kReplies)
                         kSocket.SendTo(pbyReply, kFrom);
                 }

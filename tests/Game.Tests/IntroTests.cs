@@ -21,19 +21,24 @@ public class IntroTests
         Assert.Empty(EngineHost.Errors);
     }
 
-    [Fact]
-    public void AServerErrorCodeLeavesTheIntroNoticeOnScreen()
+    // The platform's own data: maintenance until a time, a newer least version (the market button), a server error code.
+    [Theory]
+    [InlineData("{\"RunningMode\":1,\"InspectFinishTime\":\"209912312359\"}", "~ 2099.12.31 23:59 (GMT)", false)]
+    [InlineData("{\"Config\":{\"MinVersion\":\"2\"}}", "", true)]
+    [InlineData("{\"RunningMode\":-99}", "Server Error Code : 99", false)]
+    public void ThePlatformsDataHoldsTheIntroOnItsNotice(string stData, string stNotice, bool bMarket)
     {
-        PlatformServer.Server.SetReply("/Game/Check", "-99|Error||||");
+        Platform(stData);
         try
         {
             Stage.Game(0);
             EngineHost.Seconds(3f);
         }
-        finally { PlatformServer.Server.SetReply("/Game/Check", null); }
+        finally { Platform(null); }
         Assert.Equal(0, Application.loadedLevel);
         Assert.True(PagaIntroNotice.ms_kSelf.gameObject.activeSelf);
-        Assert.Contains("Server Error Code", GameObject.Find("Title").GetComponent<UILabel>().text);
+        Assert.EndsWith(stNotice, GameObject.Find("Title").GetComponent<UILabel>().text);
+        Assert.Equal(bMarket, GameObject.Find("Btn_Ok") != null);
         Assert.Null(GameObject.Find("IntroMain/BtnGuest"));
     }
 

@@ -132,9 +132,9 @@ public class PlatformTests
         EngineHost.Seconds(1f);
         Assert.Equal("-99", kFail.Result);
         kOk = null;
-        PlatformServer.Server.SetReply("/App/AppMainEventGetPar.aspx", "E1|E2");
+        Stage.Platform("{\"Events\":[\"E1\",\"E2\"]}");
         try { kClient.GetEventBanner(ok, fail); EngineHost.Seconds(2f); }
-        finally { PlatformServer.Server.SetReply("/App/AppMainEventGetPar.aspx", null); }
+        finally { Stage.Platform(null); }
         Assert.Equal("0", kOk.Result);
 
         kClient.LoadAchievements(ok);

@@ -9,6 +9,12 @@ using Xunit;
 // or one of the game's own scenes.
 static class Stage
 {
+    // The servers' stand-ins keep their data in a folder of this test run's own, not in the one this machine shares.
+    static Stage()
+    {
+        Environment.SetEnvironmentVariable("GAME_SERVER_DATA", Path.Combine(Path.GetTempPath(), "game-tests", "servers-" + Guid.NewGuid().ToString("N")));
+    }
+
     // bPrefabs: the game's own prefabs (guns, platform) registered first, as the Player does; the test's scene is 0.
     public static void Load(Action build, bool bPrefabs = false)
     {
@@ -50,14 +56,22 @@ static class Stage
     // stConfig: the platform's config file as the intro reads it.
     public static PlayInformation Lobby(string stConfig = null, bool bSale = false)
     {
-        Program.StartServers();
-        PlatformServer.Server.SetReply("/Config/10021.json", stConfig);
+        Platform(stConfig == null ? null : "{\"Config\":" + stConfig + "}");
         try { Login(); }
-        finally { PlatformServer.Server.SetReply("/Config/10021.json", null); }
+        finally { Platform(null); }
         Tap("m_kBtn_Skip");
         Tap("LobbyMain/PageEventNotice/btnOK");
         if (!bSale) Back();
         return PlayInformation.Instance;
+    }
+
+    // The platform stand-in's own data (its game.json); null: its defaults.
+    public static void Platform(string stJson)
+    {
+        Program.StartServers();
+        string stFile = PlatformServer.Server.DataFile("game.json");
+        if (stJson == null) File.Delete(stFile);
+        else File.WriteAllText(stFile, stJson);
     }
 
     public static void Tap(string path)
