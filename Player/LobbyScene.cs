@@ -150,7 +150,15 @@ public static partial class Scenes
     // The lobby's prefabs.
     public static void LobbyPrefabs()
     {
-        EngineHost.RegisterPrefab("SystemPrefab/Prefab_Tutorial", () => Root<TutorialText>("Prefab_Tutorial").gameObject);
+        // A tutorial's dialog holds its text and its next button: a tutorial that hides its dialog hides its button too.
+        EngineHost.RegisterPrefab("SystemPrefab/Prefab_Tutorial", () =>
+        {
+            TutorialText kTutorial = Root<TutorialText>("Prefab_Tutorial");
+            kTutorial.m_kObjDialog = Child<Transform>(kTutorial, "m_kObjDialog").gameObject;
+            kTutorial.m_kLabelText = Child<UILabel>(kTutorial.m_kObjDialog.transform, "m_kLabelText");
+            kTutorial.m_kBtnNextStep = Child<UIButton>(kTutorial.m_kObjDialog.transform, "m_kBtnNextStep");
+            return kTutorial.gameObject;
+        });
         // A ranking row (PageRanking, PageInfiniteMode, PopupHellLiftRanking make 100 each), dragged in its list.
         EngineHost.RegisterPrefab("Ui/Item/Item_Ranking", () =>
         {

@@ -68,6 +68,10 @@ public static partial class Scenes
         }
         // Stages 100..104 (MapTable StageIndex): the table's monsters, then the result when they are all dead.
         int[][] arMonsters = { new[] { 1, 1, 1 }, new[] { 1, 2, 1, 2 }, new[] { 2, 3, 1, 4 }, new[] { 3, 4, 5, 2 }, new[] { 1, 2, 10 } };
+        // The stages of a new player's tutorial (a line's OK goes on with it, Dialog.OkMethod: steps 106, 318, 417) and
+        // the boss stage open with a line of the story.
+        string[] arLines = { "The outskirts are overrun. Hold your ground, soldier.", "They are coming in numbers. Your skill will help.",
+            "More of them at the highway. Keep your guns ready.", null, "You will not leave this place alive." };
         for (int i = 0; i < (bInfinite ? 0 : arMonsters.Length); ++i)
         {
             TimeZombieGenerate kTime = new TimeZombieGenerate();
@@ -79,14 +83,12 @@ public static partial class Scenes
             EventZombieGenerate kResult = new EventZombieGenerate();
             kResult.eventList.Add(new EventZombieGenerate.EventData { eventKind = EventZombieGenerate.Event.ResultShow, isSuccess = true, delayStart = 1f });
             kSpawn.listGenDatas.Add(new ZombieSpawnManager.ZombieGenData { index = 100 + i, listZombieGen = new List<BaseZombieGenerate> { kTime, kResult } });
-            // The first stage (its OK goes on with a new player's tutorial, Dialog.OkMethod) and the boss stage open with
-            // a line of the story.
-            if (i == 0 || i == arMonsters.Length - 1)
+            if (arLines[i] != null)
             {
                 EventZombieGenerate kDialog = new EventZombieGenerate();
-                kDialog.eventList.Add(i == 0
-                    ? new EventZombieGenerate.EventData { eventKind = EventZombieGenerate.Event.Dialog, imgPortrait = Dialog.ePortraitKind.Commander_Murphy, textName = "Murphy", textDialog = "The outskirts are overrun. Hold your ground, soldier.", duration = 4f }
-                    : new EventZombieGenerate.EventData { eventKind = EventZombieGenerate.Event.Dialog, textName = "Eaat", textDialog = "You will not leave this place alive.", duration = 4f });
+                kDialog.eventList.Add(i < arMonsters.Length - 1
+                    ? new EventZombieGenerate.EventData { eventKind = EventZombieGenerate.Event.Dialog, imgPortrait = Dialog.ePortraitKind.Commander_Murphy, textName = "Murphy", textDialog = arLines[i], duration = 4f }
+                    : new EventZombieGenerate.EventData { eventKind = EventZombieGenerate.Event.Dialog, textName = "Eaat", textDialog = arLines[i], duration = 4f });
                 kSpawn.listGenDatas[kSpawn.listGenDatas.Count - 1].listZombieGen.Insert(0, kDialog);
             }
         }

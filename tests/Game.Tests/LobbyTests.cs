@@ -54,8 +54,8 @@ public class LobbyTests
         Tap("PlayMain/Dialog/btonOk");
         EngineHost.Seconds(1.5f);
         Assert.Equal(201, TutorialManager.instance.m_iStep);
-        Assert.Equal(StringTable.Instance["Tutorial_03"], Text("PlayMain/Prefab_Tutorial(Clone)/m_kLabelText"));
-        Tap("PlayMain/Prefab_Tutorial(Clone)/m_kBtnNextStep");
+        Assert.Equal(StringTable.Instance["Tutorial_03"], Text("PlayMain/Prefab_Tutorial(Clone)/m_kObjDialog/m_kLabelText"));
+        Tap("PlayMain/Prefab_Tutorial(Clone)/m_kObjDialog/m_kBtnNextStep");
 
         WeaponScript kGun = WeaponManager.Instance.SelectedWeapon;
         GameObject goFire = FpsUiProcess.Instance.btnFire.gameObject;
@@ -65,14 +65,14 @@ public class LobbyTests
         EngineHost.Seconds(2f);
         Assert.Equal(203, TutorialManager.instance.m_iStep);
         Assert.Equal(0, kGun.machineGun.bulletsLeft);       // no reload of its own
-        Tap("PlayMain/Prefab_Tutorial(Clone)/m_kBtnNextStep");
+        Tap("PlayMain/Prefab_Tutorial(Clone)/m_kObjDialog/m_kBtnNextStep");
         Assert.Equal(204, TutorialManager.instance.m_iStep);
         EngineHost.Tap(FpsUiProcess.Instance.btnReload.gameObject);
         EngineHost.Seconds(1.5f);
         Assert.Equal(205, TutorialManager.instance.m_iStep);
         Assert.Equal(kGun.machineGun.bulletsPerClip, kGun.machineGun.bulletsLeft);
-        Assert.Equal(StringTable.Instance["Tutorial_05"], Text("PlayMain/Prefab_Tutorial(Clone)/m_kLabelText"));
-        Tap("PlayMain/Prefab_Tutorial(Clone)/m_kBtnNextStep");
+        Assert.Equal(StringTable.Instance["Tutorial_05"], Text("PlayMain/Prefab_Tutorial(Clone)/m_kObjDialog/m_kLabelText"));
+        Tap("PlayMain/Prefab_Tutorial(Clone)/m_kObjDialog/m_kBtnNextStep");
         Assert.Equal(206, TutorialManager.instance.m_iStep);
         Assert.Equal(1f, Time.timeScale);
         NoErrors();
