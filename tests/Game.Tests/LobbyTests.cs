@@ -78,6 +78,50 @@ public class LobbyTests
         NoErrors();
     }
 
+    // Back at step 3 (after the first stage), the tutorial leads into stage 101, whose line's OK goes on with 3-19; its
+    // clear gives the M4A1, which steps 4-6 to 4-11 equip as the sub weapon.
+    [Fact]
+    public void TheTutorialsBossStageGoesOnFromItsLineAndGivesTheGunThatTheGunStepsEquip()
+    {
+        Login();
+        PlayInformation.Instance.ClearStage(100);
+        PlayInformation.Instance.IncSkill(SkillKind.A3);       // as steps 3-7 to 3-11 learn it
+        PlayInformation.Instance.TutorialStep = 3;
+        PlayInformation.Instance.Save(false);
+        Stage.Game(0, true);
+        EngineHost.Seconds(4f);
+        Assert.Equal(314, TutorialManager.instance.m_iStep);
+        Tap("m_kBtnNextStep");
+        Tap("LobbyMain/BarBottom/btnPageAreaSelect");
+        Tap("LobbyMain/Prefab_Tutorial(Clone)/m_kFrontPanel/Stage2/btnSelect");
+        Tap("LobbyMain/StageStart/btnStart");
+        EngineHost.Seconds(3f);
+        Assert.Equal(318, TutorialManager.instance.m_iStep);
+        Tap("PlayMain/Dialog/btonOk");
+        EngineHost.Seconds(6f);
+        Assert.Equal(319, TutorialManager.instance.m_iStep);
+
+        Tap("m_kBtnNextStep");
+        Tap("PlayMain/Prefab_Tutorial(Clone)/m_kFrontPanel/BtnSkill1");     // 3-21
+        EngineHost.PressKey(KeyCode.X);
+        EngineHost.Seconds(4f);
+        Tap("PlayMain/GameResult/btnPageArea");
+        EngineHost.Seconds(3f);
+        Assert.True(PlayInformation.Instance.HaveGun(2));
+        Assert.Equal(403, TutorialManager.instance.m_iStep);
+        Tap("m_kBtnNextStep");
+        Tap("LobbyMain/BarBottom/btnPageGun");
+        Tap("m_kBtnNextStep");
+        Tap("LobbyMain/Prefab_Tutorial(Clone)/m_kFrontPanel/0001");
+        Tap("m_kBtnNextStep");
+        Tap("LobbyMain/Prefab_Tutorial(Clone)/m_kFrontPanel/btnEquip");
+        Tap("m_kBtnNextStep");
+        Tap("LobbyMain/GunEquipMenu/btnSlot1");
+        Assert.Equal(411, TutorialManager.instance.m_iStep);
+        Assert.Equal(2, PlayInformation.Instance.subWeapon);
+        NoErrors();
+    }
+
     [Fact]
     public void TheBackKeyWalksBackThePagesAndOnTheMainPageOpensAndClosesTheQuitPopup()
     {
