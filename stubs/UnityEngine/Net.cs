@@ -133,16 +133,15 @@ namespace UnityEngine
         }
 
         public string url { get { return m_stUrl; } }
-        bool Done { get { return m_bDone && Time.frameCount >= m_iFrame; } }
-        public bool isDone { get { return Done; } }
-        public float progress { get { return Done ? 1f : 0f; } }
-        public string error { get { return Done ? m_stError : null; } }
-        public byte[] bytes { get { return Done ? m_arrBytes : new byte[0]; } }
+        public bool isDone { get { return m_bDone && Time.frameCount >= m_iFrame; } }
+        public float progress { get { return isDone ? 1f : 0f; } }
+        public string error { get { return isDone ? m_stError : null; } }
+        public byte[] bytes { get { return isDone ? m_arrBytes : new byte[0]; } }
         public string text
         {
             get
             {
-                if (!Done) return "";
+                if (!isDone) return "";
                 int skip = m_arrBytes.Length >= 3 && m_arrBytes[0] == 0xEF && m_arrBytes[1] == 0xBB && m_arrBytes[2] == 0xBF ? 3 : 0;
                 return Encoding.UTF8.GetString(m_arrBytes, skip, m_arrBytes.Length - skip);
             }
