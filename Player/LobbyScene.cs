@@ -80,7 +80,10 @@ public static partial class Scenes
         Fill(kLimit, "labelLimits", 2);
         Fill(kLimit, "toggleLimits", 2);
 
-        Child<PageEffect>(kLobby, "PageEffect");
+        PageEffect kEffect = Child<PageEffect>(kLobby, "PageEffect");
+        kEffect.rootLevelup = Child<Transform>(kEffect, "rootLevelup");     // the level-up's labels show with it
+        foreach (string st in new[] { "labelLevel", "labelLevelMsg", "labelRewardCash", "labelRewardEnergy", "labelCurHP" })
+            Set(kEffect, st, Child<UILabel>(kEffect.rootLevelup, st));
         BarTop kTop = Child<BarTop>(kLobby, "BarTop");
         UIGrid kPacks = Child<UIGrid>(kTop, "gridPack");     // the sale packs' buttons, each with its time left
         Set(kTop, "gridPack", kPacks);
@@ -244,8 +247,13 @@ public static partial class Scenes
             kGun.listAbility.Add(kSlot);
         }
         Fill(kGun, "listGunParts", 4);
-        Fill(kGun, "labelLimits", 3);
-        Fill(kGun, "toggleLimits", 3);
+        GameObject goLimit = Child<Transform>(kGun, "ObjNotHaveGunLimit").gameObject;     // a gun's limits show while it is not owned
+        Set(kGun, "ObjNotHaveGunLimit", goLimit);
+        Fill(goLimit.transform, kGun, "labelLimits", 3);
+        Fill(goLimit.transform, kGun, "toggleLimits", 3);
+        UIButton kBuygold = Child<UIButton>(kGun, "btnBuygold");     // the price shows with its button
+        Set(kGun, "btnBuygold", kBuygold);
+        Set(kGun, "labelBuygold", Child<UILabel>(kBuygold, "labelBuygold"));
         GameObject goMax = new GameObject("spriteMax");
         goMax.transform.parent = kGun.transform;
         Child<UISprite>(goMax.transform, "BG");

@@ -11,6 +11,7 @@ public static partial class Scenes
     static void Stage()
     {
         bool bInfinite = Application.loadedLevel == 9;
+        EngineHost.SetNavMesh(new Rect(-15f, -5f, 30f, 30f));     // the baked NavMesh: the stage's ground, within a gunner's range (30) of the player
         Root<TableIndex>("TableIndex");
         if (AJavaPlugin.R() == null) Root<AJavaPlugin>("AJavaPlugin");
         if (PlayInformation.Instance == null) Root<PlayInformation>("PlayInformation");
@@ -101,7 +102,7 @@ public static partial class Scenes
         EventDelegate.Add(kTouch.gameObject.AddComponent<UIEventTrigger>().onPress, kTouch.TouchStart);
 
         FpsUiProcess kUi = Child<FpsUiProcess>(kMain, "FpsUiProcess");
-        kUi.ZombieGenIndex = 100;
+        kUi.ZombieGenIndex = Application.loadedLevel == 3 ? 200 : 100;     // the scene's first stage, for its direct start
         Child<UiCommission>(kUi, "LabelBulletCount").gameObject.AddComponent<UILabel>();
         Child<UiCommission>(kUi, "LabelRemainCount").gameObject.AddComponent<UILabel>();
         for (int i = 0; i < 6; ++i)
@@ -345,11 +346,12 @@ public static partial class Scenes
             GameObject goShot = (GameObject)Resources.Load("Effect/Projectile");
             SetIf(kZombie, "RangeEffect", goShot);
             SetIf(kZombie, "RangeEffect2", goShot);
+            if (kZombie is ZombieAracrotosBaby) kZombie.Health = 60;     // MonsterTable's Aracrotos_baby: CreateBaby applies no row
             if (kZombie is ZombieAracrotos) (kZombie as ZombieAracrotos).babyObject = ((GameObject)Resources.Load("Monsters/Prefabs/ZombieAracrotosBaby")).GetComponent<ZombieAracrotosBaby>();
             // The sentry and the gunners shoot what comes within their range (a squared length), the sentry a few shots at a time.
             if (kZombie is ZombieGunAttackerSentry) { (kZombie as ZombieGunAttackerSentry).RangeAttackLength = 900f; (kZombie as ZombieGunAttackerSentry).AttackCount = 3; }
             if (kZombie is ZombieGunAttacker) (kZombie as ZombieGunAttacker).RangeAttackLength = 900f;
-            // Sydonai calls zombies and imps below 30 % of its health.
+            // Sydonai calls zombies and imps below 60 % and below 20 % of its health.
             if (kZombie is ZombieSydonai) (kZombie as ZombieSydonai).spawnList = new List<int> { 1, 2 };
             // Belzebub's caster heals the hurt around it (else it shoots) or calls two zombies.
             if (kZombie is ZombieBelzebubCaster) (kZombie as ZombieBelzebubCaster).Skills = new List<ZombieBelzebubCaster.SkillData> {

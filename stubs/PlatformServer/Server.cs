@@ -3,8 +3,8 @@
 // It keeps members, their tokens, game registrations, push set-ups, cash and purchases in platform.json in its data folder
 // (the setting GAME_SERVER_DATA, else game-servers in the system's temp folder), which every start on this machine shares:
 // read at the start, written after each change. Its own data, which a user edits, is game.json there (written with the
-// defaults when missing, read at each request): RunningMode and InspectFinishTime (/Game/Check), Config (the game's
-// config file) and Events (the event banners' keys). Replies are plain text
+// defaults when missing, read at each request): RunningMode and InspectFinishTime (/Game/Check; a maintenance, 1, ends
+// at that time), Config (the game's config file) and Events (the event banners' keys). Replies are plain text
 // "code|..." padded to six fields (Client reads field 4 before it looks at the code), except the JSON of /Billing/Goods.
 // ClientAppEncData is JSON encrypted with the app secret: AES-CBC for Client, AES-ECB for BillingClient, PKCS7, Base64.
 // The key is the secret's UTF-8 bytes zero-padded (or cut) to 16 bytes and the CBC IV is that same key; other common
@@ -244,7 +244,10 @@ namespace PlatformServer
             ms_dicMember.TryGetValue(f("UserID"), out kMember);
             switch (stPath.ToLowerInvariant())
             {
-                case "/game/check": return Pipe(Game("RunningMode"), Game("InspectFinishTime"));
+                case "/game/check":     // maintenance ends at InspectFinishTime (yyyyMMddHHmm, UTC as Now)
+                    string stMode = Game("RunningMode"), stFinish = Game("InspectFinishTime");
+                    bool bOver = stMode == "1" && stFinish.Length > 0 && string.CompareOrdinal(stFinish.PadRight(14, '0'), Now()) <= 0;
+                    return Pipe(bOver ? "0" : stMode, stFinish);
                 case "/game/currentutctime": return Pipe("0", Now());
                 case "/member/register":
                     string stUserType = f("UserType");

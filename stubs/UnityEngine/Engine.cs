@@ -28,6 +28,8 @@ namespace UnityEngine
         public static void RegisterScene(int index, string name, Action build) { Engine.ms_dicScenes[index] = Tuple.Create(name, build); }
         public static void RegisterPrefab(string path, Func<GameObject> build) { Engine.ms_dicPrefabBuilders[path] = build; Engine.ms_dicPrefabs.Remove(path); }
         public static void LoadScene(int index) { Engine.Load(index); }
+        // The building scene's baked NavMesh: its walkable ground (x, z). An agent's destination off it takes its nearest point.
+        public static void SetNavMesh(Rect walkable) { Engine.ms_kNavMesh = walkable; }
 
         public static void Step() { Engine.Step(); }
         public static void Frames(int count) { for (int i = 0; i < count; ++i) Engine.Step(); }
@@ -36,6 +38,7 @@ namespace UnityEngine
         // A player's tap on a widget: NGUI's camera sends it OnPress(true), OnPress(false), then OnClick.
         public static void Tap(GameObject go)
         {
+            Engine.StartNew();
             go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
             go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
             go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
@@ -47,6 +50,7 @@ namespace UnityEngine
         // the finger moved).
         public static void Drag(GameObject go, Vector2 delta, int frames = 5)
         {
+            Engine.StartNew();
             Vector2 at = new Vector2(Screen.width * 0.5f, Screen.height * 0.5f), step = delta / frames;
             Input.SetTouch(at, Vector2.zero);
             go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
@@ -104,6 +108,7 @@ namespace UnityEngine
         static int ms_iDefer;
         static readonly List<Component> ms_listPending = new List<Component>();
         internal static int ms_iPendingLoad = -1;
+        internal static Rect? ms_kNavMesh;   // null: the agents walk anywhere
         internal static bool ms_bInFrame;   // within Step; between steps the host's taps and calls are the next frame's
         internal static AsyncOperation ms_kLoadOperation;
         static readonly Dictionary<string, MethodInfo> ms_dicMethods = new Dictionary<string, MethodInfo>();
@@ -255,6 +260,7 @@ namespace UnityEngine
             foreach (GameObject go in ms_listObjects.ToArray())
                 if (!go.m_bDestroyed && go.transform.parent == null && !go.m_bKeep) DestroyNow(go);
             ms_listDestroy.RemoveAll(d => d.Item1.m_bDestroyed);
+            ms_kNavMesh = null;
             Application.loadedLevel = index;
             Application.loadedLevelName = scene.Item1;
             Build(() => { scene.Item2(); return null; });
@@ -471,8 +477,9 @@ namespace UnityEngine
             foreach (MonoBehaviour mb in ms_setTicking.ToArray())
             {
                 if (mb.m_bDestroyed) { ms_setTicking.Remove(mb); continue; }
-                if (mb.gameObject != null && !mb.gameObject.activeInHierarchy) continue;
-                foreach (Coroutine co in mb.m_listCoroutines.ToArray()) if (co.Ready(bEndOfFrame)) co.Step();
+                // An inactive object's coroutines wait (Unity stopped them); its Invokes still run, as in Unity.
+                if (mb.gameObject == null || mb.gameObject.activeInHierarchy)
+                    foreach (Coroutine co in mb.m_listCoroutines.ToArray()) if (co.Ready(bEndOfFrame)) co.Step();
                 mb.m_listCoroutines.RemoveAll(co => co.m_bDone);
                 if (bEndOfFrame) continue;
                 foreach (Invocation inv in mb.m_listInvokes.ToArray())
@@ -485,14 +492,20 @@ namespace UnityEngine
             }
         }
 
+        // Every new object's Start runs before the frame's input and Updates (and the host's taps and drags).
+        internal static void StartNew()
+        {
+            foreach (MonoBehaviour mb in Running())
+                if (!mb.m_bStarted && !mb.m_bDestroyed) { mb.m_bStarted = true; Call(mb, "Start", null, false); }
+        }
+
         internal static void Step()
         {
             ms_bInFrame = true;
             Time.Advance(EngineHost.FrameTime);
             Input.NextFrame();
             Each("FixedUpdate");
-            foreach (MonoBehaviour mb in Running())
-                if (!mb.m_bStarted && !mb.m_bDestroyed) { mb.m_bStarted = true; Call(mb, "Start", null, false); }
+            StartNew();
             Each("Update");
             foreach (NavMeshAgent agent in Live().OfType<NavMeshAgent>()) agent.Step(Time.deltaTime);
             Tick(false);

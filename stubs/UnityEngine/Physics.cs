@@ -1,6 +1,7 @@
 // Stand-in of the Unity engine's physics and navigation parts, written from the game's calls: colliders (box, sphere,
 // capsule taken as its box), Rigidbody that keeps its state, Physics.Raycast against the active enabled colliders
-// (nearest hit first, layer mask honoured), and NavMeshAgent that walks straight at its speed to its destination.
+// (nearest hit first, layer mask honoured), and NavMeshAgent that walks straight at its speed to its destination, on
+// the scene's NavMesh when it has one.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -179,7 +180,9 @@ namespace UnityEngine
                 Debug.LogError("\"SetDestination\" can only be called on an active agent that has been placed on a NavMesh.");
                 return false;
             }
-            m_vDestination = target;
+            Rect? mesh = Engine.ms_kNavMesh;
+            m_vDestination = mesh == null ? target
+                : new Vector3(Mathf.Clamp(target.x, mesh.Value.xMin, mesh.Value.xMax), target.y, Mathf.Clamp(target.z, mesh.Value.yMin, mesh.Value.yMax));
             m_bHasPath = true;
             return true;
         }

@@ -41,7 +41,7 @@ public class CombatTests
     [InlineData(202)]   // Belzebub's caster: its spells
     [InlineData(203)]   // Belzebub
     [InlineData(204)]   // Aracrotos: lays its babies (the baby's prefab); a tanker comes with it (a set spawn)
-    [InlineData(205)]   // Sydonai: comes down to its set marker first, calls zombies below 30 % of its health
+    [InlineData(205)]   // Sydonai: comes down to its set marker first, calls zombies below 60 % and below 20 % of its health
     public void ABossSpawnsAtItsMarkersHurtsThePlayerAndDiesToItsShots(int iMap)
     {
         ZombieBase kBoss = Boss(iMap);

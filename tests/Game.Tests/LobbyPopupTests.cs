@@ -161,7 +161,7 @@ public class LobbyPopupTests
         Assert.Equal(StringTable.Instance["UIL_Review"].Convert(), Text("LobbyMain/PageNotice/labelDesc"));
         Assert.Equal(string.Format(StringTable.Instance["UIL_AreaName"], 1) + " " + StringTable.Instance["UIL_Stage_Difficulty_Nomal"], goMode.transform.Find("Label").GetComponent<UILabel>().text);
         Assert.True(PageEffect.Instance.rootLevelup.gameObject.activeSelf);
-        Assert.Equal("2", Text("LobbyMain/PageEffect/labelLevel"));
+        Assert.Equal("2", Text("LobbyMain/PageEffect/rootLevelup/labelLevel"));
 
         Back();
         Assert.False(PageEffect.Instance.rootLevelup.gameObject.activeSelf);

@@ -50,10 +50,12 @@ public class StageTests
     public void AnEmptiedClipReloadsFromTheNextClip()
     {
         Stage.Game(2);
+        GameObject goFire = MonoSingletone<FpsUiProcess>.Instance.btnFire.gameObject;
+        EngineHost.Tap(goFire);     // as the stage loads: every new object's Start runs before the tap
+        Assert.Empty(EngineHost.Errors);
         EngineHost.Seconds(1f);
         WeaponScript kGun = WeaponManager.Instance.SelectedWeapon;
         int iClip = kGun.machineGun.bulletsPerClip, iClips = kGun.machineGun.clips;
-        GameObject goFire = MonoSingletone<FpsUiProcess>.Instance.btnFire.gameObject;
         goFire.SendMessage("OnPress", true);
         while (kGun.machineGun.bulletsLeft > 0) EngineHost.Step();
         goFire.SendMessage("OnPress", false);
@@ -103,22 +105,34 @@ public class StageTests
         Assert.Empty(EngineHost.Errors);
     }
 
+    // The last zombies die with the player (as in a bomb toad's blast): only the failure shows, paid once. The stage's
+    // line has hidden itself: the first back key is still its OK, the next leaves the failure for the lobby.
     [Fact]
-    public void ThePlayersDeathShowsTheFailureAndStopsTheGuns()
+    public void ThePlayersDeathShowsOnlyTheFailureStopsTheGunsAndTheBackKeyLeaves()
     {
         Stage.Game(2);
+        PlayInformation kInfo = PlayInformation.Instance;
         EngineHost.Seconds(3f);
         for (int i = 0; i < 60 && PlayerDamageSingle.Instance.HealthRatio > 0f; ++i) EngineHost.Seconds(1f);
         Assert.Equal(0f, PlayerDamageSingle.Instance.HealthRatio);
         Assert.False(WeaponManager.Instance.IsFireEnable);
         Assert.False(UISingletone<GameResult>.Instance.IsShow);
+        ZombieSpawnManager.Instance.GetZombieList().FindAll(z => !z.IsDieState).ForEach(z => z.GetDamage(HitPoint.eHitPoint.Head, new DamageInfo { Damage = 10000, Team = -1 }));
 
         EngineHost.Seconds(5.5f);
         GameResult kResult = UISingletone<GameResult>.Instance;
         Assert.True(kResult.IsShow);
         Assert.False(kResult.bisSuccess);
         Assert.True(Stage.Field<GameObject>(kResult, "ObjMissionFail").activeSelf);
+        Assert.False(kInfo.IsClearedStage(0, 100));
+        Assert.Equal(3, kInfo.GetValue(TableIndex.Instance.tableAchievements[2001], AchievementsTable.Type.Day));   // the kills counted once
         Assert.Empty(EngineHost.Errors);
+
+        Stage.Back();
+        EngineHost.Seconds(0.2f);
+        Stage.Back();
+        EngineHost.Seconds(1f);
+        Assert.Equal(1, Application.loadedLevel);
     }
 
     [Fact]

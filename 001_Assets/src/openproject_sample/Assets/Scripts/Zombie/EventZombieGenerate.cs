@@ -222,7 +222,7 @@ public class EventZombieGenerate : BaseZombieGenerate {
             }
 	        case Event.ResultShow: {
 	            yield return new WaitForSeconds(info.delayStart);
-	            UISingletone<GameResult>.Instance.Show(info.isSuccess);
+	            if (PlayerDamageSingle.Instance.HealthRatio > 0) UISingletone<GameResult>.Instance.Show(info.isSuccess);
 	            break;
             }
 	        case Event.MusicPlay: {
