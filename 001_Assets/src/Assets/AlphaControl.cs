@@ -29,7 +29,7 @@ public class AlphaControl: MonoBehaviour
 				
 				yield return new WaitForSeconds( updateTime );
 			}
-			if( !isLoop ) break ;
+			if( !isLoop || lastTime <= 0 ) break ;
 			startTime = Time.time;
 		}
 	}
