@@ -43,7 +43,7 @@ public class TableTests
     }
 
     [Fact]
-    public void LevelsOneToTenAreReportedTheLastRowOnlyBoundingTheTopLevel()
+    public void LevelsOneToTenAreReportedFromTheirThresholdsTheTopLevelIncluded()
     {
         LevelTable k = Tables().tableLevel;
         int iPrev, iNext;

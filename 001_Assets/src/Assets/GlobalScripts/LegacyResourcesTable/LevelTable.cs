@@ -46,10 +46,10 @@ public class LevelTable : ScriptableObject, ILoadXml
             }
         }
 
-        expPrev = container.datas[lastCount].Experience;
+        expPrev = container.datas[lastCount + 1].Experience;
         expNext = int.MaxValue;
 
-        return container.datas[lastCount].Level;
+        return container.datas[lastCount + 1].Level;
     }
 
     public int GetLevel(int exp)
