@@ -352,7 +352,7 @@ public class ZombieBelzebubCaster : ZombieBase
         PlaySpeed(Walking.name, 70f);
         if (BossPositions.Count > 0) {
             int curPositionIndex = UnityEngine.Random.Range(0, BossPositions.Count);
-            while (curPositionIndex == lastPositionIndex) {
+            while (BossPositions.Count > 1 && curPositionIndex == lastPositionIndex) {
                 curPositionIndex = UnityEngine.Random.Range(0, BossPositions.Count);
             }
             lastPositionIndex = curPositionIndex;
@@ -403,7 +403,7 @@ public class ZombieBelzebubCaster : ZombieBase
         SkillData skillOne = Skills[randomValue];        
 
         List<ZombieBase> listTargets = GetSkillTargets(skillOne);
-        if (listTargets == null)
+        if (listTargets == null || listTargets.Count == 0)
         {
             while (RotateToward() < 0.98f)
             {
@@ -447,7 +447,9 @@ public class ZombieBelzebubCaster : ZombieBase
             case CastAttackKind.HealOne:
                 List<ZombieBase> fullHps = MonoSingletone<ZombieSpawnManager>.Instance.FindTeamHp(Team, transform.position, skillOne.speed, 0.7f);
                 List<ZombieBase> oneFullHps = new List<ZombieBase>();
-                oneFullHps.Add(fullHps[UnityEngine.Random.Range(0, fullHps.Count)]);
+                if (fullHps.Count > 0) {
+                    oneFullHps.Add(fullHps[UnityEngine.Random.Range(0, fullHps.Count)]);
+                }
                 return oneFullHps;
             case CastAttackKind.HealRange:
                 List<ZombieBase> objHps = MonoSingletone<ZombieSpawnManager>.Instance.FindTeamHp(Team, transform.position, skillOne.speed, 0.7f);
@@ -463,7 +465,7 @@ public class ZombieBelzebubCaster : ZombieBase
         {
             case CastAttackKind.HealOne: 
                 list = MonoSingletone<ZombieSpawnManager>.Instance.AdjustList(list);
-                if(list != null) {
+                if(list != null && list.Count > 0) {
                     ZombieBase target = list[0];
                     target.AddHealth(skillOne.damage);
                     if (skillOne.SkillObject != null)
@@ -666,7 +668,11 @@ public class ZombieBelzebubCaster : ZombieBase
     public void ChangeState()
     {
         StopAllCoroutines();
-        if (State == eBossState.MoveMelee)
+        if (State == eBossState.Patrol)
+        {
+            StartCoroutine(Patrol());
+        }
+        else if (State == eBossState.MoveMelee)
         {
             StartCoroutine(MoveToRange(true));
         }
