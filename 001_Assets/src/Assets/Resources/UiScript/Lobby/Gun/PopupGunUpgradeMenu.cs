@@ -37,10 +37,10 @@ public class GunUpgradeMenu : UISingletone<GunUpgradeMenu>
     {
         int iIndex = UISingletone<PageGun>.Instance.currentGunInfo.indexId;
 
-        bool bUpgradeSuccess = true;
+        bool bUpgradeSuccess = false;
         for(int i = 0 ; i < 8 ; i++)
         {
-            bUpgradeSuccess = MonoSingletone<PlayInformation>.Instance.GunAbilityInc(iIndex, (GunAbilityKind)i);
+            bUpgradeSuccess |= MonoSingletone<PlayInformation>.Instance.GunAbilityInc(iIndex, (GunAbilityKind)i);
         }
 
         if( bUpgradeSuccess )
