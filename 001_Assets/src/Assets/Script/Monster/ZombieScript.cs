@@ -743,9 +743,13 @@ public class ZombieScript : ZombieBase
             collider.enabled = false;            //  몬스터 죽으면 충돌반응 안하도록처리
         }
 
-        MonoSingletone<PlayInformation>.Instance.Kill(this);
-        MonoSingletone<PlayInformation>.Instance.GetXp(this);
-        MonoSingletone<PlayInformation>.Instance.GetGold(this);
+        if (!isDiedRewarded)
+        {
+            isDiedRewarded = true;
+            MonoSingletone<PlayInformation>.Instance.Kill(this);
+            MonoSingletone<PlayInformation>.Instance.GetXp(this);
+            MonoSingletone<PlayInformation>.Instance.GetGold(this);
+        }
 
         State = eZombieState.Die;          //  State SetUP.
 
@@ -1597,4 +1601,5 @@ public class ZombieScript : ZombieBase
 
 
     private ZombieBuff systemBuff;
+    private bool isDiedRewarded;
 }
