@@ -47,6 +47,7 @@ public class PlayerWeapon : MonoBehaviour
 				labelWeaponAttack.text = tWeaponInfo.abilitys[level].damage.ToString();
 			spriteWeaponType.spriteName = string.Format("icon_weapon{0}", tWeaponInfo.typeWeapon);
 			spriteWeaponType.color = weaponTypeColor[tWeaponInfo.typeWeapon];
+			spriteWeaponType.gameObject.SetActive(true);
 		}
 		else
 		{
