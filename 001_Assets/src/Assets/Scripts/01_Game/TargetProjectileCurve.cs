@@ -48,6 +48,11 @@ public class TargetProjectileCurve : MonoBehaviour {
 		Vector3 startPosition = transform.position;
 		
 		while(true) {
+			if (Target == null) {
+				Destroy(gameObject);
+				yield break;
+			}
+			
 			float ratioTime = (Time.time - startTime)/Length;
 			
 			ratioTime = Mathf.Clamp(ratioTime, 0f, 1f);
