@@ -104,6 +104,17 @@ public class CombatTests
         Assert.Empty(EngineHost.Errors);
     }
 
+    // A shot that does not kill the sentry leaves it shooting.
+    [Fact]
+    public void TheSentryGoesOnShootingAfterAHitThatDoesNotKillIt()
+    {
+        ZombieBase kSentry = Boss(201);
+        for (int i = 0; i < 10 && kSentry.Health == kSentry.OriginalHealth; ++i) Fire(Part(kSentry, HitPoint.eHitPoint.UpperBody));
+        Assert.True(kSentry.Health < kSentry.OriginalHealth);
+        Assert.True(Shots(kSentry, 10f) >= 6);
+        Assert.Empty(EngineHost.Errors);
+    }
+
     // Eaat's barrels land by the player without hurting it; a shot bursts one, even long after, hurting the monsters
     // around it.
     [Fact]

@@ -529,7 +529,11 @@ public class ZombieGunAttackerSentry : ZombieBase
 	public void ChangeState()
 	{
 		StopAllCoroutines();
-		if (State == eBossState.RangeAttack)
+		if (State == eBossState.Patrol)
+		{
+			StartCoroutine(Patrol());
+		}
+		else if (State == eBossState.RangeAttack)
 		{
 			StartCoroutine(RangeAttack());
 		}
@@ -664,10 +668,9 @@ public class ZombieGunAttackerSentry : ZombieBase
 		}
 		else
 		{
-			StopAllCoroutines();
-
 			if (State == eBossState.Die)
 			{
+				StopAllCoroutines();
 				StartCoroutine(Died(ice));
 			}
 			else if (CurrentPlayName == Idle.name)
