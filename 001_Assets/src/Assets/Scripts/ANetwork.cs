@@ -118,26 +118,41 @@ public class ANetwork : MonoBehaviour
         {
             RecvPacket kPacket = new RecvPacket();
 			kPacket.m_pbyData = (byte[])aResult.AsyncState;
-            kPacket.m_kReader = new BinaryReader(new MemoryStream(kPacket.m_pbyData));
-			kPacket.m_iRecvBytes = m_kUdpSocket.EndReceiveFrom(aResult, ref remoteEP);
+            EndPoint kFromEP = new IPEndPoint(IPAddress.Any, 0);
+			kPacket.m_iRecvBytes = m_kUdpSocket.EndReceiveFrom(aResult, ref kFromEP);
+            kPacket.m_kReader = new BinaryReader(new MemoryStream(kPacket.m_pbyData, 0, kPacket.m_iRecvBytes));
 
-            m_kRecvQ.Enqueue(kPacket.m_kReader);
+            if (kFromEP.Equals(remoteEP))
+            {
+                lock (m_kRecvQ)
+                {
+                    m_kRecvQ.Enqueue(kPacket.m_kReader);
+                }
+            }
 	        //次の受信を開始
 			byte[] pbyRecvBuffer = new byte[1600];
             m_kUdpSocket.BeginReceiveFrom(pbyRecvBuffer, 0, pbyRecvBuffer.Length, SocketFlags.None, ref remoteEP, new AsyncCallback(RecvCallBack), pbyRecvBuffer);
         }
         catch (Exception)
         {
+            ReceiveStart();
         }
     }
 
     public void RecvDeQueue()
     {
-        while (m_kRecvQ.Count > 0)
+        while (true)
         {
             BinaryReader kReader = null;
 
-            kReader = m_kRecvQ.Dequeue();
+            lock (m_kRecvQ)
+            {
+                if (m_kRecvQ.Count == 0)
+                {
+                    break;
+                }
+                kReader = m_kRecvQ.Dequeue();
+            }
 
             int nPacketType = kReader.ReadByte();
             switch ((int) nPacketType)
@@ -338,7 +353,7 @@ public class ANetwork : MonoBehaviour
                             UISingletone<BarTop>.Instance.labelGoldMedal.text = string.Format("{0:N0}", MonoSingletone<PlayInformation>.Instance.GetGoldMedalCount());
                         }
 
-						switch((MedalRequestType)byType)
+						switch(m_isEventCallBack[byType] ? (MedalRequestType)byType : MedalRequestType.eMax)
 						{
 						case MedalRequestType.WeaponUpgrade:
 							{
@@ -621,6 +636,10 @@ public class ANetwork : MonoBehaviour
             yield return new WaitForSeconds(5.0f);
         }
 
+        if (!m_isServerCallBack[m_iRequestTypeNum])
+        {
+            m_isEventCallBack[m_iRequestTypeNum] = false;
+        }
         m_isServerCallBack[m_iRequestTypeNum] = false;
         yield break;
     }
