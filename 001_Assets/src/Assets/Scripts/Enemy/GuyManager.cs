@@ -89,7 +89,7 @@ public class GuyManager : MonoSingletone<GuyManager>
 				return (a.transform.position - position).sqrMagnitude.CompareTo((b.transform.position - position).sqrMagnitude);
 			});
 		
-		returnList.Add(exceptNavi);	
+		returnList.Remove(exceptNavi);	
 		return returnList;
 	}
 	
