@@ -76,6 +76,11 @@ namespace Assets.Scripts.Lightning
         {
             foreach (var bolt in _bolts)
             {
+                if (bolt.LineRenderer == null)
+                {
+                    continue;
+                }
+
                 if (bolt.IsRebuild)
                 {
                     BuildBolt(bolt);
