@@ -218,7 +218,7 @@ public abstract class NaviMan : MonoBehaviour {
 		//적 가이가 한명이라도 있으면 리턴 
 		//근접한것부터 남아있을테니.. 
 		if(findGuys.Count > 0) {
-			int index = Random.Range(0, findGuys.Count-1);
+			int index = Random.Range(0, findGuys.Count);
 			return findGuys[index];
 		}
 		
