@@ -810,7 +810,9 @@ public class ZombieEaat : ZombieBase
 	public void ChangeState()
 	{
 		StopAllCoroutines();
-		if (State == eBossState.MoveMelee)
+		if (State == eBossState.Patrol)
+			StartCoroutine(Patrol());
+		else if (State == eBossState.MoveMelee)
 			StartCoroutine(MoveToMelee(true));
 		else if (State == eBossState.MoveRange)
 			StartCoroutine(MoveToCenter(true));
@@ -832,6 +834,7 @@ public class ZombieEaat : ZombieBase
 		if (Target == objPlayer)
 		{
 			StopAllCoroutines();
+			MissileProjectileEnable(false);
 			Target = null;
 			StartCoroutine(Patrol());
 		}
@@ -855,6 +858,7 @@ public class ZombieEaat : ZombieBase
 			return;
 
 		StopAllCoroutines();
+		MissileProjectileEnable(false);
 		StartCoroutine(Iced(timeIce));
 	}
 
