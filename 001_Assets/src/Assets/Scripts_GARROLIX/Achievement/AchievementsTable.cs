@@ -80,6 +80,10 @@ public class AchievementsTable : ScriptableObject, ILoadXml
         public string RewardText;
         public void Parse()
         {
+            if (Property == null)
+            {
+                return;
+            }
             if (Enum.IsDefined(typeof(WeaponScript.WeaponType), Property))
             {
                 WeaponType = (WeaponScript.WeaponType)Enum.Parse(typeof(WeaponScript.WeaponType), Property);
