@@ -313,7 +313,7 @@ public class ZombieBelzebub : ZombieBase
         if (BossPositions.Count > 0)
         {
             int curPositionIndex = Random.Range(0, BossPositions.Count);
-            while (curPositionIndex == lastPositionIndex)
+            while (curPositionIndex == lastPositionIndex && BossPositions.Count > 1)
             {
                 curPositionIndex = Random.Range(0, BossPositions.Count);
             }
@@ -384,7 +384,7 @@ public class ZombieBelzebub : ZombieBase
         {
             int indexposition = Random.Range(0, BossPositions.Count);
 
-            while (indexposition == lastPositionIndex)
+            while (indexposition == lastPositionIndex && BossPositions.Count > 1)
             {
                 indexposition = Random.Range(0, BossPositions.Count);
             }
@@ -795,7 +795,11 @@ public class ZombieBelzebub : ZombieBase
     public void ChangeState()
     {
         StopAllCoroutines();
-        if (State == eBossState.MoveMelee)
+        if (State == eBossState.Patrol)
+        {
+            StartCoroutine(Patrol());
+        }
+        else if (State == eBossState.MoveMelee)
         {
             StartCoroutine(MoveToMelee(true));
         }
