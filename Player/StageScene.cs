@@ -348,9 +348,9 @@ public static partial class Scenes
             SetIf(kZombie, "RangeEffect2", goShot);
             if (kZombie is ZombieAracrotosBaby) kZombie.Health = 60;     // MonsterTable's Aracrotos_baby: CreateBaby applies no row
             if (kZombie is ZombieAracrotos) (kZombie as ZombieAracrotos).babyObject = ((GameObject)Resources.Load("Monsters/Prefabs/ZombieAracrotosBaby")).GetComponent<ZombieAracrotosBaby>();
-            // The sentry and the gunners shoot what comes within their range (a squared length), the sentry a few shots at a time.
+            // The sentry shoots what comes within its range (a squared length), a few shots at a time; the gunners close to within theirs.
             if (kZombie is ZombieGunAttackerSentry) { (kZombie as ZombieGunAttackerSentry).RangeAttackLength = 900f; (kZombie as ZombieGunAttackerSentry).AttackCount = 3; }
-            if (kZombie is ZombieGunAttacker) (kZombie as ZombieGunAttacker).RangeAttackLength = 900f;
+            if (kZombie is ZombieGunAttacker) (kZombie as ZombieGunAttacker).RangeAttackLength = 30f;
             // Sydonai calls zombies and imps below 60 % and below 20 % of its health.
             if (kZombie is ZombieSydonai) (kZombie as ZombieSydonai).spawnList = new List<int> { 1, 2 };
             // Belzebub's caster heals the hurt around it (else it shoots) or calls two zombies.

@@ -318,7 +318,7 @@ using AdvancedInspector;
 			
 			navi.Resume();
 
-			while (null != Target && (Target.transform.position - transform.position).sqrMagnitude > RangeAttackLength)
+			while (null != Target && (Target.transform.position - transform.position).sqrMagnitude > RangeAttackLength * RangeAttackLength)
 			{
 				RangePosition = Target.transform.position - (Target.transform.position - transform.position).normalized * RangeAttackLength;
                 if (Time.time > lifeTime)
@@ -370,7 +370,7 @@ using AdvancedInspector;
 				
 			navi.Resume();
 			
-			while (null != Target && (Target.transform.position - transform.position).sqrMagnitude > RangeAttackLength)
+			while (null != Target && (Target.transform.position - transform.position).sqrMagnitude > RangeAttackLength * RangeAttackLength)
 			{
 				RotateToward ();
 				
@@ -816,9 +816,9 @@ using AdvancedInspector;
 		}
 		else
 		{		
-			StopAllCoroutines();
 			if (State == eBossState.Die)
 			{
+				StopAllCoroutines();
 				StartCoroutine (Died(distanceNuck));
 			}
 			else if (CurrentPlayName == Idle.name)
