@@ -475,7 +475,7 @@ public class ZombieAracrotos : ZombieBase
         if (BossPositions.Count > 0) // 보스몹 위치 설정.
         {
             int indexposition = UnityEngine.Random.Range(0, BossPositions.Count);
-            while (indexposition == lastPositionIndex)
+            while (indexposition == lastPositionIndex && BossPositions.Count > 1)
                 indexposition = UnityEngine.Random.Range(0, BossPositions.Count);
 
             lastPositionIndex = indexposition;
@@ -683,6 +683,7 @@ public class ZombieAracrotos : ZombieBase
         CrossPlay(Idle.name, 0.2f);
         yield return new WaitForSeconds(0.4f);
         StopAllCoroutines();
+        StartCoroutine(MoveToRangeSpeed(true));
     } //RangeAttack()
 
     IEnumerator MeleeAttack() // 6. 근거리 공격
@@ -701,6 +702,7 @@ public class ZombieAracrotos : ZombieBase
         
         while ( Vector3.SqrMagnitude(Target.transform.position - transform.position) > 20.0f )
         {
+            navi.SetDestination(Target.transform.position);
             RotateToward();
             yield return new WaitForSeconds(0.01f);
         }
@@ -871,7 +873,9 @@ public class ZombieAracrotos : ZombieBase
     public void ChangeState() // 재설정, 3단계 변경시 실행.
     {
         StopAllCoroutines();
-        if (State == eBossState.MoveMelee)
+        if (State == eBossState.Patrol)
+            StartCoroutine(Patrol(false));
+        else if (State == eBossState.MoveMelee)
             StartCoroutine(MoveToMelee(true));
         else if (State == eBossState.MoveRange)
             StartCoroutine(MoveToRangeNoNavMesh(true));
