@@ -19,7 +19,7 @@ public class LightAnimation : MonoBehaviour {
 		while(true) {
 			float	CTime = Time.time;
 			
-			if(curveRange != null) {
+			if(curveRange != null && curveRange.length > 0) {
 			
 				Keyframe key = curveRange.keys[curveRange.length-1];
 				if((CTime - rangeStart) > key.time) {
@@ -31,7 +31,7 @@ public class LightAnimation : MonoBehaviour {
 				light.range = data;
 			}
 			
-			if(curveIntensity != null) {
+			if(curveIntensity != null && curveIntensity.length > 0) {
 			
 				Keyframe key = curveIntensity.keys[curveIntensity.length-1];
 				if((CTime - rangeIntensity) > key.time) {
