@@ -104,7 +104,8 @@ public class PageEventNotice : UISingletone<PageEventNotice>
                     TutorialManager.instance.m_kTuTorial.bDialogActive = false;
 
                 TutorialManager.instance.ObjTutorial.gameObject.SetActive(false);
-                TutorialManager.instance.m_kTuTorial.m_kClickEffect.SetActive(false);
+                if (TutorialManager.instance.m_kTuTorial != null)
+                    TutorialManager.instance.m_kTuTorial.m_kClickEffect.SetActive(false);
                 TutorialManager.instance = null;
 
 
@@ -125,6 +126,7 @@ public class PageEventNotice : UISingletone<PageEventNotice>
                 int iMin = MonoSingletone<TableIndex>.Instance.Config.MinGoldMaterial;
                 int iMax = MonoSingletone<TableIndex>.Instance.Config.MaxGoldMaterial;
                 int iArmorKind = 0;
+                bool bArmorInc = false;
                 int iValue = UnityEngine.Random.Range(iMin, iMax);
 
                 for (int iRetry = 0; iRetry < 6; ++iRetry)
@@ -134,9 +136,13 @@ public class PageEventNotice : UISingletone<PageEventNotice>
                     if (MonoSingletone<PlayInformation>.Instance.GetArmorLevel((ArmorKind)iArmorKind) < MonoSingletone<PlayInformation>.Instance.Config.ArmorMaxLevel)
                     {
                         MonoSingletone<PlayInformation>.Instance.IncArmor((ArmorKind)iArmorKind, iValue);
+                        bArmorInc = true;
                         break;
                     }
                 }
+
+                if (!bArmorInc)
+                    break;
 
                 MonoSingletone<PlayInformation>.Instance.UsedGold(MonoSingletone<TableIndex>.Instance.Config.MaterialGold);
                 MonoSingletone<PlayInformation>.Instance.Save();
