@@ -70,7 +70,7 @@ public class SampleNavagation : NaviMan
                 }
                 else if (data.TypeList[0] == SpecialAttack.Stune)
                 {
-                    if (state != NaviState.Die)
+                    if (state != NaviState.Die && health > 0)
                     {
                         StopAllCoroutines();
                         StartCoroutine(Stun(data));
@@ -106,7 +106,7 @@ public class SampleNavagation : NaviMan
                     StartCoroutine(ToDie());
                 }
 
-                if (OldHealth >= maxhealth * 0.3f && health < maxhealth * 0.3f)
+                if (state != NaviState.Die && OldHealth >= maxhealth * 0.3f && health < maxhealth * 0.3f)
                 {
                     SpecialAttackArg skill = FindSpecialAttack(SpecialAttack.Berserker);
                     if (skill != null)
