@@ -415,7 +415,7 @@ public class ZombieAracrotosBaby : ZombieBase
 		if (BossPositions.Count > 0)
 		{
 			int indexposition = UnityEngine.Random.Range(0, BossPositions.Count);
-			while (indexposition == lastPositionIndex)
+			while (indexposition == lastPositionIndex && BossPositions.Count > 1)
 			{
 				indexposition = UnityEngine.Random.Range(0, BossPositions.Count);
 			}
@@ -534,6 +534,14 @@ public class ZombieAracrotosBaby : ZombieBase
 		}
 		IsIced = false;
 		Invincible = false;
+		if (Target != null)
+		{
+			StartCoroutine(MoveToRange(false));
+		}
+		else
+		{
+			StartCoroutine(Patrol());
+		}
 	}
 
 	private IEnumerator Died(float nuckLength = 0.1f)
