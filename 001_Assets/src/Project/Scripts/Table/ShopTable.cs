@@ -91,8 +91,8 @@ public class ShopTable : ScriptableObject, ILoadXml
                     RewardDiamond > 0 ? " 캐시 " : string.Empty,
                     RewardDiamond > 0 ? RewardDiamond.ToString() : string.Empty,
 
-                    RewardDiamond > 0 ? " 다이아 " : string.Empty,
-                    RewardDiamond > 0 ? RewardDiamond.ToString() : string.Empty,
+                    RewardBonusDiamond > 0 ? " 다이아 " : string.Empty,
+                    RewardBonusDiamond > 0 ? RewardBonusDiamond.ToString() : string.Empty,
 
                     RewardEnergy > 0 ? " 에너지 " : string.Empty,
                     RewardEnergy > 0 ? RewardEnergy.ToString() : string.Empty);
