@@ -158,7 +158,7 @@ public class MissionSlotUi : MonoBehaviour
     {
         m_kListReward.Clear();
 		
-        if(i_index != 0)
+        if(i_index != index)
         {
             index = i_index;
         }
