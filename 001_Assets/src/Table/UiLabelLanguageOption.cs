@@ -69,7 +69,7 @@ public class UiLabelLanguageOption : MonoBehaviour {
         {
             UILabel label = GetComponent<UILabel>();
 
-            label.text = data.GetLanguage(languageoption);
+            if (data != null) label.text = data.GetLanguage(languageoption);
             if (option.fontSize != 0) {
                 label.fontSize = System.Convert.ToInt32(option.fontSize * 1.0f);
             }
