@@ -286,6 +286,7 @@ public class ExternalSpriteBlock : MonoBehaviour
     void SetMeshFilter()
     {
         var mesh = SharedMesh;
+        mesh.Clear();
         mesh.vertices = vtxlist.ToArray();
         mesh.uv = uvlist.ToArray();
         mesh.colors = colorlist.ToArray();
