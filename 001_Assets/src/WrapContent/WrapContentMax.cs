@@ -145,7 +145,7 @@ public class WrapContentMax : MonoBehaviour
             {
                 row = (i + headID) % m_Line;
                 colum = (i + headID) / m_Line;
-                newPos.x = -itemSize.x * colum;
+                newPos.x = itemSize.x * colum;
                 newPos.y = itemSize.y * row;
             }
             else
@@ -407,7 +407,10 @@ public class WrapContentMax : MonoBehaviour
             Transform   t = mChildren[i_index];
             int         colum = i_index % m_Line;
             int         row = i_index / m_Line;
-            t.localPosition = new Vector3(colum * itemSize.x, -row * itemSize.y, 0f) + offset;
+            if (mHorizontal)
+                t.localPosition = new Vector3(row * itemSize.x, colum * itemSize.y, 0f) + offset;
+            else
+                t.localPosition = new Vector3(colum * itemSize.x, -row * itemSize.y, 0f) + offset;
 
             ItemUpdate(t, i_index);
 
