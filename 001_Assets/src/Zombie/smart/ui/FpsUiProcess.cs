@@ -927,7 +927,7 @@ public class FpsUiProcess : MonoSingletone<FpsUiProcess>
 
 			if (currentScript.GunType == WeaponScript.gunType.SHOTGUN)
  			{
-				bulletsPerClip = currentScript.machineGun.bulletsPerClip;
+				bulletsPerClip = currentScript.ShotGun.bulletsPerClip;
 				bulletsLeft = currentScript.ShotGun.bulletsLeft;
 				clips = currentScript.ShotGun.clips;
 			}
