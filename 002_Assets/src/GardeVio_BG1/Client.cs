@@ -565,7 +565,7 @@ namespace GardeVio
 					
 					iSeq++;
 					
-				} else if (iSeq == 4) {
+				} else if (iSeq > array.Length) {
 					
 					if( null != _web )
 					{	
@@ -590,7 +590,7 @@ namespace GardeVio
 					_web.url					= string.Format("{0}?ClientAppID={1}&zoneID={2}&os={3}&language={4}",strUrl, gameKey,zoneId,os,language);
 					_web.Load();
 					_web.Show();
-					iSeq = 4;
+					iSeq = array.Length + 1;
 				}
 				
 				
@@ -1146,7 +1146,7 @@ namespace GardeVio
 			string[] array = message.Split( '|' );
 			
 			string code = array[0];
-			string snsType = array[4];
+			string snsType = array.Length > 4 ? array[4] : string.Empty;
 			
 			if( code.Equals( "0" ) )
 			{
@@ -1217,7 +1217,7 @@ namespace GardeVio
 			string[] array = message.Split( '|' );
 			
 			string code = array[0];
-			string userType = array[4];
+			string userType = array.Length > 4 ? array[4] : string.Empty;
 			
 			if( code.Equals( "0" ) )
 			{
@@ -1408,7 +1408,7 @@ namespace GardeVio
 			response.Result = "-99";
 			response.ExtraValue = strError;
 			
-			OnResponseGameRegisterFail( response );
+			OnResponseLoginFail( response );
 		}
 		
 		/* Google+ 함수구현 */
@@ -1496,6 +1496,7 @@ namespace GardeVio
 		public void showGiftBox( DelegateSuccess success )
 		{
 			OnResponseAcceptGiftSuccess = success;
+			GooglePlus.onAcceptGiftEvent -= AcceptGift;
 			GooglePlus.onAcceptGiftEvent += AcceptGift;
 			
 			GooglePlus.ShowGiftActivity( "INBOX"
