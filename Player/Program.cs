@@ -39,12 +39,16 @@ public static class Program
                 case "drag":
                     string[] arDrag = arg.Split(' ');
                     GameObject goDrag = arDrag.Length < 3 ? null : Find(string.Join(" ", arDrag.Take(arDrag.Length - 2)));
+                    float fDx, fDy;
                     if (goDrag == null) Console.WriteLine("no active object at " + arg);
-                    else EngineHost.Drag(goDrag, new Vector2(float.Parse(arDrag[arDrag.Length - 2], System.Globalization.CultureInfo.InvariantCulture), float.Parse(arDrag[arDrag.Length - 1], System.Globalization.CultureInfo.InvariantCulture)));
+                    else if (!Number(arDrag[arDrag.Length - 2], out fDx) || !Number(arDrag[arDrag.Length - 1], out fDy)) Console.WriteLine("drag <path> <dx> <dy>");
+                    else EngineHost.Drag(goDrag, new Vector2(fDx, fDy));
                     EngineHost.Frames(2);
                     break;
                 case "key":
-                    EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg));
+                    KeyCode kcKey;
+                    if (Enum.TryParse(arg, out kcKey)) EngineHost.PressKey(kcKey);
+                    else Console.WriteLine("key <KeyCode>");
                     EngineHost.Frames(2);
                     break;
                 case "send":
@@ -52,7 +56,9 @@ public static class Program
                     EngineHost.Frames(2);
                     break;
                 case "wait":
-                    EngineHost.Seconds(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture));
+                    float fWait;
+                    if (Number(arg, out fWait)) EngineHost.Seconds(fWait);
+                    else Console.WriteLine("wait <seconds>");
                     break;
                 case "show":
                     Show();
@@ -86,6 +92,12 @@ public static class Program
         GameObject go = Find(arr[0]);
         if (go == null || arr.Length < 2) Console.WriteLine("no active object at " + arr[0]);
         else go.SendMessage(arr[1], arr.Length > 2 ? arr[2] : "");
+    }
+
+    // A typed number, read as float.Parse reads it in the invariant culture.
+    static bool Number(string st, out float f)
+    {
+        return float.TryParse(st, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out f);
     }
 
     static GameObject Find(string path)
