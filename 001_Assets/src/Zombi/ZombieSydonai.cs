@@ -476,7 +476,7 @@ public class ZombieSydonai : ZombieBase
 		do
 		{
 			newPosition = UnityEngine.Random.Range(0, BossMeleePositions.Count);
-		} while (newPosition == lastPositionIndex);
+		} while (newPosition == lastPositionIndex && BossMeleePositions.Count > 1);
 		
 		lastPositionIndex = newPosition;
 		RangePosition = BossMeleePositions[lastPositionIndex].position;
@@ -633,7 +633,7 @@ public class ZombieSydonai : ZombieBase
 		do
 		{
 			newPosition = UnityEngine.Random.Range(0, BossRangePositions.Count);
-		} while (newPosition == lastPositionIndex);
+		} while (newPosition == lastPositionIndex && BossRangePositions.Count > 1);
 		lastPositionIndex = newPosition;
 		RangePosition = BossRangePositions[lastPositionIndex].position;
 		if( navi.isActiveAndEnabled == true )
@@ -878,7 +878,10 @@ public class ZombieSydonai : ZombieBase
 	public void ChangeState()
 	{
 		StopAllCoroutines();
-		StartCoroutine(MeleeAttack());
+		if (State == eBossState.Patrol)
+			StartCoroutine(Patrol());
+		else
+			StartCoroutine(MeleeAttack());
 	}
 	
 	private void ApplyDamage(DamageInfo info)
