@@ -574,7 +574,11 @@ public class ZombieGunTanker : ZombieBase
 	public void ChangeState()
 	{
 		this.StopAllCoroutines();
-		if (this.State == eBossState.RangeAttack)
+		if (this.State == eBossState.Patrol)
+		{
+			this.StartCoroutine(this.Patrol());
+		}
+		else if (this.State == eBossState.RangeAttack)
 		{
 			this.StartCoroutine(this.RangeAttack());
 		}
