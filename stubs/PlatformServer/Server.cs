@@ -1,5 +1,5 @@
 // Stand-in of the GardeVio platform's web API (the api/testapi and app/testapp/appapi hosts), written from the calls of the
-// SDK's Client (002_Assets/src/GardeVio_BG1/Client.cs) and BillingClient (002_Assets/src/__external__/some/file.cs).
+// SDK's Client (002_Assets/src/GardeVio/Client.cs) and BillingClient (002_Assets/src/GardeVio/BillingClient.cs).
 // It keeps members, their tokens, game registrations, push set-ups, cash and purchases in platform.json in its data folder
 // (the setting GAME_SERVER_DATA, else game-servers in the system's temp folder), which every start on this machine shares:
 // read at the start, written after each change. Its own data, which a user edits, is game.json there (written with the

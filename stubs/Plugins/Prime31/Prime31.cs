@@ -1,5 +1,5 @@
 // Stand-in of Prime31's plug-ins (IAP combo over Google Play billing, Facebook combo), written from the calls of BillingClient
-// (002_Assets __external__/some/file.cs, which names IAP without a using: the SDK's copy of the IAP combo is global),
+// (002_Assets/src/GardeVio/BillingClient.cs, which names IAP without a using: the SDK's copy of the IAP combo is global),
 // Client.cs and Facebook.cs. The store answers unpaid: a purchase comes back cancelled unless a test has called
 // IAP.payForTest(true). Facebook is not signed in (a login reports failure) unless a test's own call signs a profile in
 // (FacebookCombo.signInForTest): then a login opens the session and the Graph "me" request answers that profile's JSON.
