@@ -82,7 +82,7 @@ public static class Program
             Environment.SetEnvironmentVariable("GAME_SERVER_HOST", "127.0.0.1:" + PlatformServer.Server.Start(0));
         if (Environment.GetEnvironmentVariable("RANKING_SERVER_HOST") != null) return;
         Environment.SetEnvironmentVariable("RANKING_SERVER_HOST", "127.0.0.1");
-        RankingServer.Server.Start(12001);
+        RankingServer.Server.Start(RankingServer.Server.DefaultPort);
     }
 
     // A device message: "<object> <method> <argument>", delivered as the plug-ins' UnitySendMessage does.
