@@ -158,10 +158,7 @@ public class MissionSlotUi : MonoBehaviour
     {
         m_kListReward.Clear();
 		
-        if(i_index != index)
-        {
-            index = i_index;
-        }
+        index = i_index;
 
         Refresh(i_index);
 
