@@ -172,6 +172,24 @@ public class LobbyFlowTests
         NoErrors();
     }
 
+    // Offline, the ranking server's name does not resolve: the lobby still opens, and the ranking page, empty.
+    [Fact]
+    public void TheLobbyAndItsRankingPageOpenWhenTheRankingServersNameDoesNotResolve()
+    {
+        string stHost = System.Environment.GetEnvironmentVariable("RANKING_SERVER_HOST");
+        System.Environment.SetEnvironmentVariable("RANKING_SERVER_HOST", "ranking-server.invalid");
+        try
+        {
+            Lobby();
+            Tap("LobbyMain/BarBottom/btnPageRanking");
+            EngineHost.Seconds(1f);
+            Assert.Same(PageRanking.Instance, LobbyMain.Instance.curPage);
+            Assert.Empty(PageRanking.Instance.m_kGrid.GetComponentsInChildren<RankingSlotUi>());
+            NoErrors();
+        }
+        finally { System.Environment.SetEnvironmentVariable("RANKING_SERVER_HOST", stHost); }
+    }
+
     [Fact]
     public void HellLiftOpensWithTheAreaClearedAndStartsItsFirstStageForThreeEnergy()
     {

@@ -25,7 +25,7 @@ public class ANetwork : MonoBehaviour
 	public const byte PACKET_COUNTRIES_RANK = 21;
 	public const byte PACKET_SUB_RANKERS = 22;
 	public const byte PACKET_HONOR_RANKS = 24;
-	System.Net.IPAddress ServerIP = System.Net.Dns.GetHostAddresses(System.Environment.GetEnvironmentVariable("RANKING_SERVER_HOST") ?? "ranking-server.example")[0];
+	System.Net.IPAddress ServerIP = ServerAddress(System.Environment.GetEnvironmentVariable("RANKING_SERVER_HOST") ?? "ranking-server.example");
 	const int ServerPortNumber = 12001;
 	//UDPソケット
 	public System.Net.Sockets.Socket m_kUdpSocket = null;
@@ -62,6 +62,19 @@ public class ANetwork : MonoBehaviour
         m_kUdpSocket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
         m_kUdpSocket.Bind(new IPEndPoint(IPAddress.Any, 0));
         remoteEP = new IPEndPoint(ServerIP, ServerPortNumber);
+    }
+
+    //サーバーのIPv4アドレス（ソケットはIPv4専用、引けなければどこにも届かないアドレス）
+    static IPAddress ServerAddress(string szHost)
+    {
+        try
+        {
+            return Array.Find(Dns.GetHostAddresses(szHost), kAddress => kAddress.AddressFamily == AddressFamily.InterNetwork) ?? IPAddress.None;
+        }
+        catch (SocketException)
+        {
+            return IPAddress.None;
+        }
     }
 
     //スタート時
