@@ -382,9 +382,9 @@ public class ZombieGunTanker : ZombieBase
 			{
 				this.PerforceDie();
 			}
-			this.StopAllCoroutines();
-			this.StartCoroutine(this.RangeAttack());
 		}
+		this.StopAllCoroutines();
+		this.StartCoroutine(this.RangeAttack());
 		yield break;
 	}
 
