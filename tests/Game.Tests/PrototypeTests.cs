@@ -61,6 +61,7 @@ public class PrototypeTests
         Assert.InRange(kBolt.positionCount, 3, 32);
         Assert.Equal(Vector3.zero, kBolt.GetPosition(0));
         Assert.Equal(new Vector3(10f, 0f, 0f), kBolt.GetPosition(kBolt.positionCount - 1));
+        Assert.Equal(kBolt.positionCount * 0.25f, kBolt.material.mainTextureScale.x);   // the texture spans this bolt's segments
         Assert.Empty(EngineHost.Errors);
     }
 
