@@ -618,7 +618,7 @@ namespace GardeVio
 			OnResponseSpotSuccess = success;
 			OnResponseSpotFail = fail;
 			
-			string url = "http://" + GetAppDomain() + "/Default.aspx";
+			string url = "https://" + GetAppDomain() + "/Default.aspx";
 			
 			_web = T3Webview.Instantiate(_GameObject);
 			_web._delegateSuccess					= SpotSuccess;
@@ -691,7 +691,7 @@ namespace GardeVio
 			OnResponseDataTransferFail = fail;
 			
 			Entity.PageName = "DATATRANS";
-			string url = "http://" + GetAppDomain() + "/Default.aspx";
+			string url = "https://" + GetAppDomain() + "/Default.aspx";
 			
 			_web = T3Webview.Instantiate(_GameObject);
 			_web._delegateSuccess				= DataTransferSuccess;
