@@ -99,8 +99,10 @@ namespace UnityEngine
                 if (!Uri.TryCreate(url, UriKind.Absolute, out uri)) throw new ArgumentException("<url> malformed");
                 if (uri.IsFile)
                 {
-                    // The Android app's own assets are the game's StreamingAssets, copied beside the assemblies.
-                    string path = uri.LocalPath.StartsWith("/android_asset/") ? Path.Combine(AppContext.BaseDirectory, "StreamingAssets", uri.LocalPath.Substring(15)) : uri.LocalPath;
+                    // The Android app's own assets are the game's StreamingAssets, copied beside the assemblies;
+                    // file:////path (file:/// before an absolute path) names that path, as the engine reads it.
+                    string path = uri.IsUnc ? "/" + uri.Host + Uri.UnescapeDataString(uri.AbsolutePath) : uri.LocalPath;
+                    path = path.StartsWith("/android_asset/") ? Path.Combine(AppContext.BaseDirectory, "StreamingAssets", path.Substring(15)) : path;
                     m_arrBytes = File.ReadAllBytes(path);
                     return;
                 }

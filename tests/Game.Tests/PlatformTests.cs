@@ -137,6 +137,14 @@ public class PlatformTests
         finally { Stage.Platform(null); }
         Assert.Equal("0", kOk.Result);
 
+        kOk = null;     // a profile image picked for upload goes up, and the server's answer comes back
+        kClient.UploadMediaFile(ok, fail);
+        string stImage = System.IO.Path.GetTempFileName();
+        System.IO.File.WriteAllBytes(stImage, new byte[] { 0x89, 0x50, 0x4E, 0x47 });
+        AObsanorPlatform.R().StartCoroutine(kClient.FileUpload(stImage));
+        EngineHost.Seconds(1f);
+        Assert.StartsWith("0|OK", kOk.ExtraValue);
+
         kClient.LoadAchievements(ok);
         Assert.Equal("-1", kOk.Result);
         kOk = null;

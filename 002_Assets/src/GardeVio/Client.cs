@@ -801,6 +801,8 @@ namespace GardeVio
 			OnResponseUploadSuccess = success;
 			OnResponseUploadFail = fail;
 			
+			PickerEventListener.onImageSelect -= OnImageSelect;
+			PickerEventListener.onImageSelect += OnImageSelect;
 			ImageVideoContactPicker.AndroidPicker.BrowseImage();
 		}
 		
@@ -823,6 +825,10 @@ namespace GardeVio
 			else
 			{
 				DebugLog.Log("Open file error: "+www.error);
+				SPGResult fail = new SPGResult();
+				fail.Result = "-99";
+				fail.ExtraValue = www.error;
+				OnResponseUploadFail( fail );
 				yield break; // stop the coroutine here
 			}
 			
@@ -835,6 +841,11 @@ namespace GardeVio
 			DebugLog.Log("upload done :" + upload.text);
 			else
 			DebugLog.Log("Error during upload: " + upload.error);
+			
+			SPGResult response = new SPGResult();
+			response.Result = ( upload.error == null ) ? "0" : "-99";
+			response.ExtraValue = ( upload.error == null ) ? upload.text : upload.error;
+			if ( upload.error == null ) OnResponseUploadSuccess( response ); else OnResponseUploadFail( response );
 		}
 		
 		
