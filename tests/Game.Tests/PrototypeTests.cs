@@ -278,6 +278,7 @@ public class PrototypeTests
         Assert.Equal(3, arrBolts.Length);
         Assert.All(arrBolts, r => Assert.Equal(new Vector3(0f, 1f, 6f), r.GetPosition(r.positionCount - 1)));
         Assert.All(arrBolts, r => Assert.Equal(new Vector3(0f, 1f, 0f), r.GetPosition(0)));
+        Assert.All(arrBolts, r => Assert.Equal(r.positionCount * 0.25f, r.material.mainTextureScale.x));
         EngineHost.Seconds(2.1f);
         Assert.Empty(GameObject.Find("Lightning bolts").GetComponentsInChildren<LineRenderer>());
         Assert.Empty(EngineHost.Errors);

@@ -154,8 +154,8 @@ namespace Assets.Scripts.Lightning
             bolt.Count -= 1;
             bolt.RebuildCoeff = UnityEngine.Random.value;
             bolt.LineRenderer.material.mainTextureOffset = new Vector2(UnityEngine.Random.value, 0);
-            bolt.LineRenderer.material.mainTextureScale = new Vector2(_segmentCount*0.25f, 1);
             _segmentCount = (int) Mathf.Clamp(Vector3.Distance(bolt.From, bolt.To)/_stepLength + 1, 3, 32);
+            bolt.LineRenderer.material.mainTextureScale = new Vector2(_segmentCount*0.25f, 1);
             _segments = new Vector3[_segmentCount];
             GetBoltsPositions(_segments, bolt.From, bolt.To, _zigZagValue);
             bolt.LineRenderer.SetVertexCount(_segments.Length);
