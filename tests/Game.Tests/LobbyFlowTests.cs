@@ -172,6 +172,27 @@ public class LobbyFlowTests
         NoErrors();
     }
 
+    // Two medal requests of different kinds at once (the lobby's check and a reward): each is sent until its own
+    // answer comes, so the reward is paid once.
+    [Fact]
+    public void TwoMedalRequestsAtOnceAreEachSentUntilTheirOwnAnswerAndPaidOnce()
+    {
+        PlayInformation kInfo = Lobby();
+        EngineHost.Seconds(6f);
+        Answers();
+        int iMedals = kInfo.GoldMedal;
+        ANetwork.R().MedalRequest(0, 0);
+        ANetwork.R().MedalRequest(1, 5);
+        for (int i = 0; i < 3; ++i)
+        {
+            Answers();
+            EngineHost.Seconds(5f);
+        }
+        Answers();
+        Assert.Equal(iMedals + 5, kInfo.GoldMedal);
+        NoErrors();
+    }
+
     // Offline, the ranking server's name does not resolve: the lobby still opens, and the ranking page, empty.
     [Fact]
     public void TheLobbyAndItsRankingPageOpenWhenTheRankingServersNameDoesNotResolve()

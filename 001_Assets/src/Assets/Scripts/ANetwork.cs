@@ -641,19 +641,22 @@ public class ANetwork : MonoBehaviour
 
     IEnumerator MedalRequesttoServer()
     {
+        //このリクエストの種類と価格（待つ間に別のリクエストが書き換える）
+        int iRequestTypeNum = m_iRequestTypeNum;
+        int iRequestPrice = m_iRequestPrice;
         int iCount = 5;
-        while (!m_isServerCallBack[m_iRequestTypeNum] && iCount > 0)
+        while (!m_isServerCallBack[iRequestTypeNum] && iCount > 0)
         {
             iCount--;
-            ANetwork.R().Send_PACKET_ADJUST_MEDALS((short)m_iRequestPrice, (byte)m_iRequestTypeNum);
+            ANetwork.R().Send_PACKET_ADJUST_MEDALS((short)iRequestPrice, (byte)iRequestTypeNum);
             yield return new WaitForSeconds(5.0f);
         }
 
-        if (!m_isServerCallBack[m_iRequestTypeNum])
+        if (!m_isServerCallBack[iRequestTypeNum])
         {
-            m_isEventCallBack[m_iRequestTypeNum] = false;
+            m_isEventCallBack[iRequestTypeNum] = false;
         }
-        m_isServerCallBack[m_iRequestTypeNum] = false;
+        m_isServerCallBack[iRequestTypeNum] = false;
         yield break;
     }
 }
