@@ -453,7 +453,8 @@ public class ZombieGunTanker : ZombieBase
 				this.PerforceDie();
 			}
 		}
-		this.StartCoroutine(this.Patrol());
+		if (this.Health > 0)
+			this.StartCoroutine(this.Patrol());
 		yield break;
 	}
 
