@@ -843,9 +843,15 @@ namespace GardeVio
 			DebugLog.Log("Error during upload: " + upload.error);
 			
 			SPGResult response = new SPGResult();
-			response.Result = ( upload.error == null ) ? "0" : "-99";
-			response.ExtraValue = ( upload.error == null ) ? upload.text : upload.error;
-			if ( upload.error == null ) OnResponseUploadSuccess( response ); else OnResponseUploadFail( response );
+			if( upload.error == null ){
+				response.Result = "0";
+				response.ExtraValue = upload.text;
+				OnResponseUploadSuccess( response );
+			} else {
+				response.Result = "-99";
+				response.ExtraValue = upload.error;
+				OnResponseUploadFail( response );
+			}
 		}
 		
 		
